@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FacebookAppRequestButtonCustom : MonoBehaviour
+{
+    void OnClick()
+    {
+        MainManager.instance.facebookInviteManager.OpenFacebookInviteWindowHeart();
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GitTest : MonoBehaviour {
+
+    void Start()
+    {
+    }
+	
+	void Update () {
+    }
+}

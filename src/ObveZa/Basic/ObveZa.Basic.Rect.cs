@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace ObveZa.Basic{
+	public static class Rect{
+		public static UnityEngine.Rect temporary;
+	}
+}

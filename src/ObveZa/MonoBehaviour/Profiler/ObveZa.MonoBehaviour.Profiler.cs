@@ -1,0 +1,3 @@
+namespace ObveZa.MonoBehaviour.Profiler {
+	internal delegate string DrawScreen();
+}

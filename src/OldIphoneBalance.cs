@@ -1,0 +1,11 @@
+/*
+ * Holds inspector-set position data and one object reference, with no behaviour.
+ */
+using UnityEngine;
+
+public class OldIphoneBalance : MonoBehaviour {
+	
+	public Vector3 newPosition;
+	public GameObject iPhoneBalanceObject;
+	public float balancePosY;
+}

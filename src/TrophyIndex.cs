@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class TrophyIndex : MonoBehaviour {
+
+	public UILabel titleText;
+
+	public UISprite trophy;
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+}
