@@ -1,0 +1,136 @@
+// The host's part of the engine: starts the game as the player does, carries out the typed commands and prints what
+// shows: one line for each active object that shows something (its path, a label's text, a sprite's name).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public static class Host
+{
+	/// Resets the engine on a data folder, registers the scenes and loads the Start scene, then runs frames until the
+	/// first scene after Start has shown (or a while, when nothing leads on).
+	public static void Start(string dataDir, string serverDir = null)
+	{
+		Engine.Reset(dataDir);
+		Scenes.Register();
+		Application.LoadLevel("Start");
+		Engine.Frame();
+		for (int i = 0; i < 600 && Application.loadedLevelName == "Start"; i++) Engine.Frame();
+		Settle();
+	}
+
+	/// Runs frames until no scene load is under way, at least half a second.
+	public static void Settle()
+	{
+		Engine.Frames(15);
+		for (int i = 0; i < 900 && Loading(); i++) Engine.Frame();
+	}
+
+	static bool Loading()
+	{
+		return Engine.LoadPending;
+	}
+
+	/// Carries out one typed command; returns what to print.
+	public static string Command(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return null;
+		try
+		{
+			switch (words[0])
+			{
+				case "screen": break;
+				case "tap":
+					GameObject target = Find(words[1]);
+					if (target == null) return "no active object " + words[1] + "\n";
+					UICamera.Tap(target);
+					Settle();
+					break;
+				case "frames": Engine.Frames(int.Parse(words[1])); break;
+				case "wait": Engine.Seconds(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
+				case "touch":
+					string[] xy = words[2].Split(' ');
+					var phase = words[1] == "down" ? TouchPhase.Began : words[1] == "up" ? TouchPhase.Ended : TouchPhase.Moved;
+					Engine.Touch(phase, float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+					Engine.Frame();
+					break;
+				case "key":
+					Engine.Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+					Settle();
+					break;
+				case "type":
+					GameObject field = Find(words[1]);
+					UIInput input = field == null ? null : field.GetComponentsInChildren<UIInput>(true).FirstOrDefault();
+					if (input == null) return "no text field " + words[1] + "\n";
+					input.value = words.Length > 2 ? words[2] : "";
+					Engine.Frame();
+					break;
+				case "pause": Engine.Pause(true); break;
+				case "resume": Engine.Pause(false); Settle(); break;
+				case "quit": Engine.Quit(); return null;
+				default: return "commands: screen, tap NAME, frames N, wait SECONDS, touch down|move|up X Y, key NAME, type NAME TEXT, pause, resume, quit\n";
+			}
+		}
+		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+		{
+			return "bad command: " + line + "\n";
+		}
+		return Screen();
+	}
+
+	static IEnumerable<GameObject> Roots()
+	{
+		return Resources.FindObjectsOfTypeAll(typeof(Transform)).Cast<Transform>()
+			.Where(t => t.parent == null && t.gameObject.activeInHierarchy).Select(t => t.gameObject);
+	}
+
+	static IEnumerable<GameObject> Active(GameObject go)
+	{
+		if (!go.activeInHierarchy) yield break;
+		yield return go;
+		foreach (Transform child in go.transform)
+			foreach (var found in Active(child.gameObject)) yield return found;
+	}
+
+	public static string Path(GameObject go)
+	{
+		return go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
+	}
+
+	/// The active object of that name, or whose path ends with that path; one that takes taps first.
+	public static GameObject Find(string nameOrPath)
+	{
+		var matches = Roots().SelectMany(Active)
+			.Where(g => g.name == nameOrPath || ("/" + Path(g)).EndsWith("/" + nameOrPath)).ToList();
+		return matches.FirstOrDefault(g => g.GetComponent<Collider>() != null) ?? matches.FirstOrDefault();
+	}
+
+	static float Alpha(GameObject go)
+	{
+		float alpha = 1f;
+		for (Transform t = go.transform; t != null; t = t.parent)
+			foreach (var panel in t.gameObject.GetComponents<UIPanel>()) alpha *= panel.alpha;
+		return alpha;
+	}
+
+	/// One line for each active object that shows something.
+	public static string Screen()
+	{
+		var text = new StringBuilder("== " + Application.loadedLevelName + " ==\n");
+		foreach (var go in Roots().SelectMany(Active))
+		{
+			var shown = new List<string>();
+			foreach (var label in go.GetComponents<UILabel>().Where(w => w.enabled && w.alpha > 0.01f))
+				shown.Add("\"" + label.text.Replace("\n", "\\n") + "\"");
+			foreach (var sprite in go.GetComponents<UISprite>().Where(w => w.enabled && w.alpha > 0.01f && w.spriteName != ""))
+				shown.Add("[" + sprite.spriteName + "]");
+			foreach (var mesh in go.GetComponents<TextMesh>())
+				shown.Add("\"" + mesh.text.Replace("\n", "\\n") + "\"");
+			if (shown.Count > 0 && Alpha(go) > 0.01f) text.Append(Path(go)).Append(' ').Append(string.Join(" ", shown)).Append('\n');
+		}
+		return text.ToString();
+	}
+}

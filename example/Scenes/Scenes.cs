@@ -1,0 +1,9 @@
+// The scenes the code loads by name, each built by its builder in this folder.
+using UnityEngine;
+
+public static class Scenes
+{
+	public static void Register()
+	{
+	}
+}
