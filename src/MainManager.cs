@@ -52,6 +52,11 @@ public class MainManager : MonoBehaviour {
         Max
     }
 
+    public enum MixCatNum
+    {
+        Good = 1
+    }
+
     public enum CatStatusType
     {
         Name,
@@ -1576,7 +1581,7 @@ public class MainManager : MonoBehaviour {
 	}
 
 	//日本語か
-	public bool GetLanguageIsJapanese(bool buttonCheckFlag)
+	public bool GetLanguageIsJapanese(bool buttonCheckFlag = false)
 	{
 		if(buttonCheckFlag)
 		{
@@ -1601,7 +1606,7 @@ public class MainManager : MonoBehaviour {
 		return GetLanguageIsJapanese(true) ? "つぶやく" : "Tweet";
 	}
 
-    public static bool Japanese(bool buttonCheckFlag)
+    public static bool Japanese(bool buttonCheckFlag = false)
     {
         if (buttonCheckFlag)
         {

@@ -12,7 +12,9 @@ public class NewStageModeManager : MonoBehaviour {
     GameOver,
     Miss,
     Stop,
-    End
+    End,
+    Before,
+    BossGameBoss
   }
   public UILabel resultLabel;
   public UILabel resultLabel2;
