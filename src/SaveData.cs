@@ -14,9 +14,8 @@ using System.Text;
 using System.Xml.Serialization;
 using ZDatabase;
 using ZDatabase.Datas;
-using ObveZa.MonoBehaviour.WWW.Json;
 
-public class SaveData : MonoBehaviour
+public partial class SaveData : MonoBehaviour
 {
 	//------------------------------------
 	//					Values
@@ -180,7 +179,6 @@ public class SaveData : MonoBehaviour
 	private List<int> dialogNoIdList = new List<int>();
 	private List<CatTimer> couplingCatList = new List<CatTimer>();
 	private List<CatTimer> skillCoolTimeCatList = new List<CatTimer>();
-	private bool sendGetCatDataFlag;
 	private float lastRealtime;
 
 	//------------------------------------
@@ -271,31 +269,16 @@ public class SaveData : MonoBehaviour
 		dialogNoIdList = file.dialogNoIdList;
 	}
 
+	/// <summary>
+	/// Sets Global.deviceId and Global.country (SaveData.Game.cs).
+	/// </summary>
+	partial void InitDeviceId();
+
 	private static string SaveFilePath
 	{
 		get
 		{
 			return Path.Combine(Application.persistentDataPath, SaveFileName);
-		}
-	}
-
-	/// <summary>
-	/// Gives the server requests a device id and a country from the first frame: the id the
-	/// server gave, else the one kept apart from the save, else this device's own.
-	/// </summary>
-	private void InitDeviceId()
-	{
-		if (string.IsNullOrEmpty(Global.deviceId)) {
-			Global.deviceId = data.deviceId;
-		}
-		if (string.IsNullOrEmpty(Global.deviceId)) {
-			Global.deviceId = oRMAccessDeviceId.GetDeviceId();
-		}
-		if (string.IsNullOrEmpty(Global.deviceId)) {
-			Global.deviceId = Utility.DeviceId;
-		}
-		if (string.IsNullOrEmpty(Global.country)) {
-			Global.country = Utility.CountryCode;
 		}
 	}
 
@@ -465,7 +448,7 @@ public class SaveData : MonoBehaviour
 	private void CountDownPlayLock(float time)
 	{
 		if (data.playLockTimer > 0f) {
-			data.playLockTimer = Mathf.Max(0f, data.playLockTimer - time);
+			data.playLockTimer = Math.Max(0f, data.playLockTimer - time);
 		}
 	}
 
@@ -544,57 +527,9 @@ public class SaveData : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// Reports a dog or item that waits for the server (UseFlagType.Waiting). When the server
-	/// takes it, it becomes owned (Get) and onDone gets its number; when the request fails, onDone
-	/// gets -1. False while another report is on its way.
-	/// </summary>
-	public bool SendGetCatData(int catNo, int identityNo, int scale, ORMAccess.CategoryType category, Action<int> onDone = null)
-	{
-		if (sendGetCatDataFlag) {
-			return false;
-		}
-		sendGetCatDataFlag = true;
-		JsonManager.Create(URL.InsertUserItems,
-			jo => {
-				sendGetCatDataFlag = false;
-				oRMAccess.UpdateDataItem(category, catNo, identityNo, ORMAccess.UseFlagType.Get);
-				LoadUserCat();
-				if (onDone != null) {
-					onDone(catNo);
-				}
-			},
-			jo => {
-				sendGetCatDataFlag = false;
-				if (onDone != null) {
-					onDone(-1);
-				}
-			},
-			null,
-			"device_id", Global.deviceId,
-			"item_category", ((int)category + 40).ToString(),
-			"item_id", catNo.ToString(),
-			"user_state01", identityNo.ToString(),
-			"user_state02", scale.ToString(),
-			"app_ver", "1"
-		).Start();
-		return true;
-	}
-
 	//------------------------------------
 	//				Master
 	//------------------------------------
-	/// <summary>
-	/// The skill text of a 0-based skill index in the player's language, or "".
-	/// </summary>
-	public string GetSkillDescription(int index)
-	{
-		if (index < 0 || index >= mst_skillList.Count) {
-			return string.Empty;
-		}
-		return MainManager.Japanese(false) ? mst_skillList[index].description : mst_skillList[index].description_en;
-	}
-
 	/// <summary>
 	/// One Mix for each pattern, pattern_id 1 first.
 	/// </summary>
@@ -649,7 +584,7 @@ public class SaveData : MonoBehaviour
 	{
 		for (int i = 0; i < couplingCatList.Count; i++) {
 			CatTimer cat = couplingCatList[i];
-			oRMAccess.UpdateRestTime(ORMAccess.CategoryType.Cat, cat.catNo, cat.identityNo, Mathf.CeilToInt(cat.time), cat.time > 0f ? ORMAccess.UseFlagType.CouplingInProgress : ORMAccess.UseFlagType.CouplingFinished);
+			oRMAccess.UpdateRestTime(ORMAccess.CategoryType.Cat, cat.catNo, cat.identityNo, (int)Math.Ceiling(cat.time), cat.time > 0f ? ORMAccess.UseFlagType.CouplingInProgress : ORMAccess.UseFlagType.CouplingFinished);
 		}
 	}
 
@@ -717,7 +652,7 @@ public class SaveData : MonoBehaviour
 	{
 		for (int i = 0; i < skillCoolTimeCatList.Count; i++) {
 			CatTimer cat = skillCoolTimeCatList[i];
-			oRMAccess.UpdateDataState(ORMAccess.CategoryType.Cat, cat.catNo, cat.identityNo, 6, Mathf.CeilToInt(cat.time));
+			oRMAccess.UpdateDataState(ORMAccess.CategoryType.Cat, cat.catNo, cat.identityNo, 6, (int)Math.Ceiling(cat.time));
 		}
 	}
 

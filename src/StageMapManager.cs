@@ -1,8 +1,7 @@
 /*
  * The stage map loaded beside the stage select scene. Its static part carries what the stage
  * select and stage scenes share with it: the map layout of each mode (stages per map page, and the
- * number of Difficult map scenes), the select manager of the scene, and the request to move on to
- * the next stage after a first clear.
+ * number of Difficult map scenes) and the request to move on to the next stage after a first clear.
  */
 using UnityEngine;
 
@@ -31,8 +30,6 @@ public class StageMapManager : MonoBehaviour
 		new StageMap { stageMax = 20, mapMax = 1 },
 		new StageMap { stageMax = 20, mapMax = 1 },
 	};
-
-	public static StageSelectManager stageSelectManager;
 
 	public static Mode CurrentMode = Mode.Normal;
 

@@ -193,7 +193,7 @@ public static class WorldManager
 		List<int> stageStars = GetStageStars();
 		for (int i = 0; i < stars.Count; i++) {
 			if (i < stageStars.Count) {
-				stageStars[i] = Mathf.Max(stageStars[i], stars[i]);
+				stageStars[i] = System.Math.Max(stageStars[i], stars[i]);
 			} else {
 				stageStars.Add(stars[i]);
 			}
