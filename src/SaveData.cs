@@ -117,13 +117,14 @@ public partial class SaveData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A dog's count-down (pairing rest time or skill cool-down), in seconds.
+	/// A dog's count-down (pairing rest time or skill cool-down), in seconds. It is counted in
+	/// double so that a long count-down taken down frame by frame stays exact.
 	/// </summary>
 	private class CatTimer
 	{
 		public int catNo;
 		public int identityNo;
-		public float time;
+		public double time;
 	}
 
 	private const string SaveFileName = "SaveData.xml";
@@ -180,6 +181,10 @@ public partial class SaveData : MonoBehaviour
 	private List<CatTimer> couplingCatList = new List<CatTimer>();
 	private List<CatTimer> skillCoolTimeCatList = new List<CatTimer>();
 	private float lastRealtime;
+	/// <summary>
+	/// data.playLockTimer counted in double; it follows data.playLockTimer when another part sets it.
+	/// </summary>
+	private double playLockTimer;
 
 	//------------------------------------
 	//				Life cycle
@@ -209,6 +214,7 @@ public partial class SaveData : MonoBehaviour
 		InitDeviceId();
 
 		lastRealtime = Time.realtimeSinceStartup;
+		playLockTimer = data.playLockTimer;
 		CountDownPlayLockOffline();
 	}
 
@@ -447,8 +453,12 @@ public partial class SaveData : MonoBehaviour
 	/// </summary>
 	private void CountDownPlayLock(float time)
 	{
-		if (data.playLockTimer > 0f) {
-			data.playLockTimer = Math.Max(0f, data.playLockTimer - time);
+		if ((float)playLockTimer != data.playLockTimer) {
+			playLockTimer = data.playLockTimer;
+		}
+		if (playLockTimer > 0) {
+			playLockTimer = Math.Max(0, playLockTimer - time);
+			data.playLockTimer = (float)playLockTimer;
 		}
 	}
 
@@ -584,7 +594,7 @@ public partial class SaveData : MonoBehaviour
 	{
 		for (int i = 0; i < couplingCatList.Count; i++) {
 			CatTimer cat = couplingCatList[i];
-			oRMAccess.UpdateRestTime(ORMAccess.CategoryType.Cat, cat.catNo, cat.identityNo, (int)Math.Ceiling(cat.time), cat.time > 0f ? ORMAccess.UseFlagType.CouplingInProgress : ORMAccess.UseFlagType.CouplingFinished);
+			oRMAccess.UpdateRestTime(ORMAccess.CategoryType.Cat, cat.catNo, cat.identityNo, (int)Math.Ceiling(cat.time), cat.time > 0 ? ORMAccess.UseFlagType.CouplingInProgress : ORMAccess.UseFlagType.CouplingFinished);
 		}
 	}
 
@@ -593,13 +603,13 @@ public partial class SaveData : MonoBehaviour
 	/// </summary>
 	public float CalcCouplingRestTime()
 	{
-		float restTime = 0f;
+		double restTime = 0;
 		for (int i = 0; i < couplingCatList.Count; i++) {
-			if (couplingCatList[i].time > 0f && (restTime <= 0f || couplingCatList[i].time < restTime)) {
+			if (couplingCatList[i].time > 0 && (restTime <= 0 || couplingCatList[i].time < restTime)) {
 				restTime = couplingCatList[i].time;
 			}
 		}
-		return restTime;
+		return (float)restTime;
 	}
 
 	/// <summary>
@@ -609,12 +619,12 @@ public partial class SaveData : MonoBehaviour
 	{
 		for (int i = 0; i < couplingCatList.Count; i++) {
 			CatTimer cat = couplingCatList[i];
-			if (cat.time <= 0f) {
+			if (cat.time <= 0) {
 				continue;
 			}
 			cat.time -= time;
-			if (cat.time <= 0f) {
-				cat.time = 0f;
+			if (cat.time <= 0) {
+				cat.time = 0;
 				oRMAccess.UpdateRestTime(ORMAccess.CategoryType.Cat, cat.catNo, cat.identityNo, 0, ORMAccess.UseFlagType.CouplingFinished);
 			}
 		}
@@ -662,19 +672,19 @@ public partial class SaveData : MonoBehaviour
 	public float GetSkillCoolTime(int itemId, int identityNo)
 	{
 		CatTimer cat = skillCoolTimeCatList.Find(timer => timer.catNo == itemId && timer.identityNo == identityNo);
-		return cat != null ? cat.time : 0f;
+		return cat != null ? (float)cat.time : 0f;
 	}
 
 	private void CountDownSkillCoolTime(float time)
 	{
 		for (int i = 0; i < skillCoolTimeCatList.Count; i++) {
 			CatTimer cat = skillCoolTimeCatList[i];
-			if (cat.time <= 0f) {
+			if (cat.time <= 0) {
 				continue;
 			}
 			cat.time -= time;
-			if (cat.time <= 0f) {
-				cat.time = 0f;
+			if (cat.time <= 0) {
+				cat.time = 0;
 				oRMAccess.UpdateDataState(ORMAccess.CategoryType.Cat, cat.catNo, cat.identityNo, 6, 0);
 			}
 		}
