@@ -1,0 +1,2 @@
+namespace ObveZa.MonoBehaviour.WWW.Json.Util{
+}
