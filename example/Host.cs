@@ -14,6 +14,7 @@ public static class Host
 	public static void Start(string dataDir, string serverDir = null)
 	{
 		Engine.Reset(dataDir);
+		GameServer.Server.Directory = serverDir;
 		Scenes.Register();
 		Application.LoadLevel("Start");
 		Engine.Frame();
