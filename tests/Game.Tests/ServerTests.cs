@@ -1,10 +1,14 @@
-// Talking to the game server as the game does: Service and JsonManager post through WWW to the in-process server.
+// Talking to the game server as the game does: JsonManager posts through WWW to the in-process server.
+// (Service.cs makes these same calls; it compiles once the Facebook stand-in's FB is in.)
 using System.Collections.Generic;
+using ObveZa.MonoBehaviour.WWW.Json;
 using UnityEngine;
 using Xunit;
 
 public class ServerTests : GameTest
 {
+	const string Rest = "https://api.service.example/HittingBall_2Web/rest/";
+
 	public ServerTests()
 	{
 		GameServer.Server.Directory = null;
@@ -17,15 +21,16 @@ public class ServerTests : GameTest
 	[Fact]
 	public void StatusSentByUpdateUserStatusLoadsBack()
 	{
-		JsonOperation saved = null, loaded = null;
-		Service.UpdateUserStatus(jo => saved = jo, null, null, "1", "device-1", "JP", "Pochi", 3, 12.9, 0, 7, 2, 0, 0, 5, 100,
-			"332", "", "1", "1_0_2", true, "jp", -1, -1);
+		global::JsonOperation saved = null, loaded = null;
+		JsonManager.Create(Rest + "user/updateUserStatus", jo => saved = jo, null, null,
+			"app_ver", "1", "device_id", "device-1", "country_code", "JP", "user_name", "Pochi", "user_state01", "3",
+			"user_achieve", "332", "user_event", "", "user_difficult", "1", "user_items", "1_0_2").Start();
 		Assert.Null(saved);
 		Engine.Frame();
 		var status = saved.GetJson<UserStatus>();
 		Assert.Equal(("device-1", "Pochi", 1), (status.deviceId, status.user_name, status.isFirst));
 
-		Service.LoadUserStatusJewel12(jo => loaded = jo, null, null, "device-1");
+		JsonManager.Create(Rest + "user/loadUserStatusJewel12d", jo => loaded = jo, null, null, "device_id", "device-1").Start();
 		Engine.Frame();
 		var items = loaded.GetJson<UserStatusItems>();
 		Assert.Equal((true, "332", "1", "1_0_2"), (items.status, items.userAchieve, items.userDifficult, items.userItems));
@@ -35,9 +40,12 @@ public class ServerTests : GameTest
 	public void ServerErrorRunsFailureThenFinally()
 	{
 		var calls = new List<string>();
-		Service.DeviceLoadChangeCode(jo => calls.Add("success"), jo => calls.Add("failure"), jo => calls.Add("finally"), "unknown-device");
+		var operation = JsonManager.Create(Rest + "device/loadChangeCode", jo => calls.Add("success"), jo => calls.Add("failure"), jo => calls.Add("finally"),
+			"device_id", "unknown-device");
+		operation.Start();
 		Assert.Empty(calls);
 		Engine.Frame();
 		Assert.Equal(new[] { "failure", "finally" }, calls);
+		Assert.Null(operation.GetJson<UserStatus>());
 	}
 }
