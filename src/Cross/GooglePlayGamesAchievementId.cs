@@ -26,7 +26,7 @@ namespace Cross
 		[SerializeField]
 		protected List<Data> data = new List<Data>();
 
-		private void OnValidate()
+		protected void OnValidate()
 		{
 			if (this.excel == null)
 				return;

@@ -1,0 +1,4 @@
+// The Cross debugging helpers; the game imports the namespace and uses none of its tools.
+namespace Cross.Debugger
+{
+}
