@@ -1,7 +1,8 @@
 /*
  * Stands in for the Android alert dialog (Cross.Android.AlertDialog). Nobody can press a native
- * button here: the button in Answer (set by the host or a test; Negative unless set) is pressed on a
- * later frame, and the method named for it is sent by name to the target with the button's label.
+ * button here: the button in Answer when the dialog shows (set by the host or a test; Negative
+ * unless set) is pressed on a later frame, and the method named for that button is sent by name
+ * to the target, with the button's label.
  */
 using System;
 using UnityEngine;
@@ -44,9 +45,10 @@ namespace Cross.Android
 			if (paramater == null)
 				return;
 			Debug.Log("AlertDialog: " + paramater.title + " / " + paramater.message);
+			Button answer = Answer;
 			Device.Later(() =>
 			{
-				switch (Answer)
+				switch (answer)
 				{
 					case Button.Positive:
 						Device.Send(paramater.target, paramater.positiveMethodName, paramater.positive);
