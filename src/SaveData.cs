@@ -14,6 +14,7 @@ using System.Text;
 using System.Xml.Serialization;
 using ZDatabase;
 using ZDatabase.Datas;
+using ObveZa.MonoBehaviour.WWW.Json;
 
 public partial class SaveData : MonoBehaviour
 {
@@ -180,6 +181,7 @@ public partial class SaveData : MonoBehaviour
 	private List<int> dialogNoIdList = new List<int>();
 	private List<CatTimer> couplingCatList = new List<CatTimer>();
 	private List<CatTimer> skillCoolTimeCatList = new List<CatTimer>();
+	private bool sendGetCatDataFlag;
 	private float lastRealtime;
 	/// <summary>
 	/// data.playLockTimer counted in double; it follows data.playLockTimer when another part sets it.
@@ -276,9 +278,24 @@ public partial class SaveData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sets Global.deviceId and Global.country (SaveData.Game.cs).
+	/// Gives the server requests a device id and a country from the first frame: the id the
+	/// server gave, else the one kept apart from the save, else this device's own.
 	/// </summary>
-	partial void InitDeviceId();
+	private void InitDeviceId()
+	{
+		if (string.IsNullOrEmpty(Global.deviceId)) {
+			Global.deviceId = data.deviceId;
+		}
+		if (string.IsNullOrEmpty(Global.deviceId)) {
+			Global.deviceId = oRMAccessDeviceId.GetDeviceId();
+		}
+		if (string.IsNullOrEmpty(Global.deviceId)) {
+			Global.deviceId = Utility.DeviceId;
+		}
+		if (string.IsNullOrEmpty(Global.country)) {
+			Global.country = Utility.CountryCode;
+		}
+	}
 
 	private static string SaveFilePath
 	{
@@ -537,9 +554,48 @@ public partial class SaveData : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Reports a dog or item that waits for the server (UseFlagType.Waiting). When the server
+	/// takes it, it becomes owned (Get) and onDone gets its number; when the request fails, onDone
+	/// gets -1. False while another report is on its way.
+	/// </summary>
+	public bool SendGetCatData(int catNo, int identityNo, int scale, ORMAccess.CategoryType category, Action<int> onDone = null)
+	{
+		if (sendGetCatDataFlag) {
+			return false;
+		}
+		sendGetCatDataFlag = true;
+		JsonManager.Create(URL.InsertUserItems,
+			jo => {
+				sendGetCatDataFlag = false;
+				oRMAccess.UpdateDataItem(category, catNo, identityNo, ORMAccess.UseFlagType.Get);
+				LoadUserCat();
+				if (onDone != null) {
+					onDone(catNo);
+				}
+			},
+			jo => {
+				sendGetCatDataFlag = false;
+				if (onDone != null) {
+					onDone(-1);
+				}
+			},
+			null,
+			"device_id", Global.deviceId,
+			"item_category", ((int)category + 40).ToString(),
+			"item_id", catNo.ToString(),
+			"user_state01", identityNo.ToString(),
+			"user_state02", scale.ToString(),
+			"app_ver", "1"
+		).Start();
+		return true;
+	}
+
 	//------------------------------------
 	//				Master
 	//------------------------------------
+	// GetSkillDescription: SaveData.Language.cs.
+
 	/// <summary>
 	/// One Mix for each pattern, pattern_id 1 first.
 	/// </summary>
