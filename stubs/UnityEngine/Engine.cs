@@ -41,6 +41,7 @@ namespace UnityEngine
 			objects.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear(); loads.Clear();
 			Exceptions.Clear(); OpenedUrls.Clear();
 			deferDepth = 0; quitRequested = false; HasQuit = false;
+			System.IO.Directory.CreateDirectory(dataDir);
 			Application.persistentDataPath = dataDir;
 			Application.loadedLevelName = "";
 			Time.Reset();
