@@ -1,2 +1,3 @@
 // Stand-in for the JsonFx library, which no registry serves: the game only imports its namespace.
-namespace JsonFx.Json { }
+// A namespace shows in the built library only through a type in it, hence one empty internal type.
+namespace JsonFx.Json { internal static class Imported { } }
