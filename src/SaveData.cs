@@ -143,7 +143,7 @@ public partial class SaveData : MonoBehaviour
 	/// <summary>
 	/// Stars of all modes needed for each level.
 	/// </summary>
-	private const int LevelStarNum = 3;
+	public const int LevelStarNum = 3;
 
 	//------------------------------------
 	//					Fields
