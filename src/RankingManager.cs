@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using ObveZa.Basic;
 using ObveZa.MonoBehaviour.WWW;
 using ObveZa.MonoBehaviour.WWW.Json;
 

@@ -1,2 +1,3 @@
 // Stand-in for the JsonFx library, which no registry serves: the game only imports its namespace.
-namespace JsonFx.Json { }
+// A namespace reaches another assembly only through a type in it, hence the empty marker.
+namespace JsonFx.Json { internal static class Namespace { } }
