@@ -47,6 +47,8 @@ public static class Host
 				case "tap":
 					GameObject target = Find(words[1]);
 					if (target == null) return "no active object " + words[1] + "\n";
+					Collider collider = target.GetComponent<Collider>();
+					if (collider != null && !collider.enabled) return "not tappable now: " + words[1] + "\n";
 					UICamera.Tap(target);
 					Settle();
 					break;

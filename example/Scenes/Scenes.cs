@@ -5,5 +5,9 @@ public static class Scenes
 {
 	public static void Register()
 	{
+		Engine.RegisterScene("ModeSelect", ModeSelect.Build);
+		Engine.RegisterScene("StageSelect000", StageSelect000.Build);
+		StageMaps.Register();
+		Engine.RegisterScene("VideoPoker", VideoPoker.Build);
 	}
 }

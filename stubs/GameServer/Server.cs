@@ -59,6 +59,8 @@ namespace GameServer
 				case "user/getFBInvitedFriendIdList": body = LoadCanInvite(request); break;
 				case "user/insertUserFBInvitation": body = Invite(request); break;
 				case "line/sendMessage": body = SendLineMessage(request); break;
+				case "user/insertPostingStage": body = InsertPostingStage(request); break;
+				case "user/losdPostingStageList": body = LoadPostingStageList(request); break;
 				case "user/existUserStatus": body = new JsonObject { ["existUser"] = false, ["eof"] = true }; break;
 				case "user/loadAdStatus": body = EmptyList("adList"); break;
 				case "user/loadIncentiveFlgResource": body = EmptyList("incentive_list"); break;
@@ -72,7 +74,6 @@ namespace GameServer
 				case "history/insertUserAction2_2":
 				case "history/insertUserItems":
 				case "user/updatePostingStage":
-				case "user/insertPostingStage":
 				case "user/submit_reward":
 					body = new JsonObject(); break;
 				default:
@@ -570,6 +571,43 @@ namespace GameServer
 			string type = request["type_id"] ?? "0";
 			day[type] = ((int?)day[type] ?? 0) + 1;
 			return new JsonObject { ["count"] = (int)day[type] };
+		}
+	
+		// ---------- the stages players post ----------
+
+		/// <summary>
+		/// Keeps a posted stage under the next number, with its poster's name.
+		/// </summary>
+		private static JsonObject InsertPostingStage(Request request)
+		{
+			var user = request.User;
+			if (user == null || string.IsNullOrEmpty(request["stage_data"])) {
+				return null;
+			}
+			if (request.state["postingStages"] == null) {
+				request.state["postingStages"] = new JsonArray();
+			}
+			var stages = request.state["postingStages"].AsArray();
+			stages.Add(new JsonObject {
+				["psId"] = stages.Count + 1,
+				["user_name"] = Text(user["status"], "user_name") ?? string.Empty,
+				["stage_data"] = request["stage_data"],
+			});
+			return new JsonObject();
+		}
+
+		/// <summary>
+		/// The posted stages, newest first.
+		/// </summary>
+		private static JsonObject LoadPostingStageList(Request request)
+		{
+			var list = new JsonArray();
+			if (request.state["postingStages"] != null) {
+				foreach (var stage in request.state["postingStages"].AsArray().Reverse()) {
+					list.Add(stage.DeepClone());
+				}
+			}
+			return new JsonObject { ["list"] = list };
 		}
 	}
 }

@@ -1,0 +1,16 @@
+// The ModeSelect scene: its window opens after a moment and offers the stages and the dog house.
+using UnityEngine;
+
+public static class ModeSelect
+{
+	public static void Build()
+	{
+		var root = Make.Node("ModeSelect");
+		var manager = Make.Add<ModeSelectManager>("Manager", root);
+		manager.window = Make.Window("ModeWindow", root);
+		manager.defaultButtons = Make.Node("Buttons", manager.window.window);
+		manager.stageButton = Make.Touch(Make.Button("Stage", manager.defaultButtons, "bt_stage"), null, null, null, "StageSelect000");
+		Make.Touch(Make.Button("Cage", manager.defaultButtons, "bt_cage"), null, null, null, "Cage");
+		Make.Touch(Make.Button("Back", root, "bt_back"), null, null, null, "Title");
+	}
+}
