@@ -29,9 +29,10 @@ public static class Host
 		for (int i = 0; i < 900 && Loading(); i++) Engine.Frame();
 	}
 
+	/// A scene load is under way, or the scene loader still shows its loading object (it fades the new scene in).
 	static bool Loading()
 	{
-		return Engine.LoadPending;
+		return Engine.LoadPending || (SceneManager2.instance != null && SceneManager2.instance.loading.activeSelf);
 	}
 
 	/// Carries out one typed command; returns what to print.

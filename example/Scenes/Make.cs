@@ -38,4 +38,33 @@ public static class Make
 		button.AddComponent<BoxCollider>();
 		return button;
 	}
+
+	/// A button whose TouchMessage sends the method (with its text parameter) to the target, and/or loads a scene.
+	public static TouchMessage Touch(GameObject button, GameObject target, string methodName, string param = null, string nextSceneName = null)
+	{
+		var touch = button.GetComponent<TouchMessage>() ?? button.AddComponent<TouchMessage>();
+		if (target != null)
+			touch.sendObjects.Add(new CountDown.SendObject { sendObject = target, methodName = methodName, stringParam = param });
+		if (nextSceneName != null)
+			touch.nextSceneName = nextSceneName;
+		return touch;
+	}
+
+	/// Sets a field that the scene holds but the class keeps private ([SerializeField]).
+	public static void Set(object component, string field, object value)
+	{
+		component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+			.SetValue(component, value);
+	}
+
+	/// A closed popup: the window (its content goes under .window) over a dark filter; a button named Close closes it.
+	public static MessageWindow Window(string name, GameObject parent)
+	{
+		var go = Node(name, parent, false);
+		var window = go.AddComponent<MessageWindow>();
+		window.fillter = Sprite("Filter", go, "filter").gameObject;
+		window.window = Node("Window", go);
+		Touch(Button("Close", window.window, "bt_close"), go, "Close");
+		return window;
+	}
 }

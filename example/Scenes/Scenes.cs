@@ -5,5 +5,7 @@ public static class Scenes
 {
 	public static void Register()
 	{
+		Engine.RegisterScene("Start", Start.Build);
+		Engine.RegisterScene("Title", Title.Build);
 	}
 }
