@@ -1,0 +1,112 @@
+// The jobs of the start: the game started as the player starts it (Start scene, then Title), on a fresh data folder.
+using System;
+using System.IO;
+using Microsoft.Data.Sqlite;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : GameTest
+{
+	static SaveData.Data Data { get { return SaveData.instance.data; } }
+
+	/// Starts the program anew (a new process: no device id known yet) on a data folder.
+	static void Start(string dataDir, string serverDir = null)
+	{
+		Global.deviceId = null;
+		Global.country = null;
+		Host.Start(dataDir, serverDir);
+	}
+
+	/// The player leaves the game (the engine saves what it saves on quit) and starts it again.
+	void Restart()
+	{
+		Engine.Quit();
+		Start(DataDir);
+	}
+
+	[Fact]
+	public void HeartsRefillEvery1800SecondsUpToTheCapAlsoWhileClosed()
+	{
+		Start(DataDir);
+		Data.chancePoint = 1;
+		Data.addChanceTimer = 1800f;
+		Engine.Seconds(1799);
+		Assert.Equal(1, Data.chancePoint);
+		Engine.Seconds(2);
+		Assert.Equal(2, Data.chancePoint);
+
+		Data.logoutTime = DateTime.Now.AddHours(-10).Ticks;
+		Restart();
+		Assert.Equal(5, Data.chancePoint);
+	}
+
+	[Fact]
+	public void ProgressSavedOnPauseComesBackOnAFirstStartOfTheSamePhone()
+	{
+		string server = Path.Combine(DataDir, "server"), reinstalled = Path.Combine(DataDir, "reinstalled");
+		Start(Path.Combine(DataDir, "phone"), server);
+		Data.stageStars.AddRange(new[] { 3, 2, 1 });
+		Data.diamondPoint = 7;
+		Engine.Pause(true);
+
+		Directory.CreateDirectory(reinstalled);
+		File.Copy(Path.Combine(DataDir, "phone", "device_id"), Path.Combine(reinstalled, "device_id"));
+		Start(reinstalled, server);
+		Assert.Equal(new[] { 3, 2, 1 }, Data.stageStars);
+		Assert.Equal(7, Data.diamondPoint);
+	}
+
+	[Fact]
+	public void TapjoyMessageShowsTheJewelsUntilClosed()
+	{
+		Start(DataDir);
+		MainManager.instance.OpenTapJoyMessage(5);
+		Assert.Contains("TapJoyWindow/Window/Message \"x5\"", Host.Screen());
+		Assert.DoesNotContain("TapJoyWindow", Host.Command("tap TapJoyWindow/Window/Close"));
+	}
+
+	[Fact]
+	public void MusicAndSoundsFollowTheMuteFlags()
+	{
+		Start(DataDir);
+		Assert.True(MainManager.instance.bgmList[(int)MainManager.BgmType.BgmMap].isPlaying);
+
+		Data.muteFlag = true;
+		Data.muteSEFlag = true;
+		Restart();
+		MainManager.instance.PlaySound(MainManager.SoundType.TouchSound);
+		Assert.False(MainManager.instance.bgmList[(int)MainManager.BgmType.BgmMap].isPlaying);
+		Assert.False(MainManager.instance.soundList[(int)MainManager.SoundType.TouchSound].isPlaying);
+	}
+
+	[Fact]
+	public void EscapeOnTitleOpensTheExitDialogAndPositiveQuitsSaving()
+	{
+		Start(DataDir);
+		Data.stageStars.Add(3);
+		Assert.Contains("ExitDialog/Window/Positive", Host.Command("key Escape"));
+		Host.Command("tap Positive");
+		Assert.True(Engine.HasQuit);
+		Assert.Contains("\"user_achieve\":\"3\"", File.ReadAllText(Path.Combine(DataDir, "server.json")));
+		Assert.Contains("<stageStars>", File.ReadAllText(Path.Combine(DataDir, "SaveData.xml")));
+	}
+
+	[Fact]
+	public void TitleMigratesTheOldAppsStagesOnce()
+	{
+		using (var old = new SqliteConnection("Data Source=" + Path.Combine(DataDir, "old.db") + ";Pooling=False"))
+		{
+			old.Open();
+			var command = old.CreateCommand();
+			command.CommandText = "CREATE TABLE Tbl_Stage (stage_no INTEGER); INSERT INTO Tbl_Stage VALUES (4)";
+			command.ExecuteNonQuery();
+		}
+		Start(DataDir);
+		Assert.Contains("Title/Start [bt_start]", Host.Screen());
+		Assert.Equal(new[] { 2, 2, 2 }, Data.stageStars);
+
+		Data.stageStars[0] = 3;
+		Restart();
+		Assert.Equal(new[] { 3, 2, 2 }, Data.stageStars);
+	}
+}
