@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// A popup: opening shows the window (and its dark filter) on this object; closing hides them and then runs the
-/// close callbacks. autoCloseTime, when set, closes it again after that many seconds.
+/// A popup: opening shows the window (and its dark filter) on this object with the dialog sound; closing hides them
+/// and then runs the close callbacks. autoCloseTime, when set, closes it again after that many seconds.
 /// </summary>
 public class MessageWindow : MonoBehaviour
 {
@@ -48,6 +48,8 @@ public class MessageWindow : MonoBehaviour
 			fillter.SetActive(true);
 		if (window != null)
 			window.SetActive(true);
+		if (MainManager.instance != null)
+			MainManager.instance.PlaySound(MainManager.SoundType.Dialog);
 		for (int i = 0; i < openFinishMethodList.Count; i++)
 			openFinishMethodList[i].Send();
 	}

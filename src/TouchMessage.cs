@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// A button: a tap sends each message to its object, then loads nextSceneName through the persistent loader.
-/// onClickFlag off makes the tap do nothing.
+/// A button: a tap plays the touch sound, sends each message to its object, then loads nextSceneName through the
+/// persistent loader. onClickFlag off makes the tap do nothing.
 /// </summary>
 public class TouchMessage : MonoBehaviour
 {
@@ -15,6 +15,8 @@ public class TouchMessage : MonoBehaviour
 	{
 		if (!onClickFlag)
 			return;
+		if (MainManager.instance != null)
+			MainManager.instance.PlaySound(MainManager.SoundType.TouchSound);
 		for (int i = 0; i < sendObjects.Count; i++)
 		{
 			if (sendObjects[i].sendObject != null)
