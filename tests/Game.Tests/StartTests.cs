@@ -109,4 +109,39 @@ public class StartTests : GameTest
 		Restart();
 		Assert.Equal(new[] { 3, 2, 2 }, Data.stageStars);
 	}
+
+	[Fact]
+	public void ItemsAreBoughtWithJewelsOrCoinsAndJewelsOnlyInTheStore()
+	{
+		Start(DataDir);
+		var title = Host.Find("Title");
+		MessageWindow jewelShop = Make.Window("JewelShop", title), coinShop = Make.Window("CoinShop", title);
+		var buy = BuyWindow.Build(title, jewelShop, coinShop);
+		BuyWindow.Button("Hearts", title, BuyDiamondButton.ItemType.Heart, buy);
+		BuyWindow.Button("Dog", title, BuyDiamondWindow.GetItemType(BuyDiamondWindow.Category.Cat), buy);
+		var store = Make.Button("Jewels", title).AddComponent<Cross.Android.BillingControllerCustom>();
+		store.target = buy.gameObject;
+		store.successMethodName = "BuySuccessDiamond";
+		Data.chancePoint = 0;
+		Data.diamondPoint = 10;
+		Data.coinNum = 1000;
+
+		Host.Command("tap Hearts");
+		Host.Command("tap Buy");
+		Assert.Equal((5, 0), (Data.chancePoint, Data.diamondPoint));
+		Host.Command("tap Hearts");
+		Assert.Contains("JewelShop/Window", Host.Command("tap Buy"));
+		Assert.Equal(5, Data.chancePoint);
+
+		Host.Command("tap Dog");
+		Host.Command("tap Buy");
+		Assert.Equal(0, Data.coinNum);
+		Assert.Single(SaveData.instance.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Cat, BuyDiamondButton.itemList[(int)BuyDiamondWindow.GetItemType(BuyDiamondWindow.Category.Cat)].addNum));
+
+		Host.Command("tap Jewels");
+		Assert.Equal(0, Data.diamondPoint);
+		Cross.Android.BillingControllerCustom.Store = product => true;
+		Host.Command("tap Jewels");
+		Assert.Equal(DiamondShop.diamondInfoList[0].num, Data.diamondPoint);
+	}
 }

@@ -1,21 +1,21 @@
-// The buy window that BuyDiamondButtons open (BuyDiamondWindow: the item, its price, Buy), and the bar at the top of a
-// scene (Header: level, jewels, coins, and the level window of CheckLevel). A button opens the window with
-// BuyDiamondButton.OpenBuyWindow; Buy opens the jewel or coin shop when the player lacks them.
+// The buy window that BuyDiamondButtons open (BuyDiamondWindow, always active, so it also takes the store's answer for
+// jewels: BuySuccessDiamond; its popup shows the item, its price and Buy, which opens the jewel or coin shop when the
+// player lacks them), and the bar at the top of a scene (Header: level, jewels, coins, the level window of CheckLevel).
 using UnityEngine;
 
 public static class BuyWindow
 {
 	public static BuyDiamondWindow Build(GameObject parent, MessageWindow diamondShopWindow, MessageWindow coinShopWindow)
 	{
-		var window = Make.Window("BuyWindow", parent);
-		var buy = window.gameObject.AddComponent<BuyDiamondWindow>();
+		var buy = Make.Add<BuyDiamondWindow>("BuyWindow", parent);
+		var window = Make.Window("Window", buy.gameObject);
 		buy.window = window;
 		buy.itemSprite = Make.Sprite("Item", window.window);
 		buy.titleLabel = Make.Label("Title", window.window);
 		buy.descriptionLabel = Make.Label("Description", window.window);
 		buy.addNumLabel = Make.Label("Num", window.window);
 		buy.priceLabel = Make.Label("Price", window.window);
-		Make.Touch(Make.Button("Buy", window.window, "bt_buy"), window.gameObject, "Buy");
+		Make.Touch(Make.Button("Buy", window.window, "bt_buy"), buy.gameObject, "Buy");
 		buy.diamondShopWindow = diamondShopWindow;
 		buy.coinShopWindow = coinShopWindow;
 		return buy;
