@@ -5,6 +5,8 @@ public static class Scenes
 {
 	public static void Register()
 	{
+		Engine.RegisterScene("Start", Start.Build);
+		Engine.RegisterScene("Title", Title.Build);
 		Engine.RegisterScene("ModeSelect", ModeSelect.Build);
 		Engine.RegisterScene("StageSelect000", StageSelect000.Build);
 		StageMaps.Register();
