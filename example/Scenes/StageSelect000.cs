@@ -19,15 +19,16 @@ public static class StageSelect000
 		manager.animeFilter = Make.Sprite("AnimeFilter", root, "filter").gameObject;
 		manager.animeFilter.SetActive(false);
 
-		// The header: the star total, the jewels reserved by the ready window and the hearts.
-		var header = Make.Add<Header>("Header", root);
-		Make.Set(manager, "header", header);
+		// The header (level, jewels less those the ready window reserves, coins), the star total and the hearts; the
+		// buy window sells hearts and items for jewels.
+		manager.diamondShopWindow = Make.Window("DiamondShopWindow", root);
+		var buy = BuyWindow.Build(root, manager.diamondShopWindow, Make.Window("CoinShopWindow", root));
+		manager.diamondItemInfoWindow = buy;
+		Make.Set(manager, "header", BuyWindow.Header(root));
 		manager.rankingStarSprite = Make.Sprite("StarTotal", root, "icon_star");
 		manager.stageStarNum = Make.Label("Stars", manager.rankingStarSprite.gameObject);
 		manager.heart = BuildHeart(root, manager.animeFilter);
-		manager.lifePointBuyButton = Make.Button("LifeBuy", root, "bt_plus").AddComponent<BuyDiamondButton>();
-		manager.lifePointBuyButton.itemType = BuyDiamondButton.ItemType.Heart;
-		Make.Touch(manager.lifePointBuyButton.gameObject, go, "OpenLifePointBuyWindow");
+		manager.lifePointBuyButton = BuyWindow.Button("LifeBuy", root, BuyDiamondButton.ItemType.Heart, buy);
 
 		// The world buttons: each sets the world, then the screen loads again with its map.
 		manager.nextWorldButton = WorldButton("NextWorld", root, go, "SetNextWorld");
@@ -48,10 +49,7 @@ public static class StageSelect000
 		Make.Touch(Make.Button("Back", root, "bt_back"), null, null, null, "Title");
 		manager.tapJoyObject = Make.Button("TapJoy", root, "bt_tapjoy");
 
-		manager.diamondShopWindow = Make.Window("DiamondShopWindow", root);
-		manager.diamondItemInfoWindow = Make.Node("DiamondItemInfoWindow", root, false).AddComponent<BuyDiamondWindow>();
-
-		BuildReadyWindow(manager, root);
+		BuildReadyWindow(manager, root, buy);
 		BuildPlayLockWindow(manager, root);
 		manager.playLockTextWindow = Make.Window("PlayLockTextWindow", root);
 		manager.playLockTextWindow.textMesh = Make.Label("Text", manager.playLockTextWindow.window);
@@ -66,8 +64,8 @@ public static class StageSelect000
 		BuildUserStages(manager, root);
 
 		Make.Set(manager, "readyWindowList", new List<GameObject> {
-			manager.readyWindow.window, manager.playLockWindow.window, manager.battleWindow.window,
-			manager.noLifeWindow.noLifeWindow.window, manager.unlockManager.unlockWindow.window });
+			manager.readyWindow.gameObject, manager.playLockWindow.gameObject, manager.battleWindow.gameObject,
+			manager.noLifeWindow.noLifeWindow.gameObject, manager.unlockManager.unlockWindow.gameObject });
 	}
 
 	static GameObject WorldButton(string name, GameObject parent, GameObject manager, string method)
@@ -93,7 +91,7 @@ public static class StageSelect000
 
 	/// The ready window: the stage, its stars, the three items (Big, Barrier, Lazer), the treasure and Play under its
 	/// lock.
-	static void BuildReadyWindow(StageSelectManager manager, GameObject root)
+	static void BuildReadyWindow(StageSelectManager manager, GameObject root, BuyDiamondWindow buy)
 	{
 		var go = manager.gameObject;
 		var ready = Make.Window("ReadyWindow", root);
@@ -108,9 +106,9 @@ public static class StageSelect000
 			stars.Add(Make.Sprite("Star" + i, window));
 		Make.Set(manager, "readyStars", stars);
 		Make.Set(manager, "itemSelectLabel", Make.Label("ChooseItems", window));
-		manager.jokerDeck = Item("Lazer", window, go, BuyDiamondButton.ItemType.Lazer, "skill_3");
-		manager.jokerItem = Item("Barrier", window, go, BuyDiamondButton.ItemType.Barrier, "skill_1");
-		manager.timerItem = Item("Big", window, go, BuyDiamondButton.ItemType.Big, "skill_2");
+		manager.jokerDeck = Item("Lazer", window, go, BuyDiamondButton.ItemType.Lazer, "skill_3", buy);
+		manager.jokerItem = Item("Barrier", window, go, BuyDiamondButton.ItemType.Barrier, "skill_1", buy);
+		manager.timerItem = Item("Big", window, go, BuyDiamondButton.ItemType.Big, "skill_2", buy);
 		manager.itemHelpLabel = Make.Label("ItemHelp", window);
 
 		manager.treasureWindow = Make.Node("Treasure", window);
@@ -123,7 +121,8 @@ public static class StageSelect000
 		manager.playButtonCollider = manager.playButton.GetComponent<BoxCollider>();
 		Make.Touch(manager.playButton, go, "Play");
 
-		// The lock over Play: Unlock opens the lock window; when the lock opens, the lock shrinks away.
+		// The lock over Play: Unlock opens the lock window (shows it, then opens it); when the lock opens, the lock
+		// shrinks away.
 		manager.playLock = Make.Node("PlayLock", window);
 		manager.playLockCollider = manager.playLock.AddComponent<BoxCollider>();
 		manager.playLockSprite = Make.Sprite("Lock", manager.playLock, "icon_lock");
@@ -133,11 +132,13 @@ public static class StageSelect000
 		manager.buyLockStageButton = unlock.GetComponent<BoxCollider>();
 		manager.playLock.SetActive(false);
 		manager.playLockWindow = Make.Window("PlayLockWindow", root);
+		unlock.AddComponent<UIButtonActivate>().target = manager.playLockWindow.gameObject;
 		Make.Touch(unlock, manager.playLockWindow.gameObject, "Open");
 	}
 
-	/// An item slot: a tap ticks or unticks the item; the slot shows its stock, its check and its lock.
-	static StageItem Item(string name, GameObject parent, GameObject manager, BuyDiamondButton.ItemType type, string sprite)
+	/// An item slot: a tap ticks or unticks the item; the slot shows its stock, its check and its lock; its buy
+	/// button (BuyLazer, BuyBarrier, BuyBig) buys more.
+	static StageItem Item(string name, GameObject parent, GameObject manager, BuyDiamondButton.ItemType type, string sprite, BuyDiamondWindow buy)
 	{
 		var item = Make.Button(name, parent).AddComponent<StageItem>();
 		Make.Touch(item.gameObject, manager, "UseItem", name);
@@ -147,8 +148,7 @@ public static class StageSelect000
 		item.checkSprite.gameObject.SetActive(false);
 		item.lockSprite = Make.Sprite("Lock", item.gameObject, "icon_lock");
 		item.lockSprite.gameObject.SetActive(false);
-		item.buyButton = Make.Node("Buy", item.gameObject).AddComponent<BuyDiamondButton>();
-		item.buyButton.itemType = type;
+		item.buyButton = BuyWindow.Button("Buy" + name, item.gameObject, type, buy);
 		return item;
 	}
 
@@ -221,7 +221,7 @@ public static class StageSelect000
 	static void BuildUserStages(StageSelectManager manager, GameObject root)
 	{
 		var window = Make.Window("UserStageWindow", root);
-		Make.Touch(Make.Button("UserStages", root, "bt_user_stage"), window.gameObject, "Open");
+		Make.Button("UserStages", root, "bt_user_stage").AddComponent<UIButtonActivate>().target = window.gameObject;
 		var list = Make.Add<UserStageList>("List", window.window);
 		var item = Make.Node("UserStage");
 		var userStage = item.AddComponent<UserStage>();

@@ -57,7 +57,7 @@ public static class VideoPoker
 		manager.cardManager = cards;
 		for (int i = 1; i <= 5; i++)
 		{
-			var card = Make.Button("Card" + i, manager.cards, "card_back");
+			var card = Make.Button("Card" + i, manager.cards, "card");
 			cards.cardTexts.Add(card.AddComponent<TextMesh>());
 			Make.Touch(card, manager.cards, "ChangeCard", i.ToString());
 			var hold = Make.Label("Hold", card, "HOLD").gameObject;

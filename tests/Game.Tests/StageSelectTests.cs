@@ -1,0 +1,288 @@
+// The jobs of the mode select and the stage select map, run from the Title screen as the player runs them, and the
+// rules they rest on: which items a stage offers, and how a locked stage opens.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StageSelectTests : GameTest
+{
+	static SaveData.Data Data { get { return SaveData.instance.data; } }
+
+	/// The program started anew (a new process: no world or stage chosen yet), on the Title screen.
+	void Start()
+	{
+		Global.deviceId = null;
+		Global.country = null;
+		WorldManager.worldMode = WorldManager.Mode.Normal;
+		WorldManager.SetWorldNumber(-1);
+		StageSelectManager.firstFlag = StageSelectManager.difficultFirstFlag = StageSelectManager.eventFirstFlag = true;
+		StageMapManager.autoNextStageOpen = false;
+		Host.Start(DataDir);
+	}
+
+	static string Tap(string name)
+	{
+		return Host.Command("tap " + name);
+	}
+
+	/// The stage select with this many stages played, each with these stars (the notice of the first visit closed).
+	void StageSelect(int stages, int stars = 1)
+	{
+		Start();
+		Data.stageStars.AddRange(Enumerable.Repeat(stars, stages));
+		Tap("Stage");
+		Tap("UnlockWindow/Window/OK");
+	}
+
+	[Fact]
+	public void ModeSelectOpensItsWindowWhoseStageButtonLeadsToTheStageSelect()
+	{
+		Start();
+		Assert.Contains("ModeWindow/Window/Buttons/Stage", Tap("Start"));
+		Tap("Stage");
+		Assert.Equal("StageSelect000", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void WorldsTurnPageByPageAndTheStarTotalFollowsTheMode()
+	{
+		StageSelect(25, 3);
+		string screen = Host.Screen();
+		Assert.Contains("StageMap/Icon1/Number \"21\"", screen);
+		Assert.Contains("StageMap/Icon10/Number \"30\"", screen);
+		Assert.DoesNotContain("Icon11", screen);
+		Assert.Contains("StarTotal/Stars \"75\"", screen);
+		Assert.DoesNotContain("NextWorld", screen);
+
+		screen = Tap("PrevWorld");
+		Assert.Contains("StageMap/Icon1/Number \"1\"", screen);
+		Assert.Contains("NextWorld", screen);
+		screen = Tap("Difficult");
+		Assert.Contains("StageMap/Background [map_difficult_1]", screen);
+		Assert.Contains("StarTotal/Stars \"0\"", screen);
+		Assert.Equal(Color.magenta, Host.Find("StarTotal").GetComponent<UISprite>().color);
+		screen = Tap("Sunday");
+		Assert.Equal(WorldManager.Mode.Saturday_Sunday, WorldManager.worldMode);
+		Assert.DoesNotContain("StageMap", screen);
+	}
+
+	[Fact]
+	public void ReadyWindowReservesJewelsForAnItemOutOfStockAndPlaySpendsThemOnTheWayToTheStage()
+	{
+		StageSelect(2, 2);
+		Data.diamondPoint = 10;
+		string screen = Tap("Icon2");
+		Assert.Contains("ReadyWindow/Window/Stage \"STAGE:2\"", screen);
+		Assert.Contains("Star2 [result_star_1]", screen);
+		Assert.Contains("Star3 [result_star_2]", screen);
+		Assert.Contains("Big/Num \"x0\"", screen);
+		Assert.Contains("Barrier/Lock", screen);
+
+		Assert.Contains("Big/Check", Tap("Big"));
+		Assert.Contains("Header/Jewel \"7\"", Host.Command("wait 1"));
+		Assert.Equal(10, Data.diamondPoint);
+		Tap("Play");
+		Assert.Equal((7, 1), (Data.diamondPoint, Data.bigItem));
+		Host.Command("wait 3");
+		Assert.Equal("NewStage", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void WithoutHeartsPlayOpensTheHeartShopWhereJewelsBuyThem()
+	{
+		StageSelect(0);
+		Data.chancePoint = 0;
+		Data.diamondPoint = 10;
+		Tap("Icon1");
+		Assert.Contains("BuyWindow/Window/Window/Buy", Tap("Play"));
+		Tap("BuyWindow/Window/Window/Buy");
+		Assert.Equal((5, 0), (Data.chancePoint, Data.diamondPoint));
+		Assert.Equal("StageSelect000", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void NoLifeWindowOpensWithoutHeartsAndItsLifeButtonSellsThem()
+	{
+		Start();
+		MainManager.instance.adList = new MainManager.AdList { adList = new[] { new MainManager.AdList.Ad { id = 22, percentage = 100 } } };
+		Data.chancePoint = 0;
+		Data.diamondPoint = 10;
+		Assert.Contains("NoLifeWindow/Window/Life", Tap("Stage"));
+		Tap("Life");
+		Tap("BuyWindow/Window/Window/Buy");
+		Assert.Equal(5, Data.chancePoint);
+	}
+
+	[Fact]
+	public void ItemsOpenAtStages3And6And9()
+	{
+		StageSelect(0);
+		Data.diamondPoint = 100;
+		foreach (var (played, item, locked) in new[] { (1, "Big", true), (2, "Big", false), (4, "Barrier", true), (5, "Barrier", false), (7, "Lazer", true), (8, "Lazer", false) })
+		{
+			Data.stageStars = Enumerable.Repeat(1, played).ToList();
+			Tap("ReadyWindow/Window/Close");
+			string screen = Tap("Icon1");
+			Assert.Equal(locked, screen.Contains(item + "/Lock"));
+			Assert.Equal(!locked, Tap(item).Contains(item + "/Check"));
+			if (!locked) Tap(item);
+		}
+	}
+
+	[Fact]
+	public void LockedStageOpensForTenJewels()
+	{
+		StageSelect(20);
+		Data.diamondPoint = 10;
+		string screen = Tap("Icon1");
+		Assert.Contains("STAGE:21", screen);
+		Assert.Contains("PlayLock/Lock", screen);
+		Assert.StartsWith("not tappable", Tap("Play"));
+		Assert.Contains("PlayLockWindow/Window/Ways/UnlockJewel/Value \"x10\"", Tap("Unlock"));
+
+		Tap("UnlockJewel");
+		Host.Command("wait 2");
+		Assert.Equal((31, 0), (Data.playLockStage, Data.diamondPoint));
+		Assert.DoesNotContain("PlayLock/", Host.Screen());
+		Assert.DoesNotContain("not tappable", Tap("Play"));
+	}
+
+	[Fact]
+	public void PlayLockHoldsFromStage21InNormalModeOnly()
+	{
+		StageSelect(20);
+		Assert.Contains("PlayLock/Lock", Tap("Icon1"));
+		Tap("ReadyWindow/Window/Close");
+		Tap("PrevWorld");
+		Assert.DoesNotContain("PlayLock/Lock", Tap("Icon20"));
+		Tap("ReadyWindow/Window/Close");
+		Tap("Difficult");
+		Assert.DoesNotContain("PlayLock/Lock", Tap("Icon1"));
+	}
+
+	/// Opens the ready window of stage 21 anew, its lock window, and taps one way of opening the lock.
+	static string Unlock(string way)
+	{
+		Tap("PlayLockTextWindow/Window/Close");
+		Tap("PlayLockWindow/Window/Close");
+		Tap("ReadyWindow/Window/Close");
+		Tap("Icon1");
+		Tap("Unlock");
+		return Tap(way);
+	}
+
+	[Fact]
+	public void LockOpensWithTwoStarsAStageOfTheTenStagesBefore()
+	{
+		StageSelect(20);
+		Data.stageStars[9] = 3;
+		for (int i = 10; i < 19; i++) Data.stageStars[i] = 2;
+		Assert.Contains("UnlockStar/Value \"19/20\"", Unlock("UnlockStar"));
+		Assert.Contains("★が足りないよ！", Host.Screen());
+		Data.stageStars[19] = 2;
+		Unlock("UnlockStar");
+		Assert.Equal(31, Data.playLockStage);
+	}
+
+	[Fact]
+	public void LockOpensWithThePokerRoundsOfTheTable()
+	{
+		StageSelect(20);
+		Data.battleNum = 14;
+		Assert.Contains("ポーカー回数が足りないよ！", Unlock("UnlockPoker"));
+		Data.battleNum = 15;
+		Unlock("UnlockPoker");
+		Assert.Equal((31, 1), (Data.playLockStage, Data.unlockBattle));
+	}
+
+	[Fact]
+	public void LockOpensByTimeOnceTheTimerStartedAtItsFirstLookRunsOut()
+	{
+		StageSelect(20);
+		Assert.Contains("もう少し待ってね！", Unlock("UnlockTime"));
+		Assert.InRange(Data.playLockTimer, 3 * 60 * 60f - 60, 3 * 60 * 60f);
+		Data.playLockTimer = 1;
+		Host.Command("wait 1.1");
+		Unlock("UnlockTime");
+		Assert.Equal(31, Data.playLockStage);
+	}
+
+	[Fact]
+	public void LockOpensWithTenJewelsWhileNineOpenTheJewelShop()
+	{
+		StageSelect(20);
+		Data.diamondPoint = 9;
+		Assert.Contains("DiamondShopWindow/Window", Unlock("UnlockJewel"));
+		Assert.Equal(21, Data.playLockStage);
+		Data.diamondPoint = 10;
+		Unlock("UnlockJewel");
+		Assert.Equal((31, 0), (Data.playLockStage, Data.diamondPoint));
+	}
+
+	[Fact]
+	public void PokerTablesSetTheBetUnitAndBattleLeavesTheLoaderStuck()
+	{
+		StageSelect(0);
+		Data.coinNum = 1000;
+		Tap("Poker");
+		Tap("Poker3");
+		Assert.Equal("VideoPoker", Application.loadedLevelName);
+		Assert.Contains("VideoPoker/BetCoin \"100\"", Tap("Bet"));
+
+		Tap("Title");
+		Tap("Poker");
+		Assert.Contains("SceneManager/Loading", Tap("Battle"));
+		Tap("Poker1");
+		Assert.Equal("StageSelect000", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void AStagePostedByAnotherPlayerOpensTheReadyWindowInCreateMode()
+	{
+		string error;
+		GameServer.Server.Answer(ObveZa.MonoBehaviour.WWW.Json.URL.InsertPostingStage,
+			new Dictionary<string, string> { ["device_id"] = "other", ["stage_data"] = "\"2\",\n\"1\",\n\"240\",\n\"300\",\n\"1h\",\n" }, out error);
+		StageSelect(2);
+		Tap("UserStages");
+		string screen = Host.Screen();
+		Assert.Contains("UserStage1/Block(Clone) [block_1]", screen);
+		Assert.Contains("UserStage1/Block(Clone) [block_h]", screen);
+		screen = Tap("UserStage1/Open");
+		Assert.Contains("ReadyWindow/Window/Stage \"CREATE:\"", screen);
+		Assert.True(NewStageModeManager.CreateFlag);
+		Assert.Equal("1", NewStageModeManager.Psid);
+	}
+
+	[Fact]
+	public void CreateButtonLeadsToTheStageEditor()
+	{
+		Start();
+		Data.stageStars.Add(1);
+		Assert.Contains("UnlockWindow/Window/Item [bt_create]", Tap("Stage"));
+		Tap("Create");
+		Assert.Equal("CreateStage", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void FirstClearsOfStages2And3And6And9AnnounceWhatTheyOpen()
+	{
+		foreach (var (stage, text, item) in new[] { (2, "ステージ作成とユーザーステージの\\nプレイが開放されました！", ""), (3, "バドル巨大化", "Big"), (6, "バリア", "Barrier"), (9, "レーザー", "Lazer") })
+		{
+			Start();
+			PlayerPrefs.SetInt("StageCreateFirst", 1);
+			Data.stageStars = Enumerable.Repeat(1, stage - 1).ToList();
+			StageMapManager.SetNextStageMotion();
+			Tap("Stage");
+			string screen = Host.Command("wait 1");
+			Assert.Contains("UnlockWindow/Window/Name \"" + text + "\"", screen);
+			Assert.Contains("ReadyWindow/Window/Stage \"STAGE:" + stage + "\"", screen);
+			if (item != "")
+				Assert.Contains(item + "/Check", screen);
+			else
+				Assert.Contains("Create/CreateArrow", screen);
+			Engine.Quit();
+		}
+		Assert.Equal((1, 1, 1), (Data.bigItem, Data.barrierItem, Data.lazerItem));
+	}
+}
