@@ -60,20 +60,20 @@ namespace GameServer
 				case "user/insertUserFBInvitation": body = Invite(request); break;
 				case "line/sendMessage": body = SendLineMessage(request); break;
 				case "user/existUserStatus": body = new JsonObject { ["existUser"] = false, ["eof"] = true }; break;
-				case "user/loadAdStatus": body = EmptyList("adList"); break;
+				case "user/loadAdStatus": body = new JsonObject { ["adList"] = state["adList"] == null ? new JsonArray() : state["adList"].DeepClone() }; break;
 				case "user/loadIncentiveFlgResource": body = EmptyList("incentive_list"); break;
 				case "referrer/loadAdReferrerType": body = EmptyList("referrerTypeList"); break;
 				case "user/loadProductInfo": body = new JsonObject { ["productList"] = new JsonArray(), ["othersList"] = new JsonArray(), ["coinList"] = new JsonArray() }; break;
-				case "user/get_appli_list": body = EmptyList("app_list"); break;
-				case "user/check_new_status": body = new JsonObject { ["status"] = true, ["list_size"] = 0 }; break;
-				case "user/submit_reward_all": body = EmptyList("reward_list"); break;
+				case "user/get_appli_list": body = LoadPartnerApps(request); break;
+				case "user/check_new_status": body = CheckPartnerApps(request); break;
+				case "user/submit_reward_all": body = RewardAll(request); break;
+				case "user/submit_reward": body = Reward(request); break;
 				case "history/insertUserAction":
 				case "history/insertUserAction_2":
 				case "history/insertUserAction2_2":
 				case "history/insertUserItems":
 				case "user/updatePostingStage":
 				case "user/insertPostingStage":
-				case "user/submit_reward":
 					body = new JsonObject(); break;
 				default:
 					error = "404 Not Found";
@@ -515,6 +515,82 @@ namespace GameServer
 				request.Users[deviceId] = user;
 			}
 			return new JsonObject { ["isComplete"] = errorCode == 0, ["errorCode"] = errorCode, ["eof"] = true };
+		}
+
+		// ---------- the reward server: partner apps that give jewels once installed ----------
+		// The operator lists the partner apps in "rewardApps" (app_id, name_jp, name_en, desc_jp, desc_en,
+		// icon_path, market_url, push_type, pckg_name); a partner app's first start on a device is kept in
+		// "installs": device id to package name to the day it reported.
+
+		private static IEnumerable<JsonObject> PartnerApps(Request request)
+		{
+			return request.state["rewardApps"] == null ? Enumerable.Empty<JsonObject>() : request.state["rewardApps"].AsArray().Select(a => a.AsObject());
+		}
+
+		private static string InstallDate(Request request, JsonObject app)
+		{
+			var installs = request.state["installs"];
+			var device = installs == null ? null : installs[request["device_id"] ?? string.Empty];
+			return device == null ? null : Text(device, (string)app["pckg_name"]);
+		}
+
+		/// <summary>The partner apps installed on the device and not yet rewarded there.</summary>
+		private static List<JsonObject> Unrewarded(Request request)
+		{
+			var rewarded = request.User == null ? null : request.User["rewarded"];
+			return PartnerApps(request).Where(app => InstallDate(request, app) != null &&
+				(rewarded == null || !rewarded.AsArray().Any(id => (int)id == (int)app["app_id"]))).ToList();
+		}
+
+		private static JsonObject LoadPartnerApps(Request request)
+		{
+			var list = new JsonArray();
+			foreach (var app in PartnerApps(request)) {
+				var entry = app.DeepClone().AsObject();
+				entry["install_date"] = InstallDate(request, app) ?? string.Empty;
+				list.Add(entry);
+			}
+			return new JsonObject { ["app_list"] = list };
+		}
+
+		private static JsonObject CheckPartnerApps(Request request)
+		{
+			return new JsonObject { ["status"] = Unrewarded(request).Count > 0, ["list_size"] = PartnerApps(request).Count() };
+		}
+
+		private static void MarkRewarded(Request request, JsonObject app)
+		{
+			if (request.User["rewarded"] == null) {
+				request.User["rewarded"] = new JsonArray();
+			}
+			request.User["rewarded"].AsArray().Add((int)app["app_id"]);
+		}
+
+		private static JsonObject RewardAll(Request request)
+		{
+			if (request.User == null) {
+				return null;
+			}
+			var list = new JsonArray();
+			foreach (var app in Unrewarded(request)) {
+				MarkRewarded(request, app);
+				list.Add(new JsonObject { ["app_id"] = (int)app["app_id"], ["push_type"] = (int)app["push_type"] });
+			}
+			return new JsonObject { ["reward_list"] = list };
+		}
+
+		/// <summary>Rewards one installed partner app, once: otherwise the request is refused.</summary>
+		private static JsonObject Reward(Request request)
+		{
+			if (request.User == null) {
+				return null;
+			}
+			var app = Unrewarded(request).FirstOrDefault(a => (string)a["pckg_name"] == request["package_name"]);
+			if (app == null) {
+				return null;
+			}
+			MarkRewarded(request, app);
+			return new JsonObject();
 		}
 
 		// ---------- Facebook invitations and LINE messages ----------
