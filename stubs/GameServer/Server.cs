@@ -60,10 +60,10 @@ namespace GameServer
 				case "user/insertUserFBInvitation": body = Invite(request); break;
 				case "line/sendMessage": body = SendLineMessage(request); break;
 				case "user/existUserStatus": body = new JsonObject { ["existUser"] = false, ["eof"] = true }; break;
-				case "user/loadAdStatus": body = new JsonObject { ["adList"] = state["adList"] == null ? new JsonArray() : state["adList"].DeepClone() }; break;
+				case "user/loadAdStatus": body = Settings(state, "adList"); break;
 				case "user/loadIncentiveFlgResource": body = EmptyList("incentive_list"); break;
 				case "referrer/loadAdReferrerType": body = EmptyList("referrerTypeList"); break;
-				case "user/loadProductInfo": body = new JsonObject { ["productList"] = new JsonArray(), ["othersList"] = new JsonArray(), ["coinList"] = new JsonArray() }; break;
+				case "user/loadProductInfo": body = Settings(state, "productList", "othersList", "coinList"); break;
 				case "user/get_appli_list": body = LoadPartnerApps(request); break;
 				case "user/check_new_status": body = CheckPartnerApps(request); break;
 				case "user/submit_reward_all": body = RewardAll(request); break;
@@ -171,6 +171,19 @@ namespace GameServer
 		private static JsonObject EmptyList(string name)
 		{
 			return new JsonObject { [name] = new JsonArray() };
+		}
+
+		/// <summary>
+		/// Lists that the operator sets in the state (the shop's products and feature switches, the ad
+		/// settings), each empty until set.
+		/// </summary>
+		private static JsonObject Settings(JsonObject state, params string[] names)
+		{
+			var body = new JsonObject();
+			foreach (var name in names) {
+				body[name] = state[name] == null ? new JsonArray() : state[name].DeepClone();
+			}
+			return body;
 		}
 
 		private static JsonObject Keep(Request request, string name)
