@@ -1,8 +1,8 @@
 /*
  * Stands in for the Android alert dialog (Cross.Android.AlertDialog). Nobody can press a native
- * button here: the button in Answer when the dialog shows (set by the host or a test; Negative
- * unless set) is pressed on a later frame, and the method named for that button is sent by name
- * to the target, with the button's label.
+ * button here: the button in Answer when the dialog shows (set by a test, or by the environment
+ * setting GAME_DIALOG: Positive, Neutral or Negative, the default) is pressed on a later frame,
+ * and the method named for that button is sent by name to the target, with the button's label.
  */
 using System;
 using UnityEngine;
@@ -30,7 +30,8 @@ namespace Cross.Android
 
 		private class State
 		{
-			public Button answer = Button.Negative;
+			public Button answer = Environment.GetEnvironmentVariable("GAME_DIALOG") == "Positive" ? Button.Positive
+				: Environment.GetEnvironmentVariable("GAME_DIALOG") == "Neutral" ? Button.Neutral : Button.Negative;
 		}
 
 		/// <summary>The button pressed on each dialog shown (host side).</summary>
