@@ -1,8 +1,9 @@
 /*
  * Stands in for the Facebook wrapper (Cross.FacebookManager, FacebookResult, FBResultCustom).
  * Login signs in the local user of this device (its id is the device id); the friends are the ones
- * the host lists in Friends (none unless it adds some); an app request reports sent to every
- * friend named; a score post is kept. Every answer comes on a later frame.
+ * the environment setting GAME_FACEBOOK_FRIENDS lists ("id:name,id:name", none unless set) and the
+ * ones a test adds to Friends; an app request reports sent to every friend named; a score post is
+ * kept. Every answer comes on a later frame.
  */
 using System;
 using System.Collections.Generic;
@@ -22,7 +23,18 @@ namespace Cross
 		{
 			public bool initialized;
 			public int score;
-			public readonly List<FacebookResult.Friend> friends = new List<FacebookResult.Friend>();
+			public readonly List<FacebookResult.Friend> friends = EnvironmentFriends();
+		}
+
+		private static List<FacebookResult.Friend> EnvironmentFriends()
+		{
+			List<FacebookResult.Friend> friends = new List<FacebookResult.Friend>();
+			foreach (string friend in (Environment.GetEnvironmentVariable("GAME_FACEBOOK_FRIENDS") ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] idName = friend.Split(new[] { ':' }, 2);
+				friends.Add(new FacebookResult.Friend { id = idName[0].Trim(), first_name = idName.Length > 1 ? idName[1].Trim() : idName[0].Trim() });
+			}
+			return friends;
 		}
 
 		private static State Current
