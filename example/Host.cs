@@ -118,6 +118,12 @@ public static class Host
 		return alpha;
 	}
 
+	/// A widget drawn see-through (a dimmed icon, a fade under way) says so.
+	static string Faded(UIWidget widget)
+	{
+		return widget.alpha < 0.99f ? "(alpha " + widget.alpha.ToString("0.##", CultureInfo.InvariantCulture) + ")" : "";
+	}
+
 	/// One line for each active object that shows something.
 	public static string Screen()
 	{
@@ -126,9 +132,9 @@ public static class Host
 		{
 			var shown = new List<string>();
 			foreach (var label in go.GetComponents<UILabel>().Where(w => w.enabled && w.alpha > 0.01f))
-				shown.Add("\"" + label.text.Replace("\n", "\\n") + "\"");
+				shown.Add("\"" + label.text.Replace("\n", "\\n") + "\"" + Faded(label));
 			foreach (var sprite in go.GetComponents<UISprite>().Where(w => w.enabled && w.alpha > 0.01f && w.spriteName != ""))
-				shown.Add("[" + sprite.spriteName + "]");
+				shown.Add("[" + sprite.spriteName + "]" + Faded(sprite));
 			foreach (var mesh in go.GetComponents<TextMesh>())
 				shown.Add("\"" + mesh.text.Replace("\n", "\\n") + "\"");
 			if (shown.Count > 0 && Alpha(go) > 0.01f) text.Append(Path(go)).Append(' ').Append(string.Join(" ", shown)).Append('\n');

@@ -114,3 +114,12 @@ public class TweenPosition : UITweener
 
 	protected override void Sample(float t) { transform.localPosition = Vector3.Lerp(from, to, t); }
 }
+
+/// Activates (or deactivates) its target when the object is tapped: how a scene opens a panel that is not active.
+public class UIButtonActivate : MonoBehaviour
+{
+	public GameObject target;
+	public bool state = true;
+
+	void OnClick() { if (target != null) target.SetActive(state); }
+}
