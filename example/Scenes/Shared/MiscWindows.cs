@@ -3,15 +3,29 @@ using UnityEngine;
 
 public static class MiscWindows
 {
+	/// Start (MainManager's persistent root): the Facebook wrapper that MainManager initializes and the friend
+	/// invitation window it holds, and the loading spinner.
+	public static void ForStart(MainManager main)
+	{
+		Make.Set(main, "facebookManager", Make.Add<Cross.FacebookManager>("FacebookManager", main.gameObject));
+		main.facebookInviteManager = SocialButtons.BuildFacebookInvite(main.gameObject);
+		MinorParts.BuildLoading(main.gameObject);
+	}
+
 	/// Title: the login bonus, the install-reward list, the Google Play Games prompt, the settings (with the device
-	/// takeover), the records and the jewel and coin shops.
+	/// takeover and the Facebook login/logout), the records and the jewel and coin shops (their
+	/// buttons animate on a tap), the banner ad and the timer face.
 	public static void ForTitle(GameObject root)
 	{
 		LoginBonusWindow.Build(root);
 		RewardListWindow.Build(root);
 		SocialButtons.BuildGooglePlayGames(root);
-		SettingWindow.Build(root);
+		SocialButtons.BuildFacebookLoginLogout(SettingWindow.Build(root).window.window);
 		RecordWindow.Build(root);
 		JewelShopWindow.Build(root);
+		MinorParts.BuildBanner(root);
+		MinorParts.BuildTimerFace(root);
+		foreach (var button in new[] { "SettingButton", "RecordButton", "JewelShopButton", "CoinShopButton" })
+			MinorParts.AddTapAnimation(root.transform.Find(button).gameObject);
 	}
 }

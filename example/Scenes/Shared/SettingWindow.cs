@@ -46,9 +46,10 @@ public static class SettingWindow
 		Make.Set(setting, "contactIDLabel", Make.Label("ContactID", body));
 
 		var change = DeviceChange(root);
-		var changeButton = Windows.Send("DeviceChangeButton", body, change.gameObject, "OpenChangeWindow");
-		setting.deviceChangeCodeTitleLabel = Make.Label("Title", changeButton);
-		setting.deviceChangeCodeDesLabel = Make.Label("Description", body);
+		setting.deviceChangeCodeTitleLabel = Make.Label("DeviceChangeTitle", body);
+		setting.deviceChangeCodeDesLabel = Make.Label("DeviceChangeDescription", body);
+		Windows.Send("IssueCodeButton", body, change.gameObject, "DeviceLoadChangeCode", null, "bt_issue_code");
+		Windows.Send("EnterCodeButton", body, change.gameObject, "OpenChangeWindow", null, "bt_enter_code");
 		return setting;
 	}
 
@@ -78,7 +79,8 @@ public static class SettingWindow
 		return nameInput;
 	}
 
-	/// The device takeover: one device issues a change code, another enters it with the invitation code.
+	/// The device takeover: one device issues a change code (shown with its invitation code in CodeWindow), another
+	/// enters both in ChangeWindow.
 	static DeviceChangeCode DeviceChange(GameObject parent)
 	{
 		var change = Make.Add<DeviceChangeCode>("DeviceChange", parent);
@@ -88,7 +90,6 @@ public static class SettingWindow
 
 		change.changeWindow = Make.Window("ChangeWindow", root);
 		var body = change.changeWindow.window;
-		Windows.Send("IssueButton", body, root, "DeviceLoadChangeCode");
 		change.invitaionDesLabelList.Add(Make.Label("InvitationTitle", body));
 		change.uiInputInvitationCode = Input("InvitationCode", body);
 		change.exampleInvitationLabel = Make.Label("InvitationExample", body);
