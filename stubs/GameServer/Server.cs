@@ -61,7 +61,7 @@ namespace GameServer
 				case "line/sendMessage": body = SendLineMessage(request); break;
 				case "user/existUserStatus": body = new JsonObject { ["existUser"] = false, ["eof"] = true }; break;
 				case "user/loadAdStatus": body = EmptyList("adList"); break;
-				case "user/loadIncentiveFlgResource": body = EmptyList("incentive_list"); break;
+				case "user/loadIncentiveFlgResource": body = LoadIncentives(request); break;
 				case "referrer/loadAdReferrerType": body = EmptyList("referrerTypeList"); break;
 				case "user/loadProductInfo": body = new JsonObject { ["productList"] = new JsonArray(), ["othersList"] = new JsonArray(), ["coinList"] = new JsonArray() }; break;
 				case "user/get_appli_list": body = EmptyList("app_list"); break;
@@ -248,6 +248,21 @@ namespace GameServer
 			}
 			body["userCats"] = cats;
 			return body;
+		}
+
+		/// <summary>
+		/// The information dialogs that the operator sets in the state (incentive_list), those of the
+		/// place asked for (disp_type: 0 title, 1 stage start, 2 stage result, 3 version check).
+		/// </summary>
+		private static JsonObject LoadIncentives(Request request)
+		{
+			var list = new JsonArray();
+			foreach (var entry in request.state["incentive_list"] as JsonArray ?? new JsonArray()) {
+				if ((int?)entry["dispType"] == request.Int("disp_type")) {
+					list.Add(entry.DeepClone());
+				}
+			}
+			return new JsonObject { ["incentive_list"] = list };
 		}
 
 		private static JsonObject CheckUtil(Request request)

@@ -57,6 +57,27 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void InformationDialogGivesItsRewardOnceForAPlayerWithProgress()
+	{
+		File.WriteAllText(Path.Combine(DataDir, "server.json"), @"{""incentive_list"": [
+			{""id"": 1, ""activeFlg"": 1, ""dispType"": 3, ""intervalType"": 46},
+			{""id"": 2, ""activeFlg"": 1, ""dispType"": 0, ""intervalType"": 0, ""isOneTimeOnly"": -1, ""incentiveType"": 4, ""incentiveVolume"": 5,
+			 ""title"": ""Rate us"", ""message"": ""Do you like it?"", ""textOk"": ""Yes"", ""textNg"": ""No"", ""url"": ""market://details""}]}");
+		Start(DataDir);
+		Assert.DoesNotContain("Rate us", Host.Screen());
+
+		Data.stageStars.Add(3);
+		Restart();
+		Assert.Contains("InformationDialog/Window/Title \"Rate us\"", Host.Screen());
+		Assert.DoesNotContain("InformationDialog", Host.Command("tap InformationDialog/Window/Positive"));
+		Assert.Equal(5, Data.diamondPoint);
+		Assert.Contains("market://details", Engine.OpenedUrls);
+
+		Restart();
+		Assert.DoesNotContain("Rate us", Host.Screen());
+	}
+
+	[Fact]
 	public void TapjoyMessageShowsTheJewelsUntilClosed()
 	{
 		Start(DataDir);
