@@ -7,5 +7,9 @@ public static class Scenes
 	{
 		Engine.RegisterScene("Start", Start.Build);
 		Engine.RegisterScene("Title", Title.Build);
+		Engine.RegisterScene("ModeSelect", ModeSelect.Build);
+		Engine.RegisterScene("StageSelect000", StageSelect000.Build);
+		StageMaps.Register();
+		Engine.RegisterScene("VideoPoker", VideoPoker.Build);
 	}
 }
