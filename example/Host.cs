@@ -45,8 +45,8 @@ public static class Host
 			{
 				case "screen": break;
 				case "tap":
-					GameObject target = Find(words[1]);
-					if (target == null) return "no active object " + words[1] + "\n";
+					GameObject target = Find(line.Trim().Substring(4).Trim());
+					if (target == null) return "no active object " + line.Trim().Substring(4).Trim() + "\n";
 					UICamera.Tap(target);
 					Settle();
 					break;

@@ -128,6 +128,7 @@ public class CageManager : MonoBehaviour
 	/// </summary>
 	void Update () 
 	{
+		MainManager.instance.updateUserOuchiInfo = !VisitManager.VisitMode;
 		UpdateCatDepth ();
 		UpdateTutorial ();
 		UpdateStrokeNumLabel ();

@@ -839,6 +839,7 @@ public class MainManager : MonoBehaviour {
         if (!LoadUserStatusFirst) {
             Service.UpdateUserStatus(success, failure, null, "1", Global.deviceId, Global.country, SaveData.instance.data.userName, SaveData.instance.data.stageStars.Count, SaveData.instance.data.playTime, goldstar, achieveAll, SaveData.instance.data.level, SaveData.instance.data.tapJoyPoints, 0, SaveData.instance.data.diamondPoint, SaveData.instance.data.coinNum, SaveData.instance.JoinNormalStageStars(), SaveData.instance.JoinEventStageStars(), SaveData.instance.JoinDifficultStageStars(), SaveData.instance.JoinUserItems(), SaveData.instance.data.pushNotificationFlag, Utility.CountryCodeSim, updateUserOuchiInfo ? SaveData.instance.oRMAccess.GetDataItemRandomOneId(ORMAccess.CategoryType.Cat, ORMAccess.UseFlagType.Cage1) : -1, updateUserOuchiInfo ? SaveData.instance.oRMAccess.GetDataItemOneId(ORMAccess.CategoryType.Bed, ORMAccess.UseFlagType.Cage1) : -1);
             UpdateCatStatus();
+            UpdateUserOuchiInfo();
         }
 	}
 

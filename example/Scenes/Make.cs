@@ -3,11 +3,12 @@ using UnityEngine;
 
 public static class Make
 {
+	/// A new object at its parent's origin, as NGUI adds a child.
 	public static GameObject Node(string name, GameObject parent = null, bool active = true)
 	{
 		var go = new GameObject(name);
 		if (parent != null)
-			go.transform.parent = parent.transform;
+			go.transform.SetParent(parent.transform, false);
 		go.SetActive(active);
 		return go;
 	}

@@ -5,5 +5,6 @@ public static class Scenes
 {
 	public static void Register()
 	{
+		Engine.RegisterScene("Cage", CageScene.Build);
 	}
 }
