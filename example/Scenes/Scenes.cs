@@ -5,6 +5,8 @@ public static class Scenes
 {
 	public static void Register()
 	{
+		Engine.RegisterScene("Start", Start.Build);
+		Engine.RegisterScene("Title", Title.Build);
 		Engine.RegisterScene("Cage", CageScene.Build);
 	}
 }
