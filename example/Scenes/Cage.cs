@@ -22,28 +22,30 @@ public static class CageScene
 
 		// Windows and buttons lie behind the camera, out of the touches' way; the dog select window's icons come forward.
 		var ui = Make.Node("UI");
-		BuildHud(cage, ui);
-		BuildSelectWindow(cage, ui);
+		var buy = BuyWindow.Build(ui, Make.Window("JewelShopWindow", ui), Make.Window("CoinShopWindow", ui));
+		BuildHud(cage, ui, buy);
+		BuildSelectWindow(cage, ui, buy);
 		BuildStatusWindow(cage, ui);
 		BuildMenu(cage, ui);
 		BuildTutorial(cage, ui);
-		BuildShop(cage, ui);
+		BuildShop(cage, ui, buy);
 		BuildVisit(cage, ui);
 		ui.transform.localPosition = new Vector3(0, 0, -5000);
 	}
 
+	/// The room, its furniture named as the house a visit shows (house, bowl, trimmer, floor, wall, window, mat, dangle).
 	static void BuildRoom(CageManager cage, Camera camera)
 	{
 		var room = Make.Add<UIPanel>("Room");
-		Furniture("Background", room.gameObject, ORMAccess.CategoryType.BackGround, Vector3.zero, true);
-		var ground = Furniture("Ground", room.gameObject, ORMAccess.CategoryType.Ground, Vector3.zero, true);
-		cage.fence = Furniture("Fence", room.gameObject, ORMAccess.CategoryType.Fence, new Vector3(0, 350, 0), false);
-		cage.bed = Furniture("Bed", room.gameObject, ORMAccess.CategoryType.Bed, new Vector3(-150, 200, 0), false, cage, new Vector3(120, 80, 1));
-		cage.pool = Furniture("Pool", room.gameObject, ORMAccess.CategoryType.Pool, new Vector3(150, 200, 0), false, cage, new Vector3(80, 60, 1));
-		cage.hurdle = Furniture("Hurdle", room.gameObject, ORMAccess.CategoryType.Hurdle, new Vector3(0, -100, 0), false, cage, new Vector3(100, 40, 1));
-		cage.toy = Furniture("Toy", room.gameObject, ORMAccess.CategoryType.Toy, new Vector3(-150, -200, 0), false, cage, new Vector3(60, 60, 1));
+		Furniture("wall", room.gameObject, ORMAccess.CategoryType.BackGround, Vector3.zero, true);
+		var ground = Furniture("floor", room.gameObject, ORMAccess.CategoryType.Ground, Vector3.zero, true);
+		cage.fence = Furniture("window", room.gameObject, ORMAccess.CategoryType.Fence, new Vector3(0, 350, 0), false);
+		cage.bed = Furniture("house", room.gameObject, ORMAccess.CategoryType.Bed, new Vector3(-150, 200, 0), false, cage, new Vector3(120, 80, 1));
+		cage.pool = Furniture("trimmer", room.gameObject, ORMAccess.CategoryType.Pool, new Vector3(150, 200, 0), false, cage, new Vector3(80, 60, 1));
+		cage.hurdle = Furniture("mat", room.gameObject, ORMAccess.CategoryType.Hurdle, new Vector3(0, -100, 0), false, cage, new Vector3(100, 40, 1));
+		cage.toy = Furniture("dangle", room.gameObject, ORMAccess.CategoryType.Toy, new Vector3(-150, -200, 0), false, cage, new Vector3(60, 60, 1));
 
-		var bowlObject = Make.Node("Bowl", room.gameObject);
+		var bowlObject = Make.Node("bowl", room.gameObject);
 		bowlObject.transform.localPosition = new Vector3(150, -200, 0);
 		var bowl = bowlObject.AddComponent<BowlManager>();
 		FurnitureParts(bowl, ORMAccess.CategoryType.Bowl, true, cage, new Vector3(60, 40, 1));
@@ -66,7 +68,7 @@ public static class CageScene
 		cat.exclamationSprite = Make.Sprite("Exclamation", cat.gameObject, "exclamation");
 		cat.exclamationSprite.alpha = 0;
 		cat.exclamationTweenPosition = cat.exclamationSprite.gameObject.AddComponent<TweenPosition>();
-		CageMake.Set(cat, "hurdleAnimator", Make.Add<Animator>("Jump", cat.gameObject));
+		Make.Set(cat, "hurdleAnimator", Make.Add<Animator>("Jump", cat.gameObject));
 		cage.catBase = cat;
 
 		var empty = Make.Add<EmptyCollision>("EmptyCollision", room.gameObject);
@@ -78,6 +80,26 @@ public static class CageScene
 		empty.stationarySpriteList = new List<UISprite> { ground.itemSprite };
 		cage.emptyCollision = empty;
 		cage.background = room.gameObject;
+	}
+
+	/// A closed popup (Make.Window); with text, the label that its text goes to.
+	static MessageWindow Popup(string name, GameObject parent, out GameObject body, bool text = true)
+	{
+		var window = Make.Window(name, parent);
+		body = window.window;
+		if (text)
+			window.textMesh = Make.Label("Text", body);
+		return window;
+	}
+
+	/// A button that sends method (with param) to target when tapped; label, when given, shows on it.
+	static GameObject ButtonTo(string name, GameObject parent, GameObject target, string method, string label = null, string param = null)
+	{
+		var button = Make.Button(name, parent);
+		Make.Touch(button, target, method, param);
+		if (label != null)
+			Make.Label("Label", button, label);
+		return button;
 	}
 
 	static FurnitureManager Furniture(string name, GameObject room, ORMAccess.CategoryType type, Vector3 position, bool always, CageManager movable = null, Vector3 size = default(Vector3))
@@ -104,59 +126,55 @@ public static class CageScene
 		furniture.stationaryMove.cageManager = movable;
 	}
 
-	static void BuildHud(CageManager cage, GameObject ui)
+	static void BuildHud(CageManager cage, GameObject ui, BuyDiamondWindow buy)
 	{
-		var select = CageMake.ButtonTo("SelectButton", ui, cage.gameObject, "OpenCatSelectWindow", "わんこ");
+		var select = ButtonTo("SelectButton", ui, cage.gameObject, "OpenCatSelectWindow", "わんこ");
 		select.GetComponent<TouchMessage>().sendObjects.Add(new CountDown.SendObject { sendObject = cage.gameObject, methodName = "SetFinger", stringParam = "1" });
-		CageMake.ButtonTo("MenuButton", ui, cage.gameObject, "OpenMenuWindow", "メニュー");
-		cage.achieveButton = CageMake.ButtonTo("AchieveButton", ui, cage.gameObject, "ShowAchievementsUI", "実績");
+		ButtonTo("MenuButton", ui, cage.gameObject, "OpenMenuWindow", "メニュー");
+		cage.achieveButton = ButtonTo("AchieveButton", ui, cage.gameObject, "ShowAchievementsUI", "実績");
 
 		var strokeNum = Make.Sprite("StrokeNum", ui, "stroke_num");
-		CageMake.Set(cage, "strokeNumSprite", strokeNum);
-		CageMake.Set(cage, "strokeNumLabel", Make.Label("Label", strokeNum.gameObject));
+		Make.Set(cage, "strokeNumSprite", strokeNum);
+		Make.Set(cage, "strokeNumLabel", Make.Label("Label", strokeNum.gameObject));
 
 		var loveMax = Make.Sprite("LoveMax", ui, "love_max");
-		CageMake.Set(cage, "loveMaxSprite", loveMax);
-		CageMake.Set(cage, "loveMaxLabel", Make.Label("Label", loveMax.gameObject));
-		CageMake.Set(cage, "loveMaxDogSprite", Make.Sprite("Dog", loveMax.gameObject));
-		CageMake.Set(cage, "loveMaxDogNameLabel", Make.Label("Name", loveMax.gameObject));
+		Make.Set(cage, "loveMaxSprite", loveMax);
+		Make.Set(cage, "loveMaxLabel", Make.Label("Label", loveMax.gameObject));
+		Make.Set(cage, "loveMaxDogSprite", Make.Sprite("Dog", loveMax.gameObject));
+		Make.Set(cage, "loveMaxDogNameLabel", Make.Label("Name", loveMax.gameObject));
 
-		cage.catOverWindow = CageMake.Window("CatOverWindow", ui, out GameObject over);
-		cage.userTiredWindow = CageMake.Window("TiredWindow", ui, out GameObject tired);
-		CageMake.ButtonTo("OkButton", tired, cage.userTiredWindow.gameObject, "Close", "OK");
-		cage.userTiredMaxWindow = CageMake.Window("TiredMaxWindow", ui, out GameObject tiredMax);
-		CageMake.ButtonTo("OkButton", tiredMax, cage.userTiredMaxWindow.gameObject, "Close", "OK");
-		var buyLife = Make.Button("BuyLifeButton", tiredMax);
-		buyLife.AddComponent<BuyDiamondButton>().itemType = (BuyDiamondButton.ItemType)1;
-		cage.buyLifeLabel = Make.Label("Label", buyLife);
+		cage.catOverWindow = Popup("CatOverWindow", ui, out GameObject over);
+		cage.userTiredWindow = Popup("TiredWindow", ui, out GameObject tired);
+		cage.userTiredMaxWindow = Popup("TiredMaxWindow", ui, out GameObject tiredMax);
+		var buyLife = BuyWindow.Button("BuyLifeButton", tiredMax, BuyDiamondButton.ItemType.Heart, buy);
+		buyLife.successMethodList.Add(new Cross.CallMethod(cage.userTiredMaxWindow.gameObject, "Close"));
+		cage.buyLifeLabel = Make.Label("Label", buyLife.gameObject);
 
 		var unlock = Make.Add<UnlockManager>("UnlockManager", ui);
-		unlock.unlockWindow = CageMake.Window("UnlockWindow", ui, out GameObject unlockBody);
+		unlock.unlockWindow = Popup("UnlockWindow", ui, out GameObject unlockBody, false);
 		unlock.unlockTitleSprite = Make.Sprite("Title", unlockBody);
 		unlock.unlockItemSprite = Make.Sprite("Item", unlockBody);
 		unlock.unlockItemName = Make.Label("Name", unlockBody);
 		unlock.unlockPowerText = Make.Label("Power", unlockBody);
-		unlock.okButton = CageMake.ButtonTo("OkButton", unlockBody, unlock.unlockWindow.gameObject, "Close", "OK");
+		unlock.okButton = ButtonTo("OkButton", unlockBody, unlock.unlockWindow.gameObject, "Close", "OK");
 		unlock.strokeButton = Make.Node("StrokeButton", unlockBody, false);
 		unlock.createArrow = Make.Node("CreateArrow", unlockBody, false);
 		cage.unlockManager = unlock;
 	}
 
-	static void BuildSelectWindow(CageManager cage, GameObject ui)
+	static void BuildSelectWindow(CageManager cage, GameObject ui, BuyDiamondWindow buy)
 	{
 		var root = Make.Add<CatSelectWindow>("CatSelect", ui);
 		cage.catSelectWindow = root;
 		root.cageManager = cage;
-		root.header = Make.Add<Header>("Header", ui);
-		var window = CageMake.Window("CatSelectWindow", root.gameObject, out GameObject body);
+		root.header = BuyWindow.Header(ui);
+		var window = Popup("CatSelectWindow", root.gameObject, out GameObject body, false);
 		root.catSelectWindow = window;
-		window.fillter = Make.Sprite("Filter", window.gameObject, "filter").gameObject;
 		root.titleLabel = Make.Label("Title", body);
 		root.desLabel = Make.Label("Des", body);
-		var closeButton = CageMake.ButtonTo("CloseButton", body, window.gameObject, "Close", "閉じる");
-		closeButton.transform.localPosition = new Vector3(201, 190, 0);
-		root.babyButton = CageMake.ButtonTo("BabyButton", body, root.gameObject, "CloseNormalAndOpenCoupling", "ミックス");
-		root.babyBackButton = CageMake.ButtonTo("BabyBackButton", body, root.gameObject, "CloseCouplingAndOpenNormal", "戻る");
+		body.transform.Find("Close").localPosition = new Vector3(201, 190, 0);
+		root.babyButton = ButtonTo("BabyButton", body, root.gameObject, "CloseNormalAndOpenCoupling", "ミックス");
+		root.babyBackButton = ButtonTo("BabyBackButton", body, root.gameObject, "CloseCouplingAndOpenNormal", "戻る");
 		root.dragFillter = Make.Node("DragFilter", body);
 		root.newFilterBuff = Make.Sprite("NewFilter", root.gameObject, "filter");
 		root.newFilterBuff.gameObject.SetActive(false);
@@ -190,35 +208,38 @@ public static class CageScene
 		root.catRightObject = Make.Node("Right", root.coupleInfo);
 		root.catRightIcon = IconCat("Dog", root.catRightObject, null, false);
 		root.catRightName = Make.Label("Name", root.catRightObject);
-		root.couplingButton = CageMake.ButtonTo("CouplingButton", body, root.gameObject, "OpenCouplingDes");
+		root.couplingButton = ButtonTo("CouplingButton", body, root.gameObject, "OpenCouplingDes");
 		root.couplingLabel = Make.Label("Label", root.couplingButton);
 
 		// What the house-full and how-to-get messages hold.
 		var over = cage.catOverWindow.window;
-		root.catOverBackButton = CageMake.ButtonTo("BackButton", over, cage.catOverWindow.gameObject, "Close", "OK");
+		root.catOverBackButton = over.transform.Find("Close").gameObject;
 		root.catBuyButtonObject = Make.Node("CatBuy", over, false);
-		root.diamondButton = Make.Button("BuyButton", root.catBuyButtonObject).AddComponent<BuyDiamondButton>();
-		CageMake.Set(root, "diamondValueLavel", Make.Label("Value", root.catBuyButtonObject));
+		root.diamondButton = BuyWindow.Button("BuyButton", root.catBuyButtonObject, BuyDiamondButton.ItemType.Max, buy);
+		root.diamondButton.successMethodList.Add(new Cross.CallMethod(root.gameObject, "ReloadScene"));
+		Make.Set(root, "diamondValueLavel", Make.Label("Value", root.catBuyButtonObject));
 		root.catBuyButton = root.catBuyButtonObject.AddComponent<Cross.Android.BillingControllerCustom>();
 		root.valueLabel = Make.Label("Price", root.catBuyButtonObject);
-		root.selectButtonObject = CageMake.ButtonTo("SelectButton", over, cage.gameObject, "OpenCatSelectWindow");
+		root.selectButtonObject = ButtonTo("SelectButton", over, cage.gameObject, "OpenCatSelectWindow");
 		root.selectButtonObject.GetComponent<TouchMessage>().sendObjects.Add(new CountDown.SendObject { sendObject = cage.catOverWindow.gameObject, methodName = "Close" });
 		root.selectButtonLabel = Make.Label("Label", root.selectButtonObject);
 		root.selectButtonObject.SetActive(false);
-		root.button = Make.Add<BuyDiamondButton>("CapacityButton", root.gameObject);
+		root.button = BuyWindow.Button("CapacityButton", root.gameObject, BuyDiamondButton.ItemType.DogCapacityUp12, buy);
+		root.button.gameObject.SetActive(false);
 
 		var check = Make.Add<CouplingCheckWindow>("CouplingCheck", root.gameObject);
-		check.window = CageMake.Window("CouplingCheckWindow", root.gameObject, out GameObject checkBody);
+		check.window = Popup("CouplingCheckWindow", root.gameObject, out GameObject checkBody);
 		check.leftCat = IconCat("Left", checkBody, null, false);
 		check.leftNameLabel = Make.Label("LeftName", checkBody);
 		check.rightCat = IconCat("Right", checkBody, null, false);
 		check.rightNameLabel = Make.Label("RightName", checkBody);
 		check.timeLabel = Make.Label("Time", checkBody);
-		check.startButton = CageMake.ButtonTo("StartButton", checkBody, root.gameObject, "StartCoupling", "ミックス");
-		check.finishButton = CageMake.ButtonTo("FinishButton", checkBody, root.gameObject, "FinishCoupling", "生まれる");
-		check.buyButton = Make.Button("FinishNowButton", checkBody);
-		check.buyButton.AddComponent<BuyDiamondButton>();
-		CageMake.ButtonTo("CloseButton", checkBody, check.window.gameObject, "Close", "閉じる");
+		check.startButton = ButtonTo("StartButton", checkBody, root.gameObject, "StartCoupling", "ミックス");
+		check.finishButton = ButtonTo("FinishButton", checkBody, root.gameObject, "FinishCoupling", "生まれる");
+		var finishNow = BuyWindow.Button("FinishNowButton", checkBody, BuyDiamondButton.ItemType.Coupling, buy);
+		finishNow.successMethodList.Add(new Cross.CallMethod(root.gameObject, "BuySuccessCoupling"));
+		Make.Label("Label", finishNow.gameObject, "すぐ生まれる");
+		check.buyButton = finishNow.gameObject;
 		check.babyScale = Make.Node("Baby", checkBody);
 		check.babyCat = IconCat("Dog", check.babyScale, null, false);
 		check.babyNameInputWindow = NameInputWindowBuilder.Build("BabyNameWindow", ui, true, true);
@@ -254,7 +275,7 @@ public static class CageScene
 		var status = Make.Add<CatStatusWindow>("CatStatus", ui);
 		cage.catStatusWindow = status;
 		status.cageManager = cage;
-		status.catStatusWindow = CageMake.Window("CatStatusWindow", ui, out GameObject body);
+		status.catStatusWindow = Popup("CatStatusWindow", ui, out GameObject body, false);
 		status.background = Make.Sprite("Background", body, "window");
 		status.iconSprite = IconCat("Dog", body, null, false);
 		status.babyIconSprite = Mark("Baby", body, "baby");
@@ -272,19 +293,17 @@ public static class CageScene
 		status.loveMaxLabel = Make.Label("LoveMax", body, "MAX");
 		status.skillLabel = Make.Label("Skill", body);
 		status.mixButtonSprite = Make.Sprite("Mix", body);
-		var nameButton = CageMake.ButtonTo("NameButton", body, status.gameObject, "OpenCatNameInputWindow");
+		var nameButton = ButtonTo("NameButton", body, status.gameObject, "OpenCatNameInputWindow");
 		status.nameButtonLabel = Make.Label("Label", nameButton);
-		status.sellButton = CageMake.ButtonTo("GoodByeButton", body, status.gameObject, "OpenCheckWindow");
+		status.sellButton = ButtonTo("GoodByeButton", body, status.gameObject, "OpenCheckWindow");
 		status.desLabel = Make.Label("Label", status.sellButton);
 		status.numLabel = Make.Label("Num", status.sellButton);
-		CageMake.ButtonTo("CloseButton", body, status.catStatusWindow.gameObject, "Close", "閉じる");
 		status.catNameInputWindow = NameInputWindowBuilder.Build("CatNameWindow", ui, true, false);
 
-		status.checkWindow = CageMake.Window("GoodByeCheckWindow", ui, out GameObject check);
-		CageMake.ButtonTo("YesButton", check, status.gameObject, "OepnGoodByeWindow", "はい");
-		CageMake.ButtonTo("NoButton", check, status.checkWindow.gameObject, "Close", "いいえ");
-		status.goodByeWindow = CageMake.Window("GoodByeWindow", ui, out GameObject goodBye);
-		CageMake.ButtonTo("StartButton", goodBye, status.gameObject, "StartGoodByeAnimation", "お別れ");
+		status.checkWindow = Popup("GoodByeCheckWindow", ui, out GameObject check);
+		ButtonTo("YesButton", check, status.gameObject, "OepnGoodByeWindow", "はい");
+		status.goodByeWindow = Popup("GoodByeWindow", ui, out GameObject goodBye, false);
+		ButtonTo("StartButton", goodBye, status.gameObject, "StartGoodByeAnimation", "お別れ");
 		status.myHouseSprite = Make.Sprite("MyHouse", goodBye, "house");
 		status.otherHouseSprite = Make.Sprite("OtherHouse", goodBye, "house_other");
 		status.otherHouseSprite.transform.localPosition = new Vector3(200, 0, 0);
@@ -303,25 +322,26 @@ public static class CageScene
 
 	static void BuildMenu(CageManager cage, GameObject ui)
 	{
-		cage.menuWindow = CageMake.Window("MenuWindow", ui, out GameObject body);
+		cage.menuWindow = Popup("MenuWindow", ui, out GameObject body, false);
 		var select = cage.catSelectWindow;
 		select.menuCouplingTitle = Make.Label("MixTitle", body, "ミックス");
 		select.menuCouplingDes = Make.Label("MixDes", body);
 		select.menuCouplingUpperLimit = Make.Label("MixLimit", body);
-		var mix = CageMake.ButtonTo("MixButton", body, select.gameObject, "OpenCoupling", "ミックス");
+		var mix = ButtonTo("MixButton", body, select.gameObject, "OpenCoupling", "ミックス");
 		mix.GetComponent<TouchMessage>().sendObjects.Insert(0, new CountDown.SendObject { sendObject = cage.menuWindow.gameObject, methodName = "Close" });
-		CageMake.ButtonTo("CloseButton", body, cage.menuWindow.gameObject, "Close", "閉じる");
 	}
 
 	static void BuildTutorial(CageManager cage, GameObject ui)
 	{
 		var help = Make.Add<HelpManager>("HelpManager", ui);
-		help.helpWindow = CageMake.Window("HelpWindow", ui, out GameObject paper);
+		help.helpWindow = Popup("HelpWindow", ui, out GameObject paper);
 		help.helpWindow.text = "わんこのお家へようこそ！\nわんこを選んでお家に入れて、なでてあげよう。";
-		CageMake.ButtonTo("CloseButton", paper, help.gameObject, "CloseHelp", "閉じる");
+		var close = paper.transform.Find("Close").GetComponent<TouchMessage>();
+		close.sendObjects.Clear();
+		Make.Touch(close.gameObject, help.gameObject, "CloseHelp");
 		help.endCallMethod = new Cross.CallMethod(cage.gameObject, "EndPaper");
 		cage.catHelpManager = help;
-		CageMake.ButtonTo("HelpButton", cage.menuWindow.window, help.gameObject, "OpenHelp", "説明書");
+		ButtonTo("HelpButton", cage.menuWindow.window, help.gameObject, "OpenHelp", "説明書");
 
 		cage.nameInputWindow = NameInputWindowBuilder.Build("HouseNameWindow", ui, false, false);
 		cage.nameInputWindow.catHelpManager = help;
@@ -330,24 +350,14 @@ public static class CageScene
 		cage.finger.gameObject.SetActive(false);
 	}
 
-	static void BuildShop(CageManager cage, GameObject ui)
+	/// The furniture shop: the menu lists the categories (TabItems without tabs, named by category), each of which opens
+	/// the shop window on its items.
+	static void BuildShop(CageManager cage, GameObject ui, BuyDiamondWindow buy)
 	{
-		// The shop lists its items when its window opens (OnEnable).
-		var window = CageMake.Window("ShopWindow", ui, out GameObject body);
+		var window = Popup("ShopWindow", ui, out GameObject body, false);
 		var shop = window.gameObject.AddComponent<ShopWindow>();
 		shop.messageWindow = window;
-		shop.baseCategory = BuyDiamondWindow.Category.Bed;
-		shop.tabCategoryList.AddRange(new[] {
-			BuyDiamondWindow.Category.Bed, BuyDiamondWindow.Category.Bowl, BuyDiamondWindow.Category.Pool, BuyDiamondWindow.Category.Ground,
-			BuyDiamondWindow.Category.Food, BuyDiamondWindow.Category.BackGround, BuyDiamondWindow.Category.Fence,
-			BuyDiamondWindow.Category.Hurdle, BuyDiamondWindow.Category.Toy, BuyDiamondWindow.Category.Cat });
-		shop.tabItemObject = Make.Node("Tabs", body);
-		var tab = Make.Button("TabBase", shop.tabItemObject).AddComponent<TabItem>();
-		tab.shopWindow = shop;
-		tab.tabSprite = tab.GetComponent<UISprite>();
-		tab.tabLabel = Make.Label("Label", tab.gameObject);
-		tab.newSprite = Mark("New", tab.gameObject, "new");
-		shop.tabItemBase = tab;
+		shop.nonTab = true;
 		shop.draggablePanel = Make.Add<UIPanel>("Items", body);
 		var item = Make.Add<ShopItem>("ShopItemBase", shop.draggablePanel.gameObject);
 		item.cageManager = cage;
@@ -358,27 +368,43 @@ public static class CageScene
 		item.addNumLabel = Make.Label("Num", item.gameObject);
 		item.gradeLabel = Make.Label("Grade", item.gameObject);
 		item.useLabel = Make.Label("Use", item.gameObject);
-		var buy = Make.Button("BuyButton", item.gameObject);
-		item.buyDiamondButton = buy.AddComponent<BuyDiamondButton>();
-		item.priceLabel = Make.Label("Price", buy);
-		item.useButton = CageMake.ButtonTo("UseButton", item.gameObject, item.gameObject, "Click");
+		item.buyDiamondButton = BuyWindow.Button("BuyButton", item.gameObject, BuyDiamondButton.ItemType.Max, buy);
+		item.buyDiamondButton.successMethodList.Add(new Cross.CallMethod(shop.gameObject, "OpenBuySuccessWindow"));
+		item.buyDiamondButton.successMethodList.Add(new Cross.CallMethod(shop.gameObject, "CreateShopitemList"));
+		item.buyDiamondButton.successMethodList.Add(new Cross.CallMethod(shop.gameObject, "CheckBuyCat"));
+		item.priceLabel = Make.Label("Price", item.buyDiamondButton.gameObject);
+		item.useButton = ButtonTo("UseButton", item.gameObject, item.gameObject, "Click");
 		item.useButtonSprite = item.useButton.GetComponent<UISprite>();
 		item.useButtonLabel = Make.Label("Label", item.useButton);
 		shop.shopItemBase = item;
-		shop.buySuccessWindow = CageMake.Window("BuySuccessWindow", ui, out GameObject success);
-		CageMake.ButtonTo("OkButton", success, shop.buySuccessWindow.gameObject, "Close", "OK");
-		CageMake.ButtonTo("CloseButton", body, shop.messageWindow.gameObject, "Close", "閉じる");
-		CageMake.ButtonTo("ShopButton", cage.menuWindow.window, shop.messageWindow.gameObject, "Open", "ショップ");
+		shop.buySuccessWindow = Popup("BuySuccessWindow", ui, out GameObject success);
+
+		var categories = Make.Node("Shop", cage.menuWindow.window);
+		BuyDiamondWindow.Category[] list = {
+			BuyDiamondWindow.Category.Bed, BuyDiamondWindow.Category.Bowl, BuyDiamondWindow.Category.Pool, BuyDiamondWindow.Category.Ground,
+			BuyDiamondWindow.Category.Food, BuyDiamondWindow.Category.BackGround, BuyDiamondWindow.Category.Fence,
+			BuyDiamondWindow.Category.Hurdle, BuyDiamondWindow.Category.Toy, BuyDiamondWindow.Category.Cat };
+		foreach (var category in list)
+		{
+			var tab = Make.Button(category.ToString(), categories).AddComponent<TabItem>();
+			tab.shopWindow = shop;
+			tab.category = category;
+			tab.tabSprite = tab.GetComponent<UISprite>();
+			tab.tabLabel = Make.Label("Label", tab.gameObject);
+			tab.itemNameLabel = tab.tabLabel;
+			tab.newSprite = Mark("New", tab.gameObject, "new");
+			Make.Touch(tab.gameObject, cage.menuWindow.gameObject, "Close");
+		}
 	}
 
 	static void BuildVisit(CageManager cage, GameObject ui)
 	{
 		var visit = Make.Add<VisitManager>("VisitManager", ui);
 		cage.visitManager = visit;
-		visit.visitWindow = CageMake.Window("VisitWindow", ui, out GameObject list);
-		CageMake.Set(visit, "visitWindowTitleLabel", Make.Label("Title", list));
-		CageMake.Set(visit, "visitWindowNotesLabel", Make.Label("Notes", list));
-		CageMake.ButtonTo("CloseButton", list, visit.visitWindow.gameObject, "Close", "閉じる");
+		visit.visitWindow = Popup("VisitWindow", ui, out GameObject list);
+		Make.Set(visit, "visitWindowTitleLabel", Make.Label("Title", list));
+		Make.Set(visit, "visitWindowNotesLabel", Make.Label("Notes", list));
+		list.SetActive(false);
 		var user = Make.Add<VisitUserButton>("VisitUserButton", list);
 		user.gameObject.AddComponent<BoxCollider>();
 		user.visitManager = visit;
@@ -386,37 +412,35 @@ public static class CageScene
 		user.bed = Make.Sprite("Bed", user.gameObject);
 		user.userName = Make.Label("Name", user.gameObject);
 		user.gameObject.SetActive(false);
-		CageMake.Set(visit, "visitUserButton", user);
-		visit.visitErrorWindow = CageMake.Window("VisitErrorWindow", ui, out GameObject error);
-		CageMake.ButtonTo("OkButton", error, visit.visitErrorWindow.gameObject, "Close", "OK");
-		visit.visitDesWindow = CageMake.Window("VisitDesWindow", ui, out GameObject des);
-		CageMake.Set(visit, "visitDesWindowTitleLabel", Make.Label("Title", des));
-		CageMake.ButtonTo("OkButton", des, visit.visitDesWindow.gameObject, "Close", "OK");
-		var visitButton = CageMake.ButtonTo("VisitButton", cage.menuWindow.window, visit.gameObject, "OpenVisitWindow", "おでかけ");
+		Make.Set(visit, "visitUserButton", user);
+		visit.visitErrorWindow = Popup("VisitErrorWindow", ui, out GameObject error);
+		visit.visitDesWindow = Popup("VisitDesWindow", ui, out GameObject des);
+		Make.Set(visit, "visitDesWindowTitleLabel", Make.Label("Title", des));
+		var visitButton = ButtonTo("VisitButton", cage.menuWindow.window, visit.gameObject, "OpenVisitWindow", "おでかけ");
 		visitButton.GetComponent<TouchMessage>().sendObjects.Insert(0, new CountDown.SendObject { sendObject = cage.menuWindow.gameObject, methodName = "Close" });
-		CageMake.Set(visit, "levelLockSprite", Mark("Lock", visitButton, "lock"));
+		Make.Set(visit, "levelLockSprite", Mark("Lock", visitButton, "lock"));
 
 		var header = Make.Node("FriendHeader", ui);
-		CageMake.Set(visit, "friendHeader", header);
-		CageMake.Set(visit, "friendName", Make.Label("Name", header));
-		CageMake.ButtonTo("ReturnButton", header, visit.gameObject, "SetVisitReturnCage", "おうちに帰る");
+		Make.Set(visit, "friendHeader", header);
+		Make.Set(visit, "friendName", Make.Label("Name", header));
+		ButtonTo("ReturnButton", header, visit.gameObject, "SetVisitReturnCage", "おうちに帰る");
 		var meterAndHeart = Make.Node("MeterAndHeart", header);
-		CageMake.Set(visit, "fliendMeterAndHeartObject", meterAndHeart);
+		Make.Set(visit, "fliendMeterAndHeartObject", meterAndHeart);
 		var meter = Make.Node("Meter", meterAndHeart);
-		CageMake.Set(visit, "friendHeartMeterObject", meter);
+		Make.Set(visit, "friendHeartMeterObject", meter);
 		var meterSprite = Make.Sprite("Stroke", meter, "meter");
 		meterSprite.fillAmount = 0;
-		CageMake.Set(visit, "friendStrokeMeterSprite", meterSprite);
+		Make.Set(visit, "friendStrokeMeterSprite", meterSprite);
 		var heartScale = Make.Node("HeartScale", meterAndHeart);
-		CageMake.Set(visit, "friendHeartScale", heartScale);
-		CageMake.Set(visit, "friendHeartSprite", Make.Sprite("Heart", heartScale, "heart"));
-		CageMake.Set(visit, "friendHeartParticle", Make.Node("Particle", meterAndHeart, false));
-		var getItem = CageMake.Window("GetItemWindow", ui, out GameObject get);
+		Make.Set(visit, "friendHeartScale", heartScale);
+		Make.Set(visit, "friendHeartSprite", Make.Sprite("Heart", heartScale, "heart"));
+		Make.Set(visit, "friendHeartParticle", Make.Node("Particle", meterAndHeart, false));
+		var getItem = Popup("GetItemWindow", ui, out GameObject get, false);
 		getItem.autoCloseTime = 1.5f;
 		getItem.openFinishMethodList.Add(new Cross.CallMethod(visit.gameObject, "OpenFinish"));
-		CageMake.Set(visit, "getItemWindow", getItem);
+		Make.Set(visit, "getItemWindow", getItem);
 		var getItemSprite = Make.Sprite("Item", get, "heart");
-		CageMake.Set(visit, "getItemSprite", getItemSprite);
-		CageMake.Set(visit, "getItemName", Make.Label("Name", get));
+		Make.Set(visit, "getItemSprite", getItemSprite);
+		Make.Set(visit, "getItemName", Make.Label("Name", get));
 	}
 }

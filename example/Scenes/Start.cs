@@ -66,6 +66,11 @@ public static class Start
 		main.tapJoyMessageWindow.textMesh = Make.Label("Message", main.tapJoyMessageWindow.window);
 		Make.Touch(main.tapJoyMessageWindow.window.transform.Find("Close").gameObject, main.gameObject, "FinishTapJoyMessage");
 
+		// The dogs' sprites, eight dogs an atlas.
+		main.catAtlasList = Make.Add<CatAtlasList>("CatAtlasList", main.gameObject);
+		for (int i = 1; i <= 3; i++)
+			main.catAtlasList.catAtlasList.Add(Make.Add<UIAtlas>("DogAtlas" + i, main.catAtlasList.gameObject));
+
 		main.referrerInterstitial = Make.Add<Cross.Android.Ad.AdController>("ReferrerInterstitial", main.gameObject);
 		main.referrerInterstitial.gameObject.SetActive(false);
 		Make.Set(main, "specialAd", Make.Add<Cross.Android.Ad.AdController>("SpecialAd", main.gameObject));

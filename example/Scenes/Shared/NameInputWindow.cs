@@ -5,19 +5,23 @@ public static class NameInputWindowBuilder
 {
 	/// A name entry window under parent: NAME (the popup, closed at first), NAME/Window/Title, NAME/Window/Input (the
 	/// text field, for `type`), NAME/Window/OkButton; its NameInputWindow is on NAMEInput. catNameFlag: a dog's name;
-	/// babyCatNameFlag: a newborn puppy's.
+	/// babyCatNameFlag: a newborn puppy's. Only OK leaves it.
 	public static NameInputWindow Build(string name, GameObject parent, bool catNameFlag, bool babyCatNameFlag)
 	{
 		var component = Make.Add<NameInputWindow>(name + "Input", parent);
 		component.catNameFlag = catNameFlag;
 		component.babyCatNameFlag = babyCatNameFlag;
-		component.window = CageMake.Window(name, parent, out GameObject body);
+		component.window = Make.Window(name, parent);
+		var body = component.window.window;
+		Object.Destroy(body.transform.Find("Close").gameObject);
 		component.titleText = Make.Label("Title", body);
 		var input = Make.Add<UIInput>("Input", body);
 		input.label = Make.Label("Text", input.gameObject);
 		input.gameObject.AddComponent<BoxCollider>();
 		component.inputName = input;
-		CageMake.ButtonTo("OkButton", body, component.gameObject, "SaveUserName", "OK");
+		var ok = Make.Button("OkButton", body, "bt_ok");
+		Make.Touch(ok, component.gameObject, "SaveUserName");
+		Make.Label("Label", ok, "OK");
 		return component;
 	}
 }
