@@ -11,5 +11,6 @@ public static class Scenes
 		Engine.RegisterScene("StageSelect000", StageSelect000.Build);
 		StageMaps.Register();
 		Engine.RegisterScene("VideoPoker", VideoPoker.Build);
+		Engine.RegisterScene("Cage", CageScene.Build);
 	}
 }
