@@ -20,9 +20,9 @@ public static class StageSelect000
 		manager.animeFilter.SetActive(false);
 
 		// The header (level, jewels less those the ready window reserves, coins), the star total and the hearts; the
-		// buy window sells hearts and items for jewels.
-		manager.diamondShopWindow = Make.Window("DiamondShopWindow", root);
-		var buy = BuyWindow.Build(root, manager.diamondShopWindow, Make.Window("CoinShopWindow", root));
+		// buy window sells hearts and items for jewels, beside the jewel and coin shops.
+		var buy = JewelShopWindow.Build(root);
+		manager.diamondShopWindow = buy.diamondShopWindow;
 		manager.diamondItemInfoWindow = buy;
 		Make.Set(manager, "header", BuyWindow.Header(root));
 		manager.rankingStarSprite = Make.Sprite("StarTotal", root, "icon_star");

@@ -17,8 +17,6 @@ public static class Start
 		Make.Sprite("Black", scenes.fadeSprite.gameObject, "black");
 
 		var main = BuildMainManager(root);
-		// The banner ad, shown from the stage select on (a stage closes it, the stage select shows it again).
-		Make.Add<BannerObject>("Banner", root).gameObject.AddComponent<Cross.Android.Ad.AdController>();
 		MiscWindows.ForStart(main);
 		Make.Add<SaveData2>("SaveData2", root);
 		main.unityAdsManager = Make.Add<UnityAdsManager>("UnityAdsManager", root);
