@@ -275,7 +275,7 @@ namespace UnityEngine
 				{
 					Type t = field.FieldType;
 					if (!(field.IsPublic || field.IsDefined(typeof(SerializeField))) || field.IsInitOnly || field.IsNotSerialized
-						|| field.GetValue(target) != null) continue;
+						|| field.GetValue(target) != null || t.IsArray && t.GetArrayRank() > 1) continue;
 					if (t == typeof(string)) field.SetValue(target, "");
 					else if (t.IsArray) field.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
 					else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) field.SetValue(target, Activator.CreateInstance(t));
