@@ -40,6 +40,7 @@ public class Ball : MonoBehaviour
 			sprite.enabled = false;
 			return;
 		}
+		sprite.enabled = true;
 
 		warpTime += Time.deltaTime;
 		if (strongFlag)

@@ -253,6 +253,9 @@ public class NewStageModeManager : MonoBehaviour {
   {
     switch (gameMode) {
     case GameMode.Init:
+      if (Input.GetMouseButtonDown(0)) {
+        gameMode = GameMode.Before;
+      }
       break;
     case GameMode.Game:
       gametimer += Time.deltaTime;
@@ -518,7 +521,6 @@ public class NewStageModeManager : MonoBehaviour {
       }
       else {
         resultLabel.text = "CLEAR";
-        starManager.InitStar(starTotal, prevStarTotal);
 
         if (StarGiftFlag && StarGiftStageNumber + 1 == stageNumber) {
           SaveStarData(StarGiftStageNumber, 3);
@@ -548,6 +550,7 @@ public class NewStageModeManager : MonoBehaviour {
 
           levelUpManager.LevelUp();
         }
+        starManager.InitStar(starTotal, prevStarTotal);
 
         List<string> makeJson = new List<string>();
         makeJson.Add("device_id");
