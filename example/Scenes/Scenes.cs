@@ -5,5 +5,7 @@ public static class Scenes
 {
 	public static void Register()
 	{
+		Engine.RegisterScene("NewStage", NewStage.Build);
+		Engine.RegisterScene("CreateStage", CreateStage.Build);
 	}
 }
