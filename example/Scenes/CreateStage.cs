@@ -33,19 +33,17 @@ public static class CreateStage
 			Palette("Palette" + arrows[direction - 1], palette, "block_arrow_2", CreateBlock.Mode.Direction, 1, direction);
 		}
 
-		Button("Clear", root, blockManager.gameObject, "Clear");
-		Button("Try", root, self, "ExportStage");
-		Button("End", root, self, "End");
-		manager.stageDataExport = Make.Add<UIInput>("StageDataExport", root);
-		manager.stageDataExport.label = Make.Label("StageDataExportText", manager.stageDataExport.gameObject);
+		Make.Touch(Make.Button("Clear", root, "bt_clear"), blockManager.gameObject, "Clear");
+		Make.Touch(Make.Button("Try", root, "bt_try"), self, "ExportStage");
+		Make.Touch(Make.Button("End", root, "bt_end"), self, "End");
+		manager.stageDataExport = Make.Add<UIInput>("StageData", root);
+		manager.stageDataExport.label = Make.Label("Text", manager.stageDataExport.gameObject);
 
-		manager.errorWindow = Window("ErrorWindow", root);
-		manager.errorLabel = manager.errorWindow.textMesh;
-		Button("ErrorClose", manager.errorWindow.window, manager.errorWindow.gameObject, "Close");
-		manager.tryMessageWindow = Window("TryWindow", root);
-		manager.tryMessageWindow.textMesh.text = "Play this stage as a test?";
-		Button("Play", manager.tryMessageWindow.window, self, "SendActionTestStage").nextSceneName = "NewStage";
-		Button("TryClose", manager.tryMessageWindow.window, manager.tryMessageWindow.gameObject, "Close");
+		manager.errorWindow = Make.Window("ErrorWindow", root);
+		manager.errorLabel = Make.Label("Message", manager.errorWindow.window);
+		manager.tryMessageWindow = Make.Window("TryWindow", root);
+		manager.tryMessageWindow.textMesh = Make.Label("Message", manager.tryMessageWindow.window, "Play this stage as a test?");
+		Make.Touch(Make.Button("Play", manager.tryMessageWindow.window, "bt_play"), self, "SendActionTestStage", null, "NewStage");
 	}
 
 	static void Palette(string name, GameObject parent, string spriteName, CreateBlock.Mode mode, int life, int direction)
@@ -54,23 +52,6 @@ public static class CreateStage
 		palette.mode = mode;
 		palette.life = life;
 		palette.direction = direction;
-		palette.check = Make.Sprite(name + "Check", palette.gameObject, "check");
-	}
-
-	static TouchMessage Button(string name, GameObject parent, GameObject target, string methodName)
-	{
-		var touch = Make.Button(name, parent, "button").AddComponent<TouchMessage>();
-		touch.sendObjects.Add(new CountDown.SendObject { sendObject = target, methodName = methodName });
-		Make.Label(name + "Label", touch.gameObject, name);
-		return touch;
-	}
-
-	static MessageWindow Window(string name, GameObject parent)
-	{
-		var window = Make.Add<MessageWindow>(name, parent);
-		window.window = Make.Sprite(name + "Panel", window.gameObject, "window").gameObject;
-		window.textMesh = Make.Label(name + "Text", window.window);
-		window.window.SetActive(false);
-		return window;
+		palette.check = Make.Sprite("Check", palette.gameObject, "check");
 	}
 }

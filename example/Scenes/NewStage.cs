@@ -2,7 +2,6 @@
 // items, the lasers), the score, lives and star meters, the pause menu, the in-game item shop, the continue window
 // and the result windows (stage, test play and user stage) with their stars, level meter and level-up.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public static class NewStage
@@ -13,7 +12,7 @@ public static class NewStage
 		var camera = Make.Add<Camera>("Camera", root);
 		camera.orthographicSize = Screen.height / 2f;
 		var manager = Make.Add<NewStageModeManager>("NewStageModeManager", root);
-		SetField(manager, "adResultInterstitial", manager.gameObject.AddComponent<Cross.Android.Ad.AdController>());
+		Make.Set(manager, "adResultInterstitial", Make.Add<Cross.Android.Ad.AdController>("ResultInterstitial", manager.gameObject));
 		GameObject self = manager.gameObject;
 
 		// The play field, hidden by the pause menu.
@@ -122,129 +121,147 @@ public static class NewStage
 		manager.diamondNumDummy = Make.Label("JewelsAfterShopping", root);
 		manager.saleSprite = Make.Sprite("Sale", root, "sale");
 
-		// The pause menu.
-		var menu = Window("Menu", root, "PAUSE");
-		Tap(Make.Button("Stop", root, "stop_button"), self, "Stop", menu.gameObject, "Open");
-		Tap(Make.Button("Resume", menu.window, "button"), self, "CloseMenu", menu.gameObject, "Close");
-		Tap(Make.Button("Retire", menu.window, "button"), self, "CloseMenu", self, "ModeResult", menu.gameObject, "Close");
+		// The pause menu: Stop hides the field, Resume shows it again, Retire ends the stage.
+		var menu = Make.Window("Menu", root);
+		menu.textMesh = Make.Label("Message", menu.window, "PAUSE");
+		Object.Destroy(menu.window.transform.Find("Close").gameObject);
+		var stop = Make.Button("Stop", root, "bt_stop");
+		Make.Touch(stop, self, "Stop");
+		Opens(stop, menu);
+		Make.Touch(Make.Touch(Make.Button("Resume", menu.window, "bt_resume"), self, "CloseMenu").gameObject, menu.gameObject, "Close");
+		var retire = Make.Button("Retire", menu.window, "bt_retire");
+		Make.Touch(retire, self, "CloseMenu");
+		Make.Touch(retire, self, "ModeResult");
+		Make.Touch(retire, menu.gameObject, "Close");
 
-		// The jewel shop, opened when jewels run short.
-		var jewelShop = Window("JewelShop", root, "Not enough jewels.");
-		Tap(Make.Button("JewelShopClose", jewelShop.window, "button"), jewelShop.gameObject, "Close");
+		// The jewel shop, opened when jewels run short, and the buy window of the hearts and items.
+		var jewelShop = Make.Window("JewelShop", root);
+		jewelShop.textMesh = Make.Label("Message", jewelShop.window, "Jewels");
 		manager.diamondWindow = jewelShop;
 		manager.diamondShopWindow = jewelShop;
+		var buyWindow = BuyWindow.Build(root, jewelShop, jewelShop);
 
-		// The item shop, open before a launch after a miss.
-		manager.itemObj = Make.Button("ItemButton", root, "item_button");
-		var itemShop = Window("ItemShop", root, "Items");
-		Tap(manager.itemObj, itemShop.gameObject, "Open");
+		// The item shop, open before a launch after a miss: a tap on an item chooses it or takes it back.
+		var itemShop = Make.Window("ItemShop", root);
+		itemShop.window.SetActive(false);
+		Object.Destroy(itemShop.window.transform.Find("Close").gameObject);
 		manager.itemShopWindow = itemShop;
-		manager.itemHelpLabel = Make.Label("ItemHelp", itemShop.window);
-		manager.lazerItem = ShopItem("Lazer", itemShop.window, self);
-		manager.barrierItem = ShopItem("Barrier", itemShop.window, self);
-		manager.bigItem = ShopItem("Big", itemShop.window, self);
-		Tap(Make.Button("Buy", itemShop.window, "button"), self, "BuyItem", self, "BuyEnd", itemShop.gameObject, "Close");
-		Tap(Make.Button("Cancel", itemShop.window, "button"), self, "CancelItem", itemShop.gameObject, "Close");
+		manager.itemObj = Make.Button("ItemButton", root, "bt_item");
+		Opens(manager.itemObj, itemShop);
+		manager.itemHelpLabel = Make.Label("Help", itemShop.window);
+		manager.lazerItem = ShopItem(BuyDiamondButton.ItemType.Lazer, itemShop.window, self, buyWindow);
+		manager.barrierItem = ShopItem(BuyDiamondButton.ItemType.Barrier, itemShop.window, self, buyWindow);
+		manager.bigItem = ShopItem(BuyDiamondButton.ItemType.Big, itemShop.window, self, buyWindow);
+		var buy = Make.Button("BuyItems", itemShop.window, "bt_ok");
+		Make.Touch(buy, self, "BuyItem");
+		Make.Touch(buy, self, "BuyEnd");
+		Make.Touch(buy, itemShop.gameObject, "Close");
+		var cancel = Make.Button("CancelItems", itemShop.window, "bt_cancel");
+		Make.Touch(cancel, self, "CancelItem");
+		Make.Touch(cancel, itemShop.gameObject, "Close");
 
 		// The continue window of the last life, closed by its count-down.
-		var continueWindow = Window("ContinueWindow", root, "Continue for 10 jewels?");
+		var continueWindow = Make.Window("ContinueWindow", root);
+		Object.Destroy(continueWindow.window.transform.Find("Close").gameObject);
+		continueWindow.textMesh = Make.Label("Message", continueWindow.window, "Continue? 10 jewels");
 		manager.continueWindow = continueWindow;
-		Tap(Make.Button("Continue", continueWindow.window, "button"), self, "Continue");
-		Tap(Make.Button("NoContinue", continueWindow.window, "button"), self, "ModeResult");
+		Make.Touch(Make.Button("Continue", continueWindow.window, "bt_continue"), self, "Continue");
+		Make.Touch(Make.Button("NoContinue", continueWindow.window, "bt_cancel"), self, "ModeResult");
 		var countDown = Make.Add<CountDown>("CountDown", continueWindow.window);
-		countDown.backSprite = Make.Sprite("CountDownBack", countDown.gameObject, "count_back");
-		countDown.numberSprite = Make.Sprite("CountDownNumber", countDown.gameObject, "num_9");
+		countDown.backSprite = Make.Sprite("Back", countDown.gameObject, "count_back");
+		countDown.numberSprite = Make.Sprite("Number", countDown.gameObject, "num_9");
 		countDown.numberStart = 9;
 		countDown.frontObject = jewelShop.window;
 		countDown.sendObjects = new List<CountDown.SendObject> { new CountDown.SendObject { sendObject = self, methodName = "ModeResult" } };
 
 		// The level-up window, closed to go on with the result.
 		var levelUp = Make.Add<LevelUpManager>("LevelUp", root);
-		levelUp.window = Make.Sprite("LevelUpWindow", levelUp.gameObject, "levelup_window").gameObject;
-		Make.Label("LevelUpTitle", levelUp.window, "LEVEL UP!");
-		levelUp.levelLabel = Make.Label("NewLevel", levelUp.window);
-		Tap(Make.Button("LevelUpClose", levelUp.window, "button"), self, "CloseLevelUpAnime");
+		levelUp.window = Make.Sprite("Window", levelUp.gameObject, "levelup_window").gameObject;
+		Make.Label("Title", levelUp.window, "LEVEL UP!");
+		levelUp.levelLabel = Make.Label("Level", levelUp.window);
+		Make.Touch(Make.Button("Close", levelUp.window, "bt_close"), self, "CloseLevelUpAnime");
 		levelUp.window.SetActive(false);
 		manager.levelUpManager = levelUp;
 
 		// The stage's result window.
-		var result = ResultWindow("ResultWindow", root, score, self);
+		var result = ResultWindow("ResultWindow", root, score);
 		manager.resultWindow = result;
-		manager.resultLabel = Make.Label("ResultLabel", result.window.gameObject);
-		manager.starManager = Stars("Stars", result.window.gameObject, self);
-		var meter = Make.Add<LevelMeter>("LevelMeter", result.window.gameObject);
-		meter.meterSprite = Make.Sprite("LevelMeterBar", meter.gameObject, "level_meter");
+		GameObject body = result.window.gameObject;
+		Make.Touch(result.retryButton.gameObject, self, "Retry");
+		manager.resultLabel = Make.Label("Result", body);
+		manager.starManager = Stars("Stars", body, self);
+		var meter = Make.Add<LevelMeter>("LevelMeter", body);
+		meter.meterSprite = Make.Sprite("Meter", meter.gameObject, "level_meter");
 		meter.levelLabel = Make.Label("Level", meter.gameObject);
 		meter.gameObject.SetActive(false);
 		manager.levelMeter = meter;
 		manager.starManager.newStarBase.moveTarget = meter.gameObject;
 		manager.resultEndButtonList.Add(result.retryButton.gameObject);
-		manager.resultEndButtonList.Add(Tap(Make.Button("RetrySameStage", result.window.gameObject, "button"), self, "RetrySameStage"));
-		manager.resultEndButtonList.Add(Tap(Make.Button("StageBack", result.window.gameObject, "button"), self, "StageBack"));
-		manager.lifeBuyButton = Make.Add<BuyDiamondButton>("LifeBuy", result.window.gameObject);
-		manager.animationFilter = Make.Sprite("ResultAnimationFilter", result.window.gameObject, "filter").gameObject;
-		manager.social = Make.Node("Social", result.window.gameObject);
-		var shareError = Window("ShareError", root, "");
-		var share = Make.Button("Share", manager.social, "share_button").AddComponent<NormalTweetButton>();
-		share.textLabel = Make.Label("ShareText", share.gameObject);
-		share.input = Make.Add<UIInput>("ShareInput", share.gameObject);
+		manager.resultEndButtonList.Add(Make.Touch(Make.Button("RetrySameStage", body, "bt_retry"), self, "RetrySameStage").gameObject);
+		manager.resultEndButtonList.Add(Make.Touch(Make.Button("StageBack", body, "bt_back"), self, "StageBack").gameObject);
+		manager.lifeBuyButton = BuyWindow.Button("BuyHeart", body, BuyDiamondButton.ItemType.Heart, buyWindow);
+		manager.lifeBuyButton.gameObject.SetActive(false);
+		manager.animationFilter = Make.Sprite("AnimationFilter", body, "filter").gameObject;
+		manager.social = Make.Node("Social", body);
+		var shareError = Make.Window("ShareError", root);
+		var share = Make.Button("Share", manager.social, "bt_share").AddComponent<NormalTweetButton>();
+		share.textLabel = Make.Label("Text", share.gameObject);
+		share.input = Make.Add<UIInput>("Input", share.gameObject);
 		share.errorWindow = shareError;
-		share.errorLabel = shareError.textMesh;
-		share.socialIconList.Add(Make.Sprite("ShareIcon", share.gameObject, "twitter_logo"));
+		share.errorLabel = Make.Label("Message", shareError.window);
+		share.socialIconList.Add(Make.Sprite("Icon", share.gameObject, "twitter_logo"));
 		manager.snsButton = share;
 
 		// The result window of a test play or a user stage.
-		var createResult = ResultWindow("CreateResultWindow", root, score, self);
+		var createResult = ResultWindow("CreateResultWindow", root, score);
 		manager.createResultWindow = createResult;
-		manager.resultLabel2 = Make.Label("ResultLabel2", createResult.window.gameObject);
-		manager.stageLabel2 = Make.Label("StageName2", createResult.window.gameObject);
-		manager.createStarManager = Stars("CreateStars", createResult.window.gameObject, self);
+		manager.resultLabel2 = Make.Label("Result", createResult.window.gameObject);
+		manager.stageLabel2 = Make.Label("StageName", createResult.window.gameObject);
+		manager.createStarManager = Stars("Stars", createResult.window.gameObject, self);
 		manager.createResultWindowBackButton = createResult.retryButton;
 
 		// The windows the result opens.
-		var post = Window("StageDataWindow", root, "Post this stage?");
-		Tap(Make.Button("Post", post.window, "button"), self, "PostingStage", post.gameObject, "Close");
-		Tap(Make.Button("NotPost", post.window, "button"), post.gameObject, "Close");
+		var post = Make.Window("StageDataWindow", root);
+		post.textMesh = Make.Label("Message", post.window, "Post this stage?");
+		Make.Touch(Make.Touch(Make.Button("Post", post.window, "bt_ok"), self, "PostingStage").gameObject, post.gameObject, "Close");
 		manager.stagedataWindow = post;
-		var like = Window("LikeWindow", root, "Did you like this stage?");
-		Tap(Make.Button("Like", like.window, "button"), self, "LikePosting", "Yes", like.gameObject, "Close");
-		Tap(Make.Button("NotLike", like.window, "button"), self, "LikePosting", "NO", like.gameObject, "Close");
+		var like = Make.Window("LikeWindow", root);
+		like.textMesh = Make.Label("Message", like.window, "Did you like this stage?");
+		Object.Destroy(like.window.transform.Find("Close").gameObject);
+		Make.Touch(Make.Touch(Make.Button("Yes", like.window, "bt_yes"), self, "LikePosting", "Yes").gameObject, like.gameObject, "Close");
+		Make.Touch(Make.Touch(Make.Button("No", like.window, "bt_no"), self, "LikePosting", "NO").gameObject, like.gameObject, "Close");
 		manager.likeWindow = like;
-		var gift = Window("StarGiftWindow", root, "");
-		manager.starGiftMessageLabel = gift.textMesh;
-		Tap(Make.Button("Challenge", gift.window, "button"), self, "ChallengeButton");
-		Tap(Make.Button("StarGiftClose", gift.window, "button"), gift.gameObject, "Close");
+		var gift = Make.Window("StarGiftWindow", root);
+		manager.starGiftMessageLabel = Make.Label("Message", gift.window);
+		Make.Touch(Make.Button("Challenge", gift.window, "bt_challenge"), self, "ChallengeButton");
 		manager.starGiftWindow = gift;
-		var last = Window("LastStageClearWindow", root, "");
-		Tap(Make.Button("LastStageClearClose", last.window, "button"), last.gameObject, "Close");
-		manager.lastStageClearWindow = last;
+		manager.lastStageClearWindow = Make.Window("LastStageClearWindow", root);
+		manager.lastStageClearWindow.textMesh = Make.Label("Message", manager.lastStageClearWindow.window);
 	}
 
-	/// A popup: its panel "…Window" child holds a text and the buttons.
-	static MessageWindow Window(string name, GameObject parent, string text)
+	/// The code opens these popups from no method: the button holds a MessageWindow of its own over the popup's, so
+	/// a tap shows the popup, and the popup's own Close hides it again.
+	static void Opens(GameObject button, MessageWindow popup)
 	{
-		var window = Make.Add<MessageWindow>(name, parent);
-		window.window = Make.Sprite(name + "Panel", window.gameObject, "window").gameObject;
-		window.textMesh = Make.Label(name + "Text", window.window, text);
-		window.window.SetActive(false);
-		return window;
+		var opener = button.AddComponent<MessageWindow>();
+		opener.fillter = popup.gameObject;
+		opener.window = popup.window;
+		Make.Touch(button, button, "Open");
 	}
 
-	/// A result window: its fading logo, its filter and its body (a Window) with the score and the Retry/Next button.
-	static ResultWindow ResultWindow(string name, GameObject parent, Score score, GameObject manager)
+	/// A result window: its fading logo, the filter behind it and its body (a Window) with the score and the
+	/// Retry/Next (or Back) button.
+	static ResultWindow ResultWindow(string name, GameObject parent, Score score)
 	{
 		var result = Make.Add<ResultWindow>(name, parent);
 		result.score = score;
 		result.Filter = Make.Sprite(name + "Filter", parent, "filter").gameObject;
-		result.resultLogo = Make.Sprite(name + "Logo", result.gameObject, "result_logo");
-		result.window = Make.Add<Window>(name + "Body", result.gameObject);
-		result.scoreLabel = Make.Label(name + "Score", result.window.gameObject);
-		var retry = Make.Button(name == "ResultWindow" ? "Retry" : "Back", result.window.gameObject, "button");
+		result.resultLogo = Make.Sprite("Logo", result.gameObject, "result_logo");
+		result.window = Make.Add<Window>("Window", result.gameObject);
+		result.scoreLabel = Make.Label("Score", result.window.gameObject);
+		var retry = Make.Button(name == "ResultWindow" ? "Retry" : "Back", result.window.gameObject, "bt_next");
 		result.retryButton = retry.AddComponent<TouchMessage>();
-		if (name == "ResultWindow") {
-			Tap(retry, manager, "Retry");
-		}
-		result.retryLogo = Make.Label(retry.name + "Label", retry, retry.name);
+		result.retryLogo = Make.Label("Label", retry);
 		return result;
 	}
 
@@ -278,39 +295,18 @@ public static class NewStage
 	}
 
 	/// An item of the item shop: a tap chooses it for the next launch or takes it back.
-	static StageItem ShopItem(string itemName, GameObject parent, GameObject manager)
+	static StageItem ShopItem(BuyDiamondButton.ItemType itemType, GameObject parent, GameObject manager, BuyDiamondWindow buyWindow)
 	{
-		var item = Make.Add<StageItem>(itemName + "Item", parent);
-		Tap(item.gameObject.AddComponent<BoxCollider>().gameObject, manager, "UseItem", itemName);
-		item.itemSprite = Make.Sprite(itemName + "Picture", item.gameObject, "item_" + itemName.ToLower());
-		item.numLabel = Make.Label(itemName + "Num", item.gameObject);
-		item.checkSprite = Make.Sprite(itemName + "Check", item.gameObject, "check");
+		string name = itemType.ToString();
+		var item = Make.Button(name, parent, "item_" + name.ToLower()).AddComponent<StageItem>();
+		Make.Touch(item.gameObject, manager, "UseItem", name);
+		item.itemSprite = item.GetComponent<UISprite>();
+		item.numLabel = Make.Label("Num", item.gameObject);
+		item.checkSprite = Make.Sprite("Check", item.gameObject, "check");
 		item.checkSprite.gameObject.SetActive(false);
-		item.lockSprite = Make.Sprite(itemName + "Lock", item.gameObject, "lock");
+		item.lockSprite = Make.Sprite("Lock", item.gameObject, "lock");
 		item.lockSprite.gameObject.SetActive(false);
-		item.buyButton = Make.Add<BuyDiamondButton>(itemName + "Buy", item.gameObject);
+		item.buyButton = BuyWindow.Button("Buy", item.gameObject, itemType, buyWindow);
 		return item;
-	}
-
-	/// Gives a button a TouchMessage that sends each (object, method[, text]) in turn.
-	static GameObject Tap(GameObject button, params object[] sends)
-	{
-		var touch = button.GetComponent<TouchMessage>() ?? button.AddComponent<TouchMessage>();
-		for (int i = 0; i < sends.Length; ) {
-			var send = new CountDown.SendObject { sendObject = (GameObject)sends[i], methodName = (string)sends[i + 1] };
-			i += 2;
-			if (i < sends.Length && sends[i] is string text) {
-				send.stringParam = text;
-				i++;
-			}
-			touch.sendObjects.Add(send);
-		}
-		return button;
-	}
-
-	/// Sets a field the scene sets through the inspector though the code keeps it private.
-	static void SetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 	}
 }

@@ -1,0 +1,81 @@
+// What the stage, result and editor tests share: the game started from the start command, a stage entered, the
+// ball launched by touch, the paddle dragged under the ball, and the stage's state read back.
+using System.Linq;
+using UnityEngine;
+
+public abstract class StageTest : GameTest
+{
+	protected static SaveData.Data Data { get { return SaveData.instance.data; } }
+
+	protected StageTest()
+	{
+		Global.deviceId = null;
+		WorldManager.worldMode = WorldManager.Mode.Normal;
+		WorldManager.SetStageNumber(1);
+		NewStageModeManager.TryFlag = false;
+		NewStageModeManager.CreateFlag = false;
+		NewStageModeManager.StarGiftFlag = false;
+		PaddleManager.itemBarrier = PaddleManager.itemBig = PaddleManager.itemLazer = false;
+		StageData.ClearTryStageData();
+		Host.Start(DataDir);
+	}
+
+	/// Enters a built-in stage of the Normal mode.
+	protected static void EnterStage(int stage)
+	{
+		WorldManager.SetStageNumber(stage);
+		SceneManager2.instance.Load("NewStage");
+		Host.Settle();
+	}
+
+	/// Enters a test play of a 14 x 17 stage whose top rows are given (the rest stays empty).
+	protected static void EnterTestStage(params string[] rows)
+	{
+		string blocks = string.Concat(rows.Select(row => row.PadRight(14, '0'))).PadRight(14 * 17, '0');
+		StageData.SetTryStageData("14,17,120,150," + blocks + ",");
+		NewStageModeManager.TryFlag = true;
+		SceneManager2.instance.Load("NewStage");
+		Host.Settle();
+	}
+
+	/// Touches the screen at (x, y) and lifts the finger there: the first touch readies the ball, the release
+	/// launches it toward the touch.
+	protected static void Launch(float x, float y = 700)
+	{
+		Host.Command("touch down " + x + " " + y);
+		Host.Command("touch up " + x + " " + y);
+	}
+
+	/// Drags the paddle under the ball, now to one side of it and now to the other so that the ball leaves at
+	/// changing angles, until the stage leaves play or the frames run out.
+	protected static void Follow(int frames)
+	{
+		Ball ball = Ball;
+		for (int i = 0; i < frames && NewStageModeManager.gameMode == NewStageModeManager.GameMode.Game; i++) {
+			float x = ball.transform.localPosition.x + Screen.width / 2f;
+			Engine.Touch(TouchPhase.Moved, x + i * 37 % 71 - 35, 100);
+			Engine.Frame();
+		}
+	}
+
+	protected static Ball Ball
+	{
+		get { return Host.Find("Game/Ball").GetComponent<Ball>(); }
+	}
+
+	protected static Block BlockAt(int row, int column)
+	{
+		return ((BlockManager)Object.FindObjectOfType(typeof(BlockManager))).blocks[row, column];
+	}
+
+	protected static int Score
+	{
+		get { return ((Score)Object.FindObjectOfType(typeof(Score))).currentValue; }
+	}
+
+	/// Whether the screen shows this line (an object's path ending, then what it shows).
+	protected static bool Shows(string line)
+	{
+		return Host.Screen().Split('\n').Any(shown => ("/" + shown).Contains("/" + line));
+	}
+}
