@@ -1174,6 +1174,7 @@ public class NewStageModeManager : MonoBehaviour {
       SaveData.instance.data.bigItem--;
     }
     buyFlag = true;
+    diamondDummy = diamondDummyNow = 0;
   }
 
   void BuyEnd()

@@ -58,6 +58,25 @@ public abstract class StageTest : GameTest
 		}
 	}
 
+	/// Taps the screen away from any button.
+	protected static void TapScreen()
+	{
+		Host.Command("touch down 320 600");
+		Host.Command("touch up 320 600");
+	}
+
+	/// Runs frames until the screen shows the line, for at most the seconds given; tells whether it showed.
+	protected static bool WaitFor(string line, float seconds = 30)
+	{
+		for (float waited = 0; waited < seconds; waited += 0.25f) {
+			if (Shows(line)) {
+				return true;
+			}
+			Engine.Seconds(0.25f);
+		}
+		return Shows(line);
+	}
+
 	protected static Ball Ball
 	{
 		get { return Host.Find("Game/Ball").GetComponent<Ball>(); }
