@@ -171,7 +171,7 @@ public static class NewStage
 		countDown.backSprite = Make.Sprite("Back", countDown.gameObject, "count_back");
 		countDown.numberSprite = Make.Sprite("Number", countDown.gameObject, "num_9");
 		countDown.numberStart = 9;
-		countDown.frontObject = jewelShop.window;
+		countDown.frontObject = jewelShop.gameObject;
 		countDown.sendObjects = new List<CountDown.SendObject> { new CountDown.SendObject { sendObject = self, methodName = "ModeResult" } };
 
 		// The level-up window, closed to go on with the result.

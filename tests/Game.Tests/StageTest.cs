@@ -16,6 +16,8 @@ public abstract class StageTest : GameTest
 		NewStageModeManager.CreateFlag = false;
 		NewStageModeManager.StarGiftFlag = false;
 		PaddleManager.itemBarrier = PaddleManager.itemBig = PaddleManager.itemLazer = false;
+		DiamondShop.ResultSocialFlag = false;
+		DiamondShop.CreatesStageAddHaertNum = 0;
 		StageData.ClearTryStageData();
 		Host.Start(DataDir);
 	}
@@ -55,6 +57,17 @@ public abstract class StageTest : GameTest
 			float x = ball.transform.localPosition.x + Screen.width / 2f;
 			Engine.Touch(TouchPhase.Moved, x + i * 37 % 71 - 35, 100);
 			Engine.Frame();
+		}
+	}
+
+	/// Breaks every block that breaks, each with the hits a ball gives it, so that the stage ends.
+	protected static void BreakAll()
+	{
+		foreach (Block block in ((BlockManager)Object.FindObjectOfType(typeof(BlockManager))).blocks) {
+			while (block != null && block.sprite.enabled && (block.blockmode == Block.Mode.Normal || block.blockmode == Block.Mode.BottomHard)) {
+				block.NONHIT();
+				block.HIT();
+			}
 		}
 	}
 
