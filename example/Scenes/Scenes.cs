@@ -7,6 +7,11 @@ public static class Scenes
 	{
 		Engine.RegisterScene("Start", Start.Build);
 		Engine.RegisterScene("Title", Title.Build);
+		Engine.RegisterScene("ModeSelect", ModeSelect.Build);
+		Engine.RegisterScene("StageSelect000", StageSelect000.Build);
+		StageMaps.Register();
+		Engine.RegisterScene("VideoPoker", VideoPoker.Build);
+		Engine.RegisterScene("Cage", CageScene.Build);
 		Engine.RegisterScene("NewStage", NewStage.Build);
 		Engine.RegisterScene("CreateStage", CreateStage.Build);
 	}

@@ -17,6 +17,9 @@ public static class Start
 		Make.Sprite("Black", scenes.fadeSprite.gameObject, "black");
 
 		var main = BuildMainManager(root);
+		// The banner ad, shown from the stage select on (a stage closes it, the stage select shows it again).
+		Make.Add<BannerObject>("Banner", root).gameObject.AddComponent<Cross.Android.Ad.AdController>();
+		MiscWindows.ForStart(main);
 		Make.Add<SaveData2>("SaveData2", root);
 		main.unityAdsManager = Make.Add<UnityAdsManager>("UnityAdsManager", root);
 		main.unityAdsManager.gameObject.SetActive(false);
@@ -65,6 +68,11 @@ public static class Start
 		main.tapJoyMessageWindowTitle = Make.Label("Title", main.tapJoyMessageWindow.window);
 		main.tapJoyMessageWindow.textMesh = Make.Label("Message", main.tapJoyMessageWindow.window);
 		Make.Touch(main.tapJoyMessageWindow.window.transform.Find("Close").gameObject, main.gameObject, "FinishTapJoyMessage");
+
+		// The dogs' sprites, eight dogs an atlas.
+		main.catAtlasList = Make.Add<CatAtlasList>("CatAtlasList", main.gameObject);
+		for (int i = 1; i <= 3; i++)
+			main.catAtlasList.catAtlasList.Add(Make.Add<UIAtlas>("DogAtlas" + i, main.catAtlasList.gameObject));
 
 		main.referrerInterstitial = Make.Add<Cross.Android.Ad.AdController>("ReferrerInterstitial", main.gameObject);
 		main.referrerInterstitial.gameObject.SetActive(false);

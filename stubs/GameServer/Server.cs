@@ -59,21 +59,22 @@ namespace GameServer
 				case "user/getFBInvitedFriendIdList": body = LoadCanInvite(request); break;
 				case "user/insertUserFBInvitation": body = Invite(request); break;
 				case "line/sendMessage": body = SendLineMessage(request); break;
+				case "user/insertPostingStage": body = InsertPostingStage(request); break;
+				case "user/losdPostingStageList": body = LoadPostingStageList(request); break;
 				case "user/existUserStatus": body = new JsonObject { ["existUser"] = false, ["eof"] = true }; break;
-				case "user/loadAdStatus": body = EmptyList("adList"); break;
-				case "user/loadIncentiveFlgResource": body = EmptyList("incentive_list"); break;
+				case "user/loadAdStatus": body = Settings(state, "adList"); break;
+				case "user/loadIncentiveFlgResource": body = LoadIncentives(request); break;
 				case "referrer/loadAdReferrerType": body = EmptyList("referrerTypeList"); break;
-				case "user/loadProductInfo": body = new JsonObject { ["productList"] = new JsonArray(), ["othersList"] = new JsonArray(), ["coinList"] = new JsonArray() }; break;
-				case "user/get_appli_list": body = EmptyList("app_list"); break;
-				case "user/check_new_status": body = new JsonObject { ["status"] = true, ["list_size"] = 0 }; break;
-				case "user/submit_reward_all": body = EmptyList("reward_list"); break;
+				case "user/loadProductInfo": body = Settings(state, "productList", "othersList", "coinList"); break;
+				case "user/get_appli_list": body = LoadPartnerApps(request); break;
+				case "user/check_new_status": body = CheckPartnerApps(request); break;
+				case "user/submit_reward_all": body = RewardAll(request); break;
+				case "user/submit_reward": body = Reward(request); break;
 				case "history/insertUserAction":
 				case "history/insertUserAction_2":
 				case "history/insertUserAction2_2":
 				case "history/insertUserItems":
 				case "user/updatePostingStage":
-				case "user/insertPostingStage":
-				case "user/submit_reward":
 					body = new JsonObject(); break;
 				default:
 					error = "404 Not Found";
@@ -173,6 +174,19 @@ namespace GameServer
 			return new JsonObject { [name] = new JsonArray() };
 		}
 
+		/// <summary>
+		/// Lists that the operator sets in the state (the shop's products and feature switches, the ad
+		/// settings), each empty until set.
+		/// </summary>
+		private static JsonObject Settings(JsonObject state, params string[] names)
+		{
+			var body = new JsonObject();
+			foreach (var name in names) {
+				body[name] = state[name] == null ? new JsonArray() : state[name].DeepClone();
+			}
+			return body;
+		}
+
 		private static JsonObject Keep(Request request, string name)
 		{
 			var user = request.User;
@@ -248,6 +262,21 @@ namespace GameServer
 			}
 			body["userCats"] = cats;
 			return body;
+		}
+
+		/// <summary>
+		/// The information dialogs that the operator sets in the state (incentive_list), those of the
+		/// place asked for (disp_type: 0 title, 1 stage start, 2 stage result, 3 version check).
+		/// </summary>
+		private static JsonObject LoadIncentives(Request request)
+		{
+			var list = new JsonArray();
+			foreach (var entry in request.state["incentive_list"] as JsonArray ?? new JsonArray()) {
+				if ((int?)entry["dispType"] == request.Int("disp_type")) {
+					list.Add(entry.DeepClone());
+				}
+			}
+			return new JsonObject { ["incentive_list"] = list };
 		}
 
 		private static JsonObject CheckUtil(Request request)
@@ -517,6 +546,82 @@ namespace GameServer
 			return new JsonObject { ["isComplete"] = errorCode == 0, ["errorCode"] = errorCode, ["eof"] = true };
 		}
 
+		// ---------- the reward server: partner apps that give jewels once installed ----------
+		// The operator lists the partner apps in "rewardApps" (app_id, name_jp, name_en, desc_jp, desc_en,
+		// icon_path, market_url, push_type, pckg_name); a partner app's first start on a device is kept in
+		// "installs": device id to package name to the day it reported.
+
+		private static IEnumerable<JsonObject> PartnerApps(Request request)
+		{
+			return request.state["rewardApps"] == null ? Enumerable.Empty<JsonObject>() : request.state["rewardApps"].AsArray().Select(a => a.AsObject());
+		}
+
+		private static string InstallDate(Request request, JsonObject app)
+		{
+			var installs = request.state["installs"];
+			var device = installs == null ? null : installs[request["device_id"] ?? string.Empty];
+			return device == null ? null : Text(device, (string)app["pckg_name"]);
+		}
+
+		/// <summary>The partner apps installed on the device and not yet rewarded there.</summary>
+		private static List<JsonObject> Unrewarded(Request request)
+		{
+			var rewarded = request.User == null ? null : request.User["rewarded"];
+			return PartnerApps(request).Where(app => InstallDate(request, app) != null &&
+				(rewarded == null || !rewarded.AsArray().Any(id => (int)id == (int)app["app_id"]))).ToList();
+		}
+
+		private static JsonObject LoadPartnerApps(Request request)
+		{
+			var list = new JsonArray();
+			foreach (var app in PartnerApps(request)) {
+				var entry = app.DeepClone().AsObject();
+				entry["install_date"] = InstallDate(request, app) ?? string.Empty;
+				list.Add(entry);
+			}
+			return new JsonObject { ["app_list"] = list };
+		}
+
+		private static JsonObject CheckPartnerApps(Request request)
+		{
+			return new JsonObject { ["status"] = Unrewarded(request).Count > 0, ["list_size"] = PartnerApps(request).Count() };
+		}
+
+		private static void MarkRewarded(Request request, JsonObject app)
+		{
+			if (request.User["rewarded"] == null) {
+				request.User["rewarded"] = new JsonArray();
+			}
+			request.User["rewarded"].AsArray().Add((int)app["app_id"]);
+		}
+
+		private static JsonObject RewardAll(Request request)
+		{
+			if (request.User == null) {
+				return null;
+			}
+			var list = new JsonArray();
+			foreach (var app in Unrewarded(request)) {
+				MarkRewarded(request, app);
+				list.Add(new JsonObject { ["app_id"] = (int)app["app_id"], ["push_type"] = (int)app["push_type"] });
+			}
+			return new JsonObject { ["reward_list"] = list };
+		}
+
+		/// <summary>Rewards one installed partner app, once: otherwise the request is refused.</summary>
+		private static JsonObject Reward(Request request)
+		{
+			if (request.User == null) {
+				return null;
+			}
+			var app = Unrewarded(request).FirstOrDefault(a => (string)a["pckg_name"] == request["package_name"]);
+			if (app == null) {
+				return null;
+			}
+			MarkRewarded(request, app);
+			return new JsonObject();
+		}
+
 		// ---------- Facebook invitations and LINE messages ----------
 
 		/// <summary>
@@ -570,6 +675,43 @@ namespace GameServer
 			string type = request["type_id"] ?? "0";
 			day[type] = ((int?)day[type] ?? 0) + 1;
 			return new JsonObject { ["count"] = (int)day[type] };
+		}
+	
+		// ---------- the stages players post ----------
+
+		/// <summary>
+		/// Keeps a posted stage under the next number, with its poster's name.
+		/// </summary>
+		private static JsonObject InsertPostingStage(Request request)
+		{
+			var user = request.User;
+			if (user == null || string.IsNullOrEmpty(request["stage_data"])) {
+				return null;
+			}
+			if (request.state["postingStages"] == null) {
+				request.state["postingStages"] = new JsonArray();
+			}
+			var stages = request.state["postingStages"].AsArray();
+			stages.Add(new JsonObject {
+				["psId"] = stages.Count + 1,
+				["user_name"] = Text(user["status"], "user_name") ?? string.Empty,
+				["stage_data"] = request["stage_data"],
+			});
+			return new JsonObject();
+		}
+
+		/// <summary>
+		/// The posted stages, newest first.
+		/// </summary>
+		private static JsonObject LoadPostingStageList(Request request)
+		{
+			var list = new JsonArray();
+			if (request.state["postingStages"] != null) {
+				foreach (var stage in request.state["postingStages"].AsArray().Reverse()) {
+					list.Add(stage.DeepClone());
+				}
+			}
+			return new JsonObject { ["list"] = list };
 		}
 	}
 }
