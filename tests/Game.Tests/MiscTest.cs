@@ -8,12 +8,22 @@ public abstract class MiscTest : GameTest
 {
 	protected static SaveData.Data Data { get { return SaveData.instance.data; } }
 
-	/// Starts the program anew (a new process) on a data folder.
+	/// Starts the program anew (a new process, whose static fields start over) on a data folder.
 	protected static void Run(string dataDir, string serverDir = null)
 	{
 		Global.deviceId = null;
 		Global.country = null;
+		LoginBonus.isBonus = false;
+		SetStatic(typeof(GooglePlayGamesLoginDialog), "init", true);
+		SetStatic(typeof(RankingManager), "NormalStarSave", false);
+		SetStatic(typeof(RankingManager), "DifficultStarSave", false);
+		SetStatic(typeof(RankingManager), "successTime", DateTime.MinValue);
 		Host.Start(dataDir, serverDir);
+	}
+
+	protected static void SetStatic(Type type, string field, object value)
+	{
+		type.GetField(field, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, value);
 	}
 
 	/// The player quits and starts the game again.

@@ -1,6 +1,7 @@
 // The rankings and the records.
 using System;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Xunit;
 
 public class RankingTests : MiscTest
@@ -10,6 +11,57 @@ public class RankingTests : MiscTest
 	{
 		var lines = screen.Split('\n').ToList();
 		return lines[lines.FindIndex(line => line.EndsWith("\"" + title + "\"")) + 1];
+	}
+
+	/// 25 other players: player i has i stars in the Normal ranking and i * 100 coins in the coin battle, and stroked
+	/// i * 10 times today.
+	void OtherPlayers()
+	{
+		Server(state =>
+		{
+			var users = new JsonObject();
+			for (int i = 1; i <= 25; i++)
+				users["device" + i] = JsonNode.Parse("{\"user_id\":" + (100 + i) + ",\"status\":{\"user_name\":\"P" + i + "\",\"country_code\":\"us\"}," +
+					"\"scores\":{\"2\":{\"score\":" + i + ",\"score2\":" + i + ",\"time\":\"\"},\"1\":{\"score\":" + i * 100 + ",\"score2\":0,\"time\":\"\"}}," +
+					"\"logins\":{\"" + DateTime.Today.ToString("yyyy-MM-dd") + "\":{\"stroke\":" + i * 10 + ",\"eat\":0}}}");
+			state["users"] = users;
+		});
+	}
+
+	static int Entries(string screen)
+	{
+		return screen.Split('\n').Count(line => line.Contains("Index(Clone)/Rank "));
+	}
+
+	[Fact]
+	public void RankingsListTheTop20WithThePlayersRankAndKeepThemTenMinutes()
+	{
+		OtherPlayers();
+		Run(DataDir);
+		Data.stageStars.AddRange(Enumerable.Repeat(3, 7));
+		Host.Command("tap Start");
+		string screen = Host.Command("tap RankingButton");
+		Assert.Equal(20, Entries(screen));
+		Assert.Contains("Index(Clone)/Rank \"1th\"\nModeSelect/Ranking/RankingOffset/Panel/IndexList/Index(Clone)/Name \"P25\"", screen);
+		Assert.Contains("SelfRankLabel \"現在の順位 : [2222FF]6位\"", screen);
+		Assert.Contains("Name \"P7\"", screen);
+		Assert.DoesNotContain("Name \"P6\"", screen);
+
+		Server(state => state["users"]["device1"]["scores"]["2"]["score"] = 99);
+		Host.Command("tap RankingWindow/Window/Close");
+		Assert.DoesNotContain("Point \"★99\"", Host.Command("tap RankingButton"));
+		SetStatic(typeof(RankingManager), "successTime", DateTime.Now.AddMinutes(-11));
+		Host.Command("tap RankingWindow/Window/Close");
+		Assert.Contains("Point \"★99\"", Host.Command("tap RankingButton"));
+
+		Assert.Contains("Point \"2500Coin\"", Host.Command("tap CoinRankingButton"));
+		screen = Host.Command("tap StrokeRankingButton");
+		Assert.Contains("Point \"250Coin\"", screen);
+		Assert.Contains("SelfRankLabel \"今日の順位", screen);
+		screen = Host.Command("tap NextButton");
+		Assert.Equal(0, Entries(screen));
+		Assert.Contains("SelfRankLabel \"昨日の順位", screen);
+		Assert.Contains("Point \"250Coin\"", Host.Command("tap PrevButton"));
 	}
 
 	[Fact]

@@ -78,13 +78,11 @@ public class SettingsTests : MiscTest
 	public void TheGooglePlaySignInPromptRemembersTheAnswer()
 	{
 		const string key = "GooglePlayGamesInitialize.GooglePlayGameLoginKey";
-		var init = typeof(GooglePlayGamesLoginDialog).GetField("init", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
-		init.SetValue(null, true);
 		Run(DataDir);
 		Assert.Equal(-1, PlayerPrefs.GetInt(key));
 
 		PlayerPrefs.SetInt(key, 0);
-		init.SetValue(null, true);
+		SetStatic(typeof(GooglePlayGamesLoginDialog), "init", true);
 		AlertDialog.Answer = AlertDialog.Button.Positive;
 		Application.LoadLevel("Title");
 		bool spinner = false;

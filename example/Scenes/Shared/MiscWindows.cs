@@ -28,4 +28,27 @@ public static class MiscWindows
 		foreach (var button in new[] { "SettingButton", "RecordButton", "JewelShopButton", "CoinShopButton" })
 			MinorParts.AddTapAnimation(root.transform.Find(button).gameObject);
 	}
+
+	/// ModeSelect: the rankings and the Facebook login.
+	public static void ForModeSelect(GameObject root)
+	{
+		RankingWindow.Build(root);
+		SocialButtons.BuildFacebookLogin(root);
+	}
+
+	/// StageSelect000: in the no-life window, the Facebook invitation for a heart and the LINE message for a heart.
+	public static void ForStageSelect(NoLifeWindow noLife)
+	{
+		noLife.noLifeWindow.window.transform.Find("FacebookButton").gameObject.AddComponent<FacebookAppRequestButtonCustom>();
+		SocialButtons.BuildLine(noLife.noLifeWindow.window);
+	}
+
+	/// Cage (its UI): the dog login bonus, the pet skill, the scratch card and the collection.
+	public static void ForCage(GameObject ui)
+	{
+		LoginBonusWindow.Build(ui, true);
+		SkillWindows.Build(ui, ui.GetComponentsInChildren<BuyDiamondWindow>(true)[0].coinShopWindow);
+		ScratchWindow.Build(ui);
+		ScratchWindow.BuildCollection(ui);
+	}
 }

@@ -23,21 +23,26 @@ public static class SocialButtons
 	/// The Facebook login button (+3 jewels on the first login), hidden once logged in.
 	public static Cross.FacebookLoginButtonCustom BuildFacebookLogin(GameObject parent)
 	{
-		var button = Make.Button("FacebookLoginButton", parent, "bt_facebook");
+		var button = Make.Node("FacebookLoginButton", parent);
 		var login = button.AddComponent<Cross.FacebookLoginButtonCustom>();
-		Make.Set(login, "boxCollider", button.GetComponent<BoxCollider>());
-		Make.Set(login, "toggle", new System.Collections.Generic.List<GameObject> { Make.Sprite("Label", button, "fb_login").gameObject });
+		Make.Set(login, "boxCollider", button.AddComponent<BoxCollider>());
+		Make.Set(login, "toggle", new System.Collections.Generic.List<GameObject> { Make.Sprite("Sprite", button, "bt_facebook_login").gameObject });
 		Make.Set(login, "baloon", Make.Label("Balloon", button, "+3").gameObject);
 		return login;
 	}
 
-	/// The button that logs in or out: its login sprite shows while logged out, its logout sprite while logged in.
+	/// The button that logs in or out: its login sprite shows while logged out, its logout sprite while logged in
+	/// (neither while the server keeps Facebook off).
 	public static Cross.FacebookLoginLogoutButtonCustom BuildFacebookLoginLogout(GameObject parent)
 	{
-		var button = Make.Button("FacebookLoginLogoutButton", parent, "bt_facebook");
+		var button = Make.Node("FacebookLoginLogoutButton", parent);
+		button.AddComponent<BoxCollider>();
 		var loginLogout = button.AddComponent<Cross.FacebookLoginLogoutButtonCustom>();
-		Make.Set(loginLogout, "target", new System.Collections.Generic.List<MonoBehaviour> { Make.Sprite("Login", button, "fb_login") });
-		var logout = Make.Sprite("Logout", button, "fb_logout");
+		var login = Make.Sprite("Login", button, "bt_facebook_login");
+		login.enabled = false;
+		Make.Set(loginLogout, "target", new System.Collections.Generic.List<MonoBehaviour> { login });
+		var logout = Make.Sprite("Logout", button, "bt_facebook_logout");
+		logout.enabled = false;
 		var logoutSwitch = logout.gameObject.AddComponent<Cross.FacebookLoginLogoutButtonCustom>();
 		Make.Set(logoutSwitch, "switch", false);
 		Make.Set(logoutSwitch, "target", new System.Collections.Generic.List<MonoBehaviour> { logout });
