@@ -72,4 +72,54 @@ public class BonusTests : MiscTest
 		Restart();
 		Assert.Equal(5, Data.diamondPoint);
 	}
+
+	[Fact]
+	public void ALoveMaxDogsSkillShowsItsCoolDownAndIsUnlockedForCoinsOrOpensTheCoinShop()
+	{
+		Run(DataDir);
+		Data.stageStars.AddRange(new[] { 3, 3, 3, 3, 3, 3, 3, 3, 3, 3 });
+		SaveData.instance.oRMAccess.UpdateDataItem(ORMAccess.CategoryType.Cat, 1, 0, ORMAccess.UseFlagType.Cage1);
+		SaveData.instance.oRMAccess.UpdateDataState(ORMAccess.CategoryType.Cat, 1, 0, 6, 600);
+		SaveData.instance.LoadUserCat();
+		SaveData.instance.LoadSkillCoolTimeCat();
+		Host.Command("tap Title/Cage");
+		Assert.Contains("CatSkill/Skill/RestTime \"00:09:5", Host.Screen());
+		Data.coinNum = 200;
+		Host.Command("tap SkillButton");
+		Assert.Contains("SkillUnlockWindow/Window/Coin \"x300\"", Host.Command("tap CatIcon1_0"));
+		Assert.Contains("CoinShopWindow/Window", Host.Command("tap UnlockButton"));
+		Data.coinNum = 500;
+		Host.Command("tap UnlockButton");
+		Assert.Equal(200, Data.coinNum);
+		Assert.Equal(1, SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 1, 0).state07);
+	}
+
+	[Fact]
+	public void AScratchCardCosts300CoinsAndPutsItsItemInTheCollection()
+	{
+		Run(DataDir);
+		Host.Command("tap Title/Cage");
+		Data.coinNum = 350;
+		Host.Command("tap ScratchButton");
+		var card = Host.Find("Card(Clone)").GetComponent<ScratchObject>();
+		Host.Command("tap Card(Clone)");
+		Assert.Equal(50, Data.coinNum);
+		Engine.Seconds(2);
+		Assert.Contains("GetWindow/Window/Item [collection_" + card.itemNo + "]", Host.Screen());
+		Host.Command("tap GetWindow/Window/Close");
+		Host.Command("tap ScratchWindow/Window/Close");
+		Assert.Contains("Item" + card.itemNo + "/Num \"X1\"", Host.Command("tap CollectionButton"));
+	}
+
+	[Fact]
+	public void AScratchCardIsRefusedWithoutTheCoins()
+	{
+		Run(DataDir);
+		Host.Command("tap Title/Cage");
+		Data.coinNum = 299;
+		Host.Command("tap ScratchButton");
+		Assert.Contains("ErrorWindow/Window/Text \"コインが足りません\"", Host.Command("tap Card(Clone)"));
+		Assert.Equal(299, Data.coinNum);
+		Assert.DoesNotContain("GetWindow", Host.Command("wait 2"));
+	}
 }
