@@ -15,5 +15,6 @@ public static class ModeSelect
 		var ranking = RankingWindow.Build(manager.defaultButtons);
 		Make.Touch(ranking.transform.Find("RankingButton").gameObject, manager.gameObject, "SetRankingToTitle");
 		Make.Touch(Make.Button("Back", root, "bt_back"), null, null, null, "Title");
+		MiscWindows.ForModeSelect(root);
 	}
 }
