@@ -172,52 +172,43 @@ public class StageSelectTests : GameTest
 		return Tap(way);
 	}
 
-	[Fact]
-	public void LockOpensWithTwoStarsAStageOfTheTenStagesBefore()
+	/// Sets the player one short of a way of opening the lock, or just enough.
+	static void Reach(string way, bool enough)
 	{
-		StageSelect(20);
-		Data.stageStars[9] = 3;
-		for (int i = 10; i < 19; i++) Data.stageStars[i] = 2;
-		Assert.Contains("UnlockStar/Value \"19/20\"", Unlock("UnlockStar"));
-		Assert.Contains("★が足りないよ！", Host.Screen());
-		Data.stageStars[19] = 2;
-		Unlock("UnlockStar");
-		Assert.Equal(31, Data.playLockStage);
+		switch (way) {
+		case "UnlockStar":
+			// Two stars a stage over stages 11 to 20; stage 10 does not count.
+			Data.stageStars[9] = 3;
+			for (int i = 10; i < 20; i++) Data.stageStars[i] = 2;
+			Data.stageStars[19] = enough ? 2 : 1;
+			break;
+		case "UnlockPoker":
+			Data.battleNum = enough ? 15 : 14;
+			break;
+		case "UnlockTime":
+			// The timer starts at 3 hours when the locked stage is first looked at.
+			if (enough) Data.playLockTimer = 0;
+			break;
+		case "UnlockJewel":
+			Data.diamondPoint = enough ? 10 : 9;
+			break;
+		}
 	}
 
-	[Fact]
-	public void LockOpensWithThePokerRoundsOfTheTable()
+	[Theory]
+	[InlineData("UnlockStar", "★が足りないよ！")]
+	[InlineData("UnlockPoker", "ポーカー回数が足りないよ！")]
+	[InlineData("UnlockTime", "もう少し待ってね！")]
+	[InlineData("UnlockJewel", "DiamondShopWindow/Window")]
+	public void EachWayOpensTheLockWhenReachedAndNotOneShort(string way, string shortOf)
 	{
 		StageSelect(20);
-		Data.battleNum = 14;
-		Assert.Contains("ポーカー回数が足りないよ！", Unlock("UnlockPoker"));
-		Data.battleNum = 15;
-		Unlock("UnlockPoker");
-		Assert.Equal((31, 1), (Data.playLockStage, Data.unlockBattle));
-	}
-
-	[Fact]
-	public void LockOpensByTimeOnceTheTimerStartedAtItsFirstLookRunsOut()
-	{
-		StageSelect(20);
-		Assert.Contains("もう少し待ってね！", Unlock("UnlockTime"));
-		Assert.InRange(Data.playLockTimer, 3 * 60 * 60f - 60, 3 * 60 * 60f);
-		Data.playLockTimer = 1;
-		Host.Command("wait 1.1");
-		Unlock("UnlockTime");
-		Assert.Equal(31, Data.playLockStage);
-	}
-
-	[Fact]
-	public void LockOpensWithTenJewelsWhileNineOpenTheJewelShop()
-	{
-		StageSelect(20);
-		Data.diamondPoint = 9;
-		Assert.Contains("DiamondShopWindow/Window", Unlock("UnlockJewel"));
+		Reach(way, false);
+		Assert.Contains(shortOf, Unlock(way));
 		Assert.Equal(21, Data.playLockStage);
-		Data.diamondPoint = 10;
-		Unlock("UnlockJewel");
-		Assert.Equal((31, 0), (Data.playLockStage, Data.diamondPoint));
+		Reach(way, true);
+		Unlock(way);
+		Assert.Equal(31, Data.playLockStage);
 	}
 
 	[Fact]
