@@ -64,7 +64,7 @@ namespace GameServer
 				case "user/existUserStatus": body = new JsonObject { ["existUser"] = false, ["eof"] = true }; break;
 				case "user/loadAdStatus": body = Settings(state, "adList"); break;
 				case "user/loadIncentiveFlgResource": body = LoadIncentives(request); break;
-				case "referrer/loadAdReferrerType": body = EmptyList("referrerTypeList"); break;
+				case "referrer/loadAdReferrerType": body = Settings(state, "referrerTypeList"); break;
 				case "user/loadProductInfo": body = Settings(state, "productList", "othersList", "coinList"); break;
 				case "user/get_appli_list": body = LoadPartnerApps(request); break;
 				case "user/check_new_status": body = CheckPartnerApps(request); break;
@@ -176,7 +176,7 @@ namespace GameServer
 
 		/// <summary>
 		/// Lists that the operator sets in the state (the shop's products and feature switches, the ad
-		/// settings), each empty until set.
+		/// settings, the install referrers that get the referrer's ad), each empty until set.
 		/// </summary>
 		private static JsonObject Settings(JsonObject state, params string[] names)
 		{

@@ -29,11 +29,12 @@ public class StartTests : GameTest
 	{
 		Start(DataDir);
 		Data.chancePoint = 1;
-		Data.addChanceTimer = 1800f;
-		Engine.Seconds(1799);
+		Data.addChanceTimer = 1f;
+		Engine.Seconds(0.5f);
 		Assert.Equal(1, Data.chancePoint);
-		Engine.Seconds(2);
+		Engine.Seconds(1);
 		Assert.Equal(2, Data.chancePoint);
+		Assert.InRange(Data.addChanceTimer, 1799f, 1800f);
 
 		Data.logoutTime = DateTime.Now.AddHours(-10).Ticks;
 		Restart();
@@ -87,6 +88,18 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void TitleAdShowsOnceProgressReachesTheServersStage()
+	{
+		File.WriteAllText(Path.Combine(DataDir, "server.json"), @"{""othersList"": [{""id"": 108, ""volume"": 3}]}");
+		Start(DataDir);
+		Assert.False(Host.Find("TitleAd").GetComponent<TitleAdOpner>().play);
+
+		Data.stageStars.AddRange(new[] { 3, 3 });
+		Restart();
+		Assert.True(Host.Find("TitleAd").GetComponent<TitleAdOpner>().play);
+	}
+
+	[Fact]
 	public void MusicAndSoundsFollowTheMuteFlags()
 	{
 		Start(DataDir);
@@ -110,6 +123,19 @@ public class StartTests : GameTest
 		Assert.True(Engine.HasQuit);
 		Assert.Contains("\"user_achieve\":\"3\"", File.ReadAllText(Path.Combine(DataDir, "server.json")));
 		Assert.Contains("<stageStars>", File.ReadAllText(Path.Combine(DataDir, "SaveData.xml")));
+	}
+
+	[Fact]
+	public void AfterAReferrersInstallEscapePlaysItsAdBeforeTheExitDialog()
+	{
+		File.WriteAllText(Path.Combine(DataDir, "server.json"), @"{""referrerTypeList"": [{""referrerType"": 2}]}");
+		Cross.Android.InstallReferrer.Receive(2);
+		Start(DataDir);
+		Assert.True(MainManager.instance.backbuttonAdFlag);
+		Assert.Null(Host.Find("AdExitDialog"));
+
+		Assert.Contains("ExitDialog/Window/Positive", Host.Command("key Escape"));
+		Assert.NotNull(Host.Find("AdExitDialogReferrer"));
 	}
 
 	[Fact]
