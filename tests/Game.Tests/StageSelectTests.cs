@@ -104,8 +104,9 @@ public class StageSelectTests : GameTest
 	[Fact]
 	public void NoLifeWindowOpensWithoutHeartsAndItsLifeButtonSellsThem()
 	{
+		// The operator shows the window to every player without hearts.
+		System.IO.File.WriteAllText(System.IO.Path.Combine(DataDir, "server.json"), "{\"adList\":[{\"id\":22,\"percentage\":100}]}");
 		Start();
-		MainManager.instance.adList = new MainManager.AdList { adList = new[] { new MainManager.AdList.Ad { id = 22, percentage = 100 } } };
 		Data.chancePoint = 0;
 		Data.diamondPoint = 10;
 		Assert.Contains("NoLifeWindow/Window/Life", Tap("Stage"));
