@@ -38,7 +38,7 @@ public static class CageScene
 	{
 		var room = Make.Add<UIPanel>("Room");
 		Furniture("wall", room.gameObject, ORMAccess.CategoryType.BackGround, Vector3.zero, true);
-		var ground = Furniture("floor", room.gameObject, ORMAccess.CategoryType.Ground, Vector3.zero, true);
+		cage.ground = Furniture("floor", room.gameObject, ORMAccess.CategoryType.Ground, Vector3.zero, true);
 		cage.fence = Furniture("window", room.gameObject, ORMAccess.CategoryType.Fence, new Vector3(0, 350, 0), false);
 		cage.bed = Furniture("house", room.gameObject, ORMAccess.CategoryType.Bed, new Vector3(-150, 200, 0), false, cage, new Vector3(120, 80, 1));
 		cage.pool = Furniture("trimmer", room.gameObject, ORMAccess.CategoryType.Pool, new Vector3(150, 200, 0), false, cage, new Vector3(80, 60, 1));
@@ -77,7 +77,7 @@ public static class CageScene
 		empty.cageManager = cage;
 		empty.camera = camera;
 		empty.panelList = new List<UIPanel> { room };
-		empty.stationarySpriteList = new List<UISprite> { ground.itemSprite };
+		empty.stationarySpriteList = new List<UISprite> { cage.ground.itemSprite };
 		cage.emptyCollision = empty;
 		cage.background = room.gameObject;
 	}
