@@ -48,6 +48,8 @@ public static class Host
 				case "tap":
 					GameObject target = Find(line.Trim().Substring(4).Trim());
 					if (target == null) return "no active object " + line.Trim().Substring(4).Trim() + "\n";
+					Collider collider = target.GetComponent<Collider>();
+					if (collider != null && !collider.enabled) return "not tappable now: " + line.Trim().Substring(4).Trim() + "\n";
 					UICamera.Tap(target);
 					Settle();
 					break;
@@ -118,6 +120,12 @@ public static class Host
 		return alpha;
 	}
 
+	/// A widget drawn see-through (a dimmed icon, a fade under way) says so.
+	static string Faded(UIWidget widget)
+	{
+		return widget.alpha < 0.99f ? "(alpha " + widget.alpha.ToString("0.##", CultureInfo.InvariantCulture) + ")" : "";
+	}
+
 	/// One line for each active object that shows something.
 	public static string Screen()
 	{
@@ -126,9 +134,9 @@ public static class Host
 		{
 			var shown = new List<string>();
 			foreach (var label in go.GetComponents<UILabel>().Where(w => w.enabled && w.alpha > 0.01f))
-				shown.Add("\"" + label.text.Replace("\n", "\\n") + "\"");
+				shown.Add("\"" + label.text.Replace("\n", "\\n") + "\"" + Faded(label));
 			foreach (var sprite in go.GetComponents<UISprite>().Where(w => w.enabled && w.alpha > 0.01f && w.spriteName != ""))
-				shown.Add("[" + sprite.spriteName + "]");
+				shown.Add("[" + sprite.spriteName + "]" + Faded(sprite));
 			foreach (var mesh in go.GetComponents<TextMesh>())
 				shown.Add("\"" + mesh.text.Replace("\n", "\\n") + "\"");
 			if (shown.Count > 0 && Alpha(go) > 0.01f) text.Append(Path(go)).Append(' ').Append(string.Join(" ", shown)).Append('\n');
