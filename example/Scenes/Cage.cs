@@ -22,7 +22,7 @@ public static class CageScene
 
 		// Windows and buttons lie behind the camera, out of the touches' way; the dog select window's icons come forward.
 		var ui = Make.Node("UI");
-		var buy = BuyWindow.Build(ui, Make.Window("JewelShopWindow", ui), Make.Window("CoinShopWindow", ui));
+		var buy = JewelShopWindow.Build(ui);
 		BuildHud(cage, ui, buy);
 		BuildSelectWindow(cage, ui, buy);
 		BuildStatusWindow(cage, ui);
@@ -83,21 +83,18 @@ public static class CageScene
 		cage.background = room.gameObject;
 	}
 
-	/// A closed popup (Make.Window); with text, the label that its text goes to.
+	/// A closed popup (with text: one whose text the code sets) and its body.
 	static MessageWindow Popup(string name, GameObject parent, out GameObject body, bool text = true)
 	{
-		var window = Make.Window(name, parent);
+		var window = text ? Windows.Popup(name, parent) : Make.Window(name, parent);
 		body = window.window;
-		if (text)
-			window.textMesh = Make.Label("Text", body);
 		return window;
 	}
 
-	/// A button that sends method (with param) to target when tapped; label, when given, shows on it.
-	static GameObject ButtonTo(string name, GameObject parent, GameObject target, string method, string label = null, string param = null)
+	/// A button that sends method to target when tapped; label, when given, shows on it.
+	static GameObject ButtonTo(string name, GameObject parent, GameObject target, string method, string label = null)
 	{
-		var button = Make.Button(name, parent);
-		Make.Touch(button, target, method, param);
+		var button = Windows.Send(name, parent, target, method);
 		if (label != null)
 			Make.Label("Label", button, label);
 		return button;
