@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Lets the player move a piece of furniture: holding a finger still on it for CatchLimit seconds picks it
-/// up, it then follows the finger inside the room's walls, and lifting the finger puts it down where it is.
+/// up, it then follows the finger inside the room's walls, and lifting the finger puts it down there.
 /// While it is held, catchAction gets each frame's move and, when it moved, throwAction gets its place
 /// (z: its move across); stopAction gets its place when it is put down, and its place is saved.
 /// </summary>
@@ -68,6 +68,9 @@ public class StationaryMove : MonoBehaviour
 		}
 		if (move != Vector3.zero && throwAction != null) {
 			throwAction(new Vector3(transform.localPosition.x, transform.localPosition.y, move.x));
+		}
+		if (Input.GetTouch(0).phase == TouchPhase.Ended) {
+			Release();
 		}
 	}
 

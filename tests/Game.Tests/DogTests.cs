@@ -27,6 +27,7 @@ public class DogTests : DogHouseTest
 	{
 		Launch(DataDir);
 		Own(3, 0);
+		Own(4, 0, useFlag: ORMAccess.UseFlagType.Waiting);
 		FirstVisit();
 		string screen = Host.Command("tap SelectButton");
 		Assert.Equal(16, screen.Split('\n').Count(line => line.EndsWith("/Dog/Sprite") || line.Contains("/Dog/Sprite [")));
@@ -34,6 +35,9 @@ public class DogTests : DogHouseTest
 		Assert.Contains("Grid/CatIcon2/Lock [lock]", screen);
 		Assert.DoesNotContain("CatIcon11", screen);
 		Assert.Contains("ステージ3をクリアすると", Host.Command("tap CatIcon2"));
+		Host.Command("tap CatOverWindow/Window/Close");
+		Assert.Contains("CatOverWindow/Window/Text \"わんこゲットしたよ。\"", Host.Command("tap CatIcon4_0"));
+		Assert.Equal((int)ORMAccess.UseFlagType.Get, Row(4).use_flag);
 		Host.Command("tap CatOverWindow/Window/Close");
 
 		Assert.Contains("BuyWindow/Window/Window/Title \"わんこ枠\"", Host.Command("tap CatIcon3_0"));
