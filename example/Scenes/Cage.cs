@@ -421,7 +421,10 @@ public static class CageScene
 		var header = Make.Node("FriendHeader", ui);
 		Make.Set(visit, "friendHeader", header);
 		Make.Set(visit, "friendName", Make.Label("Name", header));
-		ButtonTo("ReturnButton", header, visit.gameObject, "SetVisitReturnCage", "おうちに帰る");
+		// Going home shows the special (reward interstitial) ad.
+		var home = ButtonTo("ReturnButton", header, visit.gameObject, "PlaySpecialAd", "おうちに帰る");
+		home.GetComponent<TouchMessage>().sendObjects[0].stringParam = "0";
+		Make.Touch(home, visit.gameObject, "SetVisitReturnCage");
 		var meterAndHeart = Make.Node("MeterAndHeart", header);
 		Make.Set(visit, "fliendMeterAndHeartObject", meterAndHeart);
 		var meter = Make.Node("Meter", meterAndHeart);
