@@ -22,7 +22,7 @@ public static class CageScene
 
 		// Windows and buttons lie behind the camera, out of the touches' way; the dog select window's icons come forward.
 		var ui = Make.Node("UI");
-		var buy = BuyWindow.Build(ui, Make.Window("JewelShopWindow", ui), Make.Window("CoinShopWindow", ui));
+		var buy = JewelShopWindow.Build(ui);
 		BuildHud(cage, ui, buy);
 		BuildSelectWindow(cage, ui, buy);
 		BuildStatusWindow(cage, ui);
@@ -39,7 +39,7 @@ public static class CageScene
 	{
 		var room = Make.Add<UIPanel>("Room");
 		Furniture("wall", room.gameObject, ORMAccess.CategoryType.BackGround, Vector3.zero, true);
-		var ground = Furniture("floor", room.gameObject, ORMAccess.CategoryType.Ground, Vector3.zero, true);
+		cage.ground = Furniture("floor", room.gameObject, ORMAccess.CategoryType.Ground, Vector3.zero, true);
 		cage.fence = Furniture("window", room.gameObject, ORMAccess.CategoryType.Fence, new Vector3(0, 350, 0), false);
 		cage.bed = Furniture("house", room.gameObject, ORMAccess.CategoryType.Bed, new Vector3(-150, 200, 0), false, cage, new Vector3(120, 80, 1));
 		cage.pool = Furniture("trimmer", room.gameObject, ORMAccess.CategoryType.Pool, new Vector3(150, 200, 0), false, cage, new Vector3(80, 60, 1));
@@ -78,26 +78,23 @@ public static class CageScene
 		empty.cageManager = cage;
 		empty.camera = camera;
 		empty.panelList = new List<UIPanel> { room };
-		empty.stationarySpriteList = new List<UISprite> { ground.itemSprite };
+		empty.stationarySpriteList = new List<UISprite> { cage.ground.itemSprite };
 		cage.emptyCollision = empty;
 		cage.background = room.gameObject;
 	}
 
-	/// A closed popup (Make.Window); with text, the label that its text goes to.
+	/// A closed popup (with text: one whose text the code sets) and its body.
 	static MessageWindow Popup(string name, GameObject parent, out GameObject body, bool text = true)
 	{
-		var window = Make.Window(name, parent);
+		var window = text ? Windows.Popup(name, parent) : Make.Window(name, parent);
 		body = window.window;
-		if (text)
-			window.textMesh = Make.Label("Text", body);
 		return window;
 	}
 
-	/// A button that sends method (with param) to target when tapped; label, when given, shows on it.
-	static GameObject ButtonTo(string name, GameObject parent, GameObject target, string method, string label = null, string param = null)
+	/// A button that sends method to target when tapped; label, when given, shows on it.
+	static GameObject ButtonTo(string name, GameObject parent, GameObject target, string method, string label = null)
 	{
-		var button = Make.Button(name, parent);
-		Make.Touch(button, target, method, param);
+		var button = Windows.Send(name, parent, target, method);
 		if (label != null)
 			Make.Label("Label", button, label);
 		return button;
@@ -424,7 +421,10 @@ public static class CageScene
 		var header = Make.Node("FriendHeader", ui);
 		Make.Set(visit, "friendHeader", header);
 		Make.Set(visit, "friendName", Make.Label("Name", header));
-		ButtonTo("ReturnButton", header, visit.gameObject, "SetVisitReturnCage", "おうちに帰る");
+		// Going home shows the special (reward interstitial) ad.
+		var home = ButtonTo("ReturnButton", header, visit.gameObject, "PlaySpecialAd", "おうちに帰る");
+		home.GetComponent<TouchMessage>().sendObjects[0].stringParam = "0";
+		Make.Touch(home, visit.gameObject, "SetVisitReturnCage");
 		var meterAndHeart = Make.Node("MeterAndHeart", header);
 		Make.Set(visit, "fliendMeterAndHeartObject", meterAndHeart);
 		var meter = Make.Node("Meter", meterAndHeart);
