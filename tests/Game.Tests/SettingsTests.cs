@@ -110,4 +110,86 @@ public class SettingsTests : MiscTest
 		Assert.DoesNotContain("Face1", Host.Command("tap TimerFace"));
 		Assert.Contains("TimerFace/Face1 [face_1]", Host.Command("tap TimerFace"));
 	}
+
+	/// The server switches Facebook on (119) and shows the no-life window to every player without hearts (ad 22).
+	void FacebookOnAndNoLifeWindow()
+	{
+		Server(state =>
+		{
+			state["othersList"] = JsonNode.Parse("[{\"id\":119,\"volume\":0}]");
+			state["adList"] = JsonNode.Parse("[{\"id\":22,\"percentage\":100}]");
+		});
+	}
+
+	[Fact]
+	public void TheFirstFacebookLoginGivesThreeJewelsAndTheSettingsLogOut()
+	{
+		FacebookOnAndNoLifeWindow();
+		Run(DataDir);
+		Host.Command("tap Start");
+		Assert.DoesNotContain("FacebookLoginButton", Host.Command("tap FacebookLoginButton"));
+		Assert.Equal(3, Data.diamondPoint);
+		Host.Command("tap Back");
+		Host.Command("tap SettingButton");
+		Assert.Contains("FacebookLoginLogoutButton/Login [bt_facebook_login]", Host.Command("tap FacebookLoginLogoutButton"));
+		Assert.False(FB.IsLoggedIn);
+		Host.Command("tap FacebookLoginLogoutButton");
+		Assert.True(FB.IsLoggedIn);
+
+		Engine.Quit();
+		Run(DataDir);
+		Cross.FacebookManager.Logout();
+		Host.Command("tap Start");
+		Host.Command("tap FacebookLoginButton");
+		Assert.Equal((true, 3), (FB.IsLoggedIn, Data.diamondPoint));
+	}
+
+	[Fact]
+	public void InvitingAFriendGivesAHeartThreeTimesADay()
+	{
+		FacebookOnAndNoLifeWindow();
+		Run(DataDir);
+		for (int i = 1; i <= 4; i++)
+			Cross.FacebookManager.Friends.Add(new Cross.FacebookResult.Friend { id = "friend" + i, first_name = "Friend" + i });
+		Cross.FacebookManager.Login();
+		Data.chancePoint = 0;
+		Host.Command("tap Stage");
+		for (int invited = 0; invited < 3; invited++)
+		{
+			Assert.Contains("InviteWindow/Window/facebookInviteButton 0/Name \"Friend" + (invited + 1) + "\"", Host.Command("tap FacebookButton"));
+			Host.Command("tap facebookInviteButton 0");
+			Assert.Contains("InviteSuccessWindow", Host.Command("tap InviteWindow/Window/OkButton"));
+			Host.Command("tap InviteSuccessWindow/Window/Close");
+			Assert.Equal(invited + 1, Data.chancePoint);
+		}
+		Assert.Contains("InviteErrorWindow/Window/Text \"今日はもう招待出来ないよ！\"", Host.Command("tap FacebookButton"));
+	}
+
+	[Fact]
+	public void ALineMessageGivesAHeartOnceADay()
+	{
+		FacebookOnAndNoLifeWindow();
+		Run(DataDir);
+		Data.chancePoint = 0;
+		Host.Command("tap Stage");
+		Host.Command("tap LineButton");
+		Assert.Equal(1, Data.chancePoint);
+		Host.Command("tap LineButton");
+		Assert.Equal(1, Data.chancePoint);
+		Assert.Equal(2, LineManager.Sent.Count);
+	}
+
+	[Fact]
+	public void TheTitleAdPlaysFromTheServersStageOnAndEachBannerCounts()
+	{
+		int banners = BannerObject.bannerviewCount;
+		Run(DataDir);
+		Assert.False(Host.Find("TitleAd").GetComponent<TitleAdOpner>().play);
+		Assert.Equal(banners + 1, BannerObject.bannerviewCount);
+		Assert.Same(Host.Find("Banner").GetComponent<Cross.Android.Ad.AdController>(), BannerObject.controller);
+
+		Server(state => state["othersList"] = JsonNode.Parse("[{\"id\":108,\"volume\":1}]"));
+		Restart();
+		Assert.True(Host.Find("TitleAd").GetComponent<TitleAdOpner>().play);
+	}
 }

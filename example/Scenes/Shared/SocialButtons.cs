@@ -57,6 +57,7 @@ public static class SocialButtons
 		Make.Set(invite, "activeFalse", Make.Node("ActiveFalse", root, false));
 
 		var window = Windows.Popup("InviteWindow", root, "");
+		window.window.SetActive(false);
 		Make.Set(invite, "facebookInviteWindow", window);
 		Make.Set(invite, "facebookInviteWindowTitleLabel", Make.Label("Title", window.window));
 		Make.Set(invite, "facebookInviteWindowNotesLabel", Make.Label("Notes", window.window));
