@@ -12,5 +12,7 @@ public static class Scenes
 		StageMaps.Register();
 		Engine.RegisterScene("VideoPoker", VideoPoker.Build);
 		Engine.RegisterScene("Cage", CageScene.Build);
+		Engine.RegisterScene("NewStage", NewStage.Build);
+		Engine.RegisterScene("CreateStage", CreateStage.Build);
 	}
 }
