@@ -6,11 +6,11 @@ using Xunit;
 
 public class RankingTests : MiscTest
 {
-	/// The trophy line shown under a trophy's title.
-	static string Trophy(string screen, string title)
+	/// The line shown under the first line that ends so (a trophy under its title, a name under its rank).
+	static string LineAfter(string screen, string ending)
 	{
 		var lines = screen.Split('\n').ToList();
-		return lines[lines.FindIndex(line => line.EndsWith("\"" + title + "\"")) + 1];
+		return lines[lines.FindIndex(line => line.EndsWith(ending)) + 1];
 	}
 
 	/// 25 other players: player i has i stars in the Normal ranking and i * 100 coins in the coin battle, and stroked
@@ -42,7 +42,7 @@ public class RankingTests : MiscTest
 		Host.Command("tap Start");
 		string screen = Host.Command("tap RankingButton");
 		Assert.Equal(20, Entries(screen));
-		Assert.Contains("Index(Clone)/Rank \"1th\"\nModeSelect/Ranking/RankingOffset/Panel/IndexList/Index(Clone)/Name \"P25\"", screen);
+		Assert.EndsWith("Name \"P25\"", LineAfter(screen, "Rank \"1th\""));
 		Assert.Contains("SelfRankLabel \"現在の順位 : [2222FF]6位\"", screen);
 		Assert.Contains("Name \"P7\"", screen);
 		Assert.DoesNotContain("Name \"P6\"", screen);
@@ -75,15 +75,15 @@ public class RankingTests : MiscTest
 		Restart();
 		string screen = Host.Command("tap RecordButton");
 		Assert.Contains("Index(Clone)/Value \"03:00:0", screen);
-		Assert.Contains("Index(Clone)/Title \"Logins\"\nTitle/RecordWindow/Window/Records/RecordList/Index(Clone)/Value \"10\"", screen);
+		Assert.EndsWith("Value \"10\"", LineAfter(screen, "\"Logins\""));
 		Assert.Contains("Index(Clone)/Value \"1234\"", screen);
 
 		screen = Host.Command("tap TrophyTab");
 		Assert.Equal(45, screen.Split('\n').Count(line => line.EndsWith("/Trophy [trophy]") || line.EndsWith("/Trophy [trophy](alpha 0.3)")));
-		Assert.EndsWith("[trophy]", Trophy(screen, "3 hour play"));
-		Assert.EndsWith("(alpha 0.3)", Trophy(screen, "5 hour play"));
-		Assert.EndsWith("[trophy]", Trophy(screen, "10 logins"));
-		Assert.EndsWith("[trophy]", Trophy(screen, "5 stage clear"));
-		Assert.EndsWith("(alpha 0.3)", Trophy(screen, "10 stage clear"));
+		Assert.EndsWith("[trophy]", LineAfter(screen, "\"3 hour play\""));
+		Assert.EndsWith("(alpha 0.3)", LineAfter(screen, "\"5 hour play\""));
+		Assert.EndsWith("[trophy]", LineAfter(screen, "\"10 logins\""));
+		Assert.EndsWith("[trophy]", LineAfter(screen, "\"5 stage clear\""));
+		Assert.EndsWith("(alpha 0.3)", LineAfter(screen, "\"10 stage clear\""));
 	}
 }

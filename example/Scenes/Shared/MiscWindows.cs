@@ -29,10 +29,9 @@ public static class MiscWindows
 			MinorParts.AddTapAnimation(root.transform.Find(button).gameObject);
 	}
 
-	/// ModeSelect: the rankings and the Facebook login.
+	/// ModeSelect (which builds the rankings itself): the Facebook login.
 	public static void ForModeSelect(GameObject root)
 	{
-		RankingWindow.Build(root);
 		SocialButtons.BuildFacebookLogin(root);
 	}
 
