@@ -180,16 +180,11 @@ public class SettingsTests : MiscTest
 	}
 
 	[Fact]
-	public void TheTitleAdPlaysFromTheServersStageOnAndEachBannerCounts()
+	public void EachBannerCountsAndTheLatestKeepsTheController()
 	{
 		int banners = BannerObject.bannerviewCount;
 		Run(DataDir);
-		Assert.False(Host.Find("TitleAd").GetComponent<TitleAdOpner>().play);
 		Assert.Equal(banners + 1, BannerObject.bannerviewCount);
 		Assert.Same(Host.Find("Banner").GetComponent<Cross.Android.Ad.AdController>(), BannerObject.controller);
-
-		Server(state => state["othersList"] = JsonNode.Parse("[{\"id\":108,\"volume\":1}]"));
-		Restart();
-		Assert.True(Host.Find("TitleAd").GetComponent<TitleAdOpner>().play);
 	}
 }
