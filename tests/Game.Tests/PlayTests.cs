@@ -112,9 +112,9 @@ public class PlayTests : StageTest
 	[Fact]
 	public void ItemsChosenForTheStageAreSpentAtItsStart()
 	{
+		Data.stageStars.AddRange(new[] { 1, 1, 1, 1, 1, 1, 1, 1 });
 		Data.bigItem = Data.lazerItem = Data.barrierItem = 1;
-		PaddleManager.itemBig = PaddleManager.itemLazer = PaddleManager.itemBarrier = true;
-		EnterStage(1);
+		EnterStage(9, "Big", "Barrier", "Lazer");
 		Assert.Equal(0, Data.bigItem + Data.lazerItem + Data.barrierItem);
 		Assert.Equal(115, Host.Find("Paddle").GetComponent<UISprite>().width);
 		Launch(320);

@@ -99,6 +99,8 @@ public class ResultTests : StageTest
 		EnterStage(2);
 		Assert.True(Shows("GiftStar [gift_star]"));
 		BreakAll();
+		Assert.True(WaitFor("LevelUp/Window/Close"));
+		Host.Command("tap LevelUp/Window/Close");
 		Assert.True(WaitFor("StarGiftWindow/Window/Message \"ステージ1に星が追加されました。\""));
 		Assert.Equal(3, Data.stageStars[0]);
 	}

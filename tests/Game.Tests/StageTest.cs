@@ -1,6 +1,7 @@
 // What the stage, result and editor tests share: the game started from the start command, a stage entered, the
 // ball launched by touch, the paddle dragged under the ball, and the stage's state read back.
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public abstract class StageTest : GameTest
@@ -12,9 +13,13 @@ public abstract class StageTest : GameTest
 		Global.deviceId = null;
 		WorldManager.worldMode = WorldManager.Mode.Normal;
 		WorldManager.SetStageNumber(1);
+		WorldManager.SetWorldNumber(-1);
+		StageSelectManager.firstFlag = StageSelectManager.difficultFirstFlag = StageSelectManager.eventFirstFlag = true;
+		StageMapManager.autoNextStageOpen = false;
 		NewStageModeManager.TryFlag = false;
 		NewStageModeManager.CreateFlag = false;
 		NewStageModeManager.StarGiftFlag = false;
+		typeof(NewStageModeManager).GetField("firstClearFlag", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		PaddleManager.itemBarrier = PaddleManager.itemBig = PaddleManager.itemLazer = false;
 		DiamondShop.ResultSocialFlag = false;
 		DiamondShop.CreatesStageAddHaertNum = 0;
@@ -22,11 +27,38 @@ public abstract class StageTest : GameTest
 		Host.Start(DataDir);
 	}
 
-	/// Enters a built-in stage of the Normal mode.
-	protected static void EnterStage(int stage)
+	/// Plays a stage of the map as the player does: from the Title's Stage button (or the result's Back) to the stage
+	/// select, where the map settles (after a first clear it moves on and opens the next stage's ready window), whose
+	/// icon opens the ready window, where the items are chosen and Play enters the stage.
+	protected static void EnterStage(int stage, params string[] items)
 	{
-		WorldManager.SetStageNumber(stage);
-		SceneManager2.instance.Load("NewStage");
+		if (Application.loadedLevelName == "Title") {
+			Host.Command("tap Stage");
+		} else if (Application.loadedLevelName == "NewStage") {
+			Host.Command("tap StageBack");
+		}
+		for (int i = 0; i < 40 && (i < 12 || Shows("StageSelect/AnimeFilter")); i++) {
+			Engine.Seconds(0.25f);
+		}
+		if (Shows("UnlockWindow/Window/OK")) {
+			Host.Command("tap UnlockWindow/Window/OK");
+		}
+		if (!Shows("ReadyWindow/Window/Play")) {
+			Host.Command("tap Icon" + ((stage - 1) % 10 + 1));
+		}
+		foreach (string item in items) {
+			Host.Command("tap ReadyWindow/Window/" + item);
+		}
+		Play();
+	}
+
+	/// Taps Play on the ready window and waits for the stage.
+	protected static void Play()
+	{
+		Host.Command("tap Play");
+		for (int i = 0; i < 40 && Application.loadedLevelName != "NewStage"; i++) {
+			Engine.Seconds(0.25f);
+		}
 		Host.Settle();
 	}
 
