@@ -63,6 +63,26 @@ public class ResultTests : StageTest
 	}
 
 	[Fact]
+	public void NextOpensTheNextStageAndBackReturnsToTheMap()
+	{
+		EnterStage(1);
+		BreakAll();
+		Assert.True(WaitFor("ResultWindow/Window/Retry/Label \"次へ\""));
+		Host.Command("tap Retry");
+		Assert.Equal("StageSelect000", Application.loadedLevelName);
+		Assert.True(WaitFor("ReadyWindow/Window/Stage \"STAGE:2\""));
+
+		Host.Command("tap ReadyWindow/Window/Close");
+		EnterStage(1);
+		BreakAll();
+		Assert.True(WaitFor("ResultWindow/Window/StageBack [bt_back]"));
+		Host.Command("tap StageBack");
+		Engine.Seconds(3);
+		Assert.Equal("StageSelect000", Application.loadedLevelName);
+		Assert.False(Shows("ReadyWindow/Window"));
+	}
+
+	[Fact]
 	public void RetryingTheSameStageTakesAHeartOrOffersHearts()
 	{
 		Data.chancePoint = 2;
@@ -127,5 +147,29 @@ public class ResultTests : StageTest
 		Assert.True(WaitFor("CreateResultWindow/Window/Back [bt_next]"));
 		Engine.Seconds(5);
 		Assert.False(Shows("LikeWindow"));
+	}
+
+	[Fact]
+	public void PostingAStageClearedInItsTestPlayGivesAHeartUpToTheDailyCap()
+	{
+		DiamondShop.CreatesStageAddHaertNum = 1;
+		Data.stageStars.Add(1);
+		Data.chancePoint = 2;
+		for (int post = 1; post <= 2; post++) {
+			OpenEditor();
+			Place("PaletteLife1", "5_5");
+			Host.Command("tap Try");
+			Host.Command("tap Play");
+			BreakAll();
+			Assert.True(WaitFor("StageDataWindow/Window/Post [bt_ok]"));
+			Host.Command("tap Post");
+			Assert.Equal(3, Data.chancePoint);
+			Assert.Equal(1, Data.stageCreateDaily);
+			Assert.Equal("", PlayerPrefs.GetString(CreateStageModeManager.ReadCreateStageKey));
+			Host.Command("tap Back");
+			Host.Command("tap End");
+		}
+		Host.Command("tap UserStages");
+		Assert.True(Shows("UserStage2/Producer"));
 	}
 }

@@ -62,6 +62,27 @@ public abstract class StageTest : GameTest
 		Host.Settle();
 	}
 
+	/// Opens the stage editor from the stage select's Create button, as the player does.
+	protected static void OpenEditor()
+	{
+		if (Application.loadedLevelName == "Title") {
+			Host.Command("tap Stage");
+		}
+		if (Shows("UnlockWindow/Window/OK")) {
+			Host.Command("tap UnlockWindow/Window/OK");
+		}
+		Host.Command("tap Create");
+	}
+
+	/// Picks a palette entry and taps each of the cells ("row_column") with it.
+	protected static void Place(string palette, params string[] cells)
+	{
+		Host.Command("tap " + palette);
+		foreach (string cell in cells) {
+			Host.Command("tap Block" + cell);
+		}
+	}
+
 	/// Enters a test play of a 14 x 17 stage whose top rows are given (the rest stays empty).
 	protected static void EnterTestStage(params string[] rows)
 	{
