@@ -135,11 +135,10 @@ public static class NewStage
 		Make.Touch(retire, menu.gameObject, "Close");
 
 		// The jewel shop, opened when jewels run short, and the buy window of the hearts and items.
-		var jewelShop = Make.Window("JewelShop", root);
-		jewelShop.textMesh = Make.Label("Message", jewelShop.window, "Jewels");
+		var buyWindow = JewelShopWindow.Build(root);
+		var jewelShop = buyWindow.diamondShopWindow;
 		manager.diamondWindow = jewelShop;
 		manager.diamondShopWindow = jewelShop;
-		var buyWindow = BuyWindow.Build(root, jewelShop, jewelShop);
 
 		// The item shop, open before a launch after a miss: a tap on an item chooses it or takes it back.
 		var itemShop = Make.Window("ItemShop", root);
@@ -239,12 +238,14 @@ public static class NewStage
 		manager.lastStageClearWindow.textMesh = Make.Label("Message", manager.lastStageClearWindow.window);
 	}
 
-	/// The code opens these popups from no method: the button holds a MessageWindow of its own over the popup's, so
-	/// a tap shows the popup, and the popup's own Close hides it again.
+	/// The code opens these popups from no method: the button shows the popup (UIButtonActivate) and holds a
+	/// MessageWindow of its own over the popup's filter and window, so that they show again after the popup's own
+	/// Close has hidden them.
 	static void Opens(GameObject button, MessageWindow popup)
 	{
+		button.AddComponent<UIButtonActivate>().target = popup.gameObject;
 		var opener = button.AddComponent<MessageWindow>();
-		opener.fillter = popup.gameObject;
+		opener.fillter = popup.fillter;
 		opener.window = popup.window;
 		Make.Touch(button, button, "Open");
 	}

@@ -51,7 +51,7 @@ public class PlayTests : StageTest
 		Launch(200);
 		Assert.True(WaitFor("ContinueWindow/Window/Continue [bt_continue]"));
 		Host.Command("tap Continue");
-		Assert.True(Shows("JewelShop/Window"));
+		Assert.True(Shows("DiamondShopWindow/Window/DiamondShop"));
 		Assert.Equal(2, Data.diamondPoint);
 	}
 
