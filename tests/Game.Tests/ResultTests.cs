@@ -1,5 +1,6 @@
 // The end of a stage: the score for the lives left, the stars and the best kept, the heart of a first clear, the
 // level-up, sharing, where the buttons lead, the star gift, and the user stages rated and posted.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -23,6 +24,9 @@ public class ResultTests : StageTest
 		Assert.True(Shows("ResultWindow/Window/Score \"" + score + "\""));
 		Assert.Equal(new[] { 3, 1, stars }, Data.stageStars);
 		Assert.Equal(3, Data.chancePoint);
+		string error;
+		Assert.Contains("\"selfScore\":" + (4 + stars) + ",\"selfScore2\":3", GameServer.Server.Answer(ObveZa.MonoBehaviour.WWW.Json.URL.LoadUserRank2,
+			new Dictionary<string, string> { ["device_id"] = Global.deviceId, ["category_id"] = "2" }, out error));
 		Host.Command("tap LevelUp/Window/Close");
 		Assert.True(WaitFor("ResultWindow/Window/Retry [bt_next]"));
 		Host.Command("tap Share");
