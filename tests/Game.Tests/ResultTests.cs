@@ -1,5 +1,6 @@
 // The end of a stage: the score for the lives left, the stars and the best kept, the heart of a first clear, the
 // level-up, sharing, where the buttons lead, the star gift, and the user stages rated and posted.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -23,6 +24,9 @@ public class ResultTests : StageTest
 		Assert.True(Shows("ResultWindow/Window/Score \"" + score + "\""));
 		Assert.Equal(new[] { 3, 1, stars }, Data.stageStars);
 		Assert.Equal(3, Data.chancePoint);
+		string error;
+		Assert.Contains("\"selfScore\":" + (4 + stars) + ",\"selfScore2\":3", GameServer.Server.Answer(ObveZa.MonoBehaviour.WWW.Json.URL.LoadUserRank2,
+			new Dictionary<string, string> { ["device_id"] = Global.deviceId, ["category_id"] = "2" }, out error));
 		Host.Command("tap LevelUp/Window/Close");
 		Assert.True(WaitFor("ResultWindow/Window/Retry [bt_next]"));
 		Host.Command("tap Share");
@@ -63,6 +67,26 @@ public class ResultTests : StageTest
 	}
 
 	[Fact]
+	public void NextOpensTheNextStageAndBackReturnsToTheMap()
+	{
+		EnterStage(1);
+		BreakAll();
+		Assert.True(WaitFor("ResultWindow/Window/Retry/Label \"次へ\""));
+		Host.Command("tap Retry");
+		Assert.Equal("StageSelect000", Application.loadedLevelName);
+		Assert.True(WaitFor("ReadyWindow/Window/Stage \"STAGE:2\""));
+
+		Host.Command("tap ReadyWindow/Window/Close");
+		EnterStage(1);
+		BreakAll();
+		Assert.True(WaitFor("ResultWindow/Window/StageBack [bt_back]"));
+		Host.Command("tap StageBack");
+		Engine.Seconds(3);
+		Assert.Equal("StageSelect000", Application.loadedLevelName);
+		Assert.False(Shows("ReadyWindow/Window"));
+	}
+
+	[Fact]
 	public void RetryingTheSameStageTakesAHeartOrOffersHearts()
 	{
 		Data.chancePoint = 2;
@@ -99,6 +123,8 @@ public class ResultTests : StageTest
 		EnterStage(2);
 		Assert.True(Shows("GiftStar [gift_star]"));
 		BreakAll();
+		Assert.True(WaitFor("LevelUp/Window/Close"));
+		Host.Command("tap LevelUp/Window/Close");
 		Assert.True(WaitFor("StarGiftWindow/Window/Message \"ステージ1に星が追加されました。\""));
 		Assert.Equal(3, Data.stageStars[0]);
 	}
@@ -125,5 +151,29 @@ public class ResultTests : StageTest
 		Assert.True(WaitFor("CreateResultWindow/Window/Back [bt_next]"));
 		Engine.Seconds(5);
 		Assert.False(Shows("LikeWindow"));
+	}
+
+	[Fact]
+	public void PostingAStageClearedInItsTestPlayGivesAHeartUpToTheDailyCap()
+	{
+		DiamondShop.CreatesStageAddHaertNum = 1;
+		Data.stageStars.Add(1);
+		Data.chancePoint = 2;
+		for (int post = 1; post <= 2; post++) {
+			OpenEditor();
+			Place("PaletteLife1", "5_5");
+			Host.Command("tap Try");
+			Host.Command("tap Play");
+			BreakAll();
+			Assert.True(WaitFor("StageDataWindow/Window/Post [bt_ok]"));
+			Host.Command("tap Post");
+			Assert.Equal(3, Data.chancePoint);
+			Assert.Equal(1, Data.stageCreateDaily);
+			Assert.Equal("", PlayerPrefs.GetString(CreateStageModeManager.ReadCreateStageKey));
+			Host.Command("tap Back");
+			Host.Command("tap End");
+		}
+		Host.Command("tap UserStages");
+		Assert.True(Shows("UserStage2/Producer"));
 	}
 }
