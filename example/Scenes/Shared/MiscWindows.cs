@@ -29,9 +29,10 @@ public static class MiscWindows
 			MinorParts.AddTapAnimation(root.transform.Find(button).gameObject);
 	}
 
-	/// ModeSelect (which builds the rankings itself): the Facebook login.
+	/// ModeSelect: the rankings and the Facebook login.
 	public static void ForModeSelect(GameObject root)
 	{
+		RankingWindow.Build(root);
 		SocialButtons.BuildFacebookLogin(root);
 	}
 
