@@ -68,6 +68,13 @@ public class MessageWindow : MonoBehaviour
 			closeFinishMethodList[i].Send();
 	}
 
+	// A button that switches the popup's object on opens it.
+	void OnEnable()
+	{
+		if (!open)
+			Open();
+	}
+
 	public bool GetWindowActiveInHierarchy()
 	{
 		return window != null && window.activeInHierarchy;

@@ -238,16 +238,10 @@ public static class NewStage
 		manager.lastStageClearWindow.textMesh = Make.Label("Message", manager.lastStageClearWindow.window);
 	}
 
-	/// The code opens these popups from no method: the button shows the popup (UIButtonActivate) and holds a
-	/// MessageWindow of its own over the popup's filter and window, so that they show again after the popup's own
-	/// Close has hidden them.
+	/// The code opens these popups from no method: the button shows the popup (UIButtonActivate).
 	static void Opens(GameObject button, MessageWindow popup)
 	{
 		button.AddComponent<UIButtonActivate>().target = popup.gameObject;
-		var opener = button.AddComponent<MessageWindow>();
-		opener.fillter = popup.fillter;
-		opener.window = popup.window;
-		Make.Touch(button, button, "Open");
 	}
 
 	/// A result window: its fading logo, the filter behind it and its body (a Window) with the score and the
