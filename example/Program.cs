@@ -14,7 +14,7 @@ public static class Program
 			if (args[i] == "--data") data = args[i + 1];
 			else if (args[i] == "--server") server = args[i + 1];
 		}
-		Host.Start(Path.GetFullPath(data), server == null ? null : Path.GetFullPath(server));
+		Host.Start(Path.GetFullPath(data), server == null ? null : Path.GetFullPath(server), Environment.TickCount);
 		Console.Write(Host.Screen());
 		string line;
 		while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
