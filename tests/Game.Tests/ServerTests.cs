@@ -1,5 +1,4 @@
-// Talking to the game server as the game does: JsonManager posts through WWW to the in-process server.
-// (Service.cs makes these same calls; it compiles once the Facebook stand-in's FB is in.)
+// Talking to the game server as the game does: Service and JsonManager post through WWW to the in-process server.
 using System.Collections.Generic;
 using ObveZa.MonoBehaviour.WWW.Json;
 using UnityEngine;
@@ -7,32 +6,25 @@ using Xunit;
 
 public class ServerTests : GameTest
 {
-	const string Rest = "https://api.service.example/HittingBall_2Web/rest/";
-
 	public ServerTests()
 	{
 		GameServer.Server.Directory = null;
 	}
 
-	class UserStatus { public string deviceId; public string user_name; public int isFirst; }
-
-	class UserStatusItems { public bool status; public string userAchieve; public string userDifficult; public string userItems; }
-
 	[Fact]
 	public void StatusSentByUpdateUserStatusLoadsBack()
 	{
 		global::JsonOperation saved = null, loaded = null;
-		JsonManager.Create(Rest + "user/updateUserStatus", jo => saved = jo, null, null,
-			"app_ver", "1", "device_id", "device-1", "country_code", "JP", "user_name", "Pochi", "user_state01", "3",
-			"user_achieve", "332", "user_event", "", "user_difficult", "1", "user_items", "1_0_2").Start();
+		Service.UpdateUserStatus(jo => saved = jo, null, null, "1", "device-1", "JP", "Pochi", 3, 60, 0, 9, 2, 0, 0, 5, 100,
+			"332", "", "1", "1_0_2", true, "JP", 0, 0);
 		Assert.Null(saved);
 		Engine.Frame();
-		var status = saved.GetJson<UserStatus>();
-		Assert.Equal(("device-1", "Pochi", 1), (status.deviceId, status.user_name, status.isFirst));
+		var status = saved.GetJson<MainManager.UserStatus>();
+		Assert.Equal(("device-1", "Pochi"), (status.deviceId, status.user_name));
 
-		JsonManager.Create(Rest + "user/loadUserStatusJewel12d", jo => loaded = jo, null, null, "device_id", "device-1").Start();
+		Service.LoadUserStatusJewel12(jo => loaded = jo, null, null, "device-1");
 		Engine.Frame();
-		var items = loaded.GetJson<UserStatusItems>();
+		var items = loaded.GetJson<MainManager.UserStatusItems>();
 		Assert.Equal((true, "332", "1", "1_0_2"), (items.status, items.userAchieve, items.userDifficult, items.userItems));
 	}
 
@@ -40,12 +32,12 @@ public class ServerTests : GameTest
 	public void ServerErrorRunsFailureThenFinally()
 	{
 		var calls = new List<string>();
-		var operation = JsonManager.Create(Rest + "device/loadChangeCode", jo => calls.Add("success"), jo => calls.Add("failure"), jo => calls.Add("finally"),
+		var operation = JsonManager.Create("https://api.service.example/HittingBall_2Web/rest/device/loadChangeCode", jo => calls.Add("success"), jo => calls.Add("failure"), jo => calls.Add("finally"),
 			"device_id", "unknown-device");
 		operation.Start();
 		Assert.Empty(calls);
 		Engine.Frame();
 		Assert.Equal(new[] { "failure", "finally" }, calls);
-		Assert.Null(operation.GetJson<UserStatus>());
+		Assert.Null(operation.GetJson<MainManager.UserStatus>());
 	}
 }
