@@ -10,7 +10,7 @@ using UnityEngine;
 public static class Host
 {
 	/// Resets the engine on a data folder, registers the scenes and loads the Start scene, then runs frames until the
-	/// first scene after Start has shown (or a while, when nothing leads on). The program seeds Random from the clock;
+	/// first scene after Start has shown (or a while, when nothing leads on) and what it opens at once has opened. The program seeds Random from the clock;
 	/// tests keep the fixed seed.
 	public static void Start(string dataDir, string serverDir = null, int seed = 0)
 	{
@@ -21,6 +21,7 @@ public static class Host
 		Engine.Frame();
 		for (int i = 0; i < 600 && Application.loadedLevelName == "Start"; i++) Engine.Frame();
 		Settle();
+		Engine.Seconds(1);
 	}
 
 	/// Runs frames until no scene load is under way, at least half a second.
