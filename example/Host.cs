@@ -10,8 +10,8 @@ using UnityEngine;
 public static class Host
 {
 	/// Resets the engine on a data folder, registers the scenes and loads the Start scene, then runs frames until the
-	/// first scene after Start has shown (or a while, when nothing leads on) and what it opens at once has opened. The program seeds Random from the clock;
-	/// tests keep the fixed seed.
+	/// first scene after Start has shown (or a while, when nothing leads on) and what it opens at once has opened.
+	/// The program seeds Random from the clock; tests keep the fixed seed.
 	public static void Start(string dataDir, string serverDir = null, int seed = 0)
 	{
 		Engine.Reset(dataDir, seed);
