@@ -53,8 +53,6 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-
 		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
 	}
 
@@ -94,10 +92,6 @@ namespace UnityEngine
 		static float Divide(float a, float b) { return b == 0 ? 0 : a / b; }
 
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
 
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
 	}
@@ -116,7 +115,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
 		public TouchPhase phase { get; internal set; }

@@ -113,8 +113,6 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go) { objects.Add(go); }
 
-		internal static IEnumerable<GameObject> LiveObjects() { return objects.Where(o => !o.destroyed).ToArray(); }
-
 		/// The live MonoBehaviours of the scene, in creation order.
 		internal static List<MonoBehaviour> Behaviours()
 		{
@@ -421,12 +419,6 @@ namespace UnityEngine
 			coroutines.Add(c);
 			Advance(c);
 			return c;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (var c in coroutines.Where(r => r.owner == owner)) c.done = true;
-			coroutines.RemoveAll(r => r.owner == owner);
 		}
 
 		static void StepCoroutines(bool endOfFrame)

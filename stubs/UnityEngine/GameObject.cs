@@ -108,11 +108,5 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (var behaviour in GetComponentsInChildren<MonoBehaviour>(false))
-				Engine.CallByName(behaviour, methodName, value, true);
-		}
 	}
 }

@@ -15,8 +15,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
-		public int GetInstanceID() { return id; }
-
 		internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
 		public static bool operator ==(Object a, Object b)
@@ -53,11 +51,6 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type)
 		{
 			return Engine.LiveComponents(type, false).FirstOrDefault();
-		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return Engine.TypedArray(type, Engine.LiveComponents(type, false));
 		}
 	}
 

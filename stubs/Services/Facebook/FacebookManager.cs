@@ -2,8 +2,8 @@
  * Stands in for the Facebook wrapper (Cross.FacebookManager, FacebookResult, FBResultCustom).
  * Login signs in the local user of this device (its id is the device id); the friends are the ones
  * the environment setting GAME_FACEBOOK_FRIENDS lists ("id:name,id:name", none unless set) and the
- * ones a test adds to Friends; an app request reports sent to every friend named; a score post is
- * kept. Every answer comes on a later frame.
+ * ones a test adds to Friends; an app request reports sent to every friend named; a score post goes
+ * nowhere. Every answer comes on a later frame.
  */
 using System;
 using System.Collections.Generic;
@@ -22,7 +22,6 @@ namespace Cross
 		private class State
 		{
 			public bool initialized;
-			public int score;
 			public readonly List<FacebookResult.Friend> friends = EnvironmentFriends();
 		}
 
@@ -53,12 +52,6 @@ namespace Cross
 			get { return Current.friends; }
 		}
 
-		/// <summary>The last score posted (host side).</summary>
-		public static int PostedScore
-		{
-			get { return Current.score; }
-		}
-
 		public void Initialize()
 		{
 			Device.Later(() => Current.initialized = true);
@@ -81,8 +74,6 @@ namespace Cross
 
 		public static void PostScore(int score)
 		{
-			if (FB.IsLoggedIn)
-				Current.score = score;
 		}
 
 		public static void GetFriends(int limit, Action<FBResult> callback, params Fields[] fields)

@@ -1,6 +1,6 @@
 /*
- * Stands in for the GrowthPush push-notification SDK: the tags and events sent are kept, no push
- * ever arrives.
+ * Stands in for the GrowthPush push-notification SDK: the tags set are kept; events go nowhere and
+ * no push ever arrives.
  */
 using System.Collections.Generic;
 using Cross.Android;
@@ -12,7 +12,6 @@ public static class GrowthPush
 	private class State
 	{
 		public readonly Dictionary<string, string> tags = new Dictionary<string, string>();
-		public readonly List<string> events = new List<string>();
 	}
 
 	private static State Current
@@ -26,19 +25,12 @@ public static class GrowthPush
 		get { return Current.tags; }
 	}
 
-	/// <summary>The events tracked, in order (host side).</summary>
-	public static IList<string> Events
-	{
-		get { return Current.events.AsReadOnly(); }
-	}
-
 	public static void Initialize(int applicationId, string secret, Environment environment, bool debug, string senderId)
 	{
 	}
 
 	public static void TrackEvent(string name)
 	{
-		Current.events.Add(name);
 	}
 
 	public static void SetTag(string name, string value)
