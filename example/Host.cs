@@ -1,5 +1,5 @@
 // The host's part of the engine: starts the game as the player does, carries out the typed commands and prints what
-// shows: one line for each active object that shows something (its path, a label's text, a sprite's name).
+// shows: one line for each active object that shows something (its path, a label's text, a sprite's name, where it is).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -76,7 +76,7 @@ public static class Host
 					break;
 				case "pause": Engine.Pause(true); break;
 				case "resume": Engine.Pause(false); Settle(); break;
-				case "quit": Engine.Quit(); return null;
+				case "quit": Quit(); return null;
 				default: return "commands: screen, tap NAME, frames N, wait SECONDS, touch down|move|up X Y, key NAME, type NAME TEXT, pause, resume, quit\n";
 			}
 		}
@@ -85,6 +85,13 @@ public static class Host
 			return "bad command: " + line + "\n";
 		}
 		return Screen();
+	}
+
+	/// Quits as the device does: the application is sent to the background first, then it ends.
+	public static void Quit()
+	{
+		if (!Engine.HasQuit) Engine.Pause(true);
+		Engine.Quit();
 	}
 
 	static IEnumerable<GameObject> Roots()
@@ -128,7 +135,19 @@ public static class Host
 		return widget.alpha < 0.99f ? "(alpha " + widget.alpha.ToString("0.##", CultureInfo.InvariantCulture) + ")" : "";
 	}
 
-	/// One line for each active object that shows something.
+	/// Where an object is, in the screen pixels that touches take (640×960, origin bottom left): seen through the camera
+	/// of its own root, else the scene's camera, else one that shows the world's origin at the centre, a pixel a unit.
+	static string Where(GameObject go)
+	{
+		Camera camera = go.transform.root.GetComponentsInChildren<Camera>().FirstOrDefault(c => c.enabled)
+			?? (Camera)UnityEngine.Object.FindObjectOfType(typeof(Camera));
+		Vector3 p = go.transform.position, c = camera == null ? Vector3.zero : camera.transform.position;
+		float unit = camera == null ? 1f : 2f * camera.orthographicSize / UnityEngine.Screen.height;
+		return string.Format(CultureInfo.InvariantCulture, " @{0:0},{1:0}",
+			(p.x - c.x) / unit + UnityEngine.Screen.width / 2f, (p.y - c.y) / unit + UnityEngine.Screen.height / 2f);
+	}
+
+	/// One line for each active object that shows something, and where it is.
 	public static string Screen()
 	{
 		var text = new StringBuilder("== " + Application.loadedLevelName + " ==\n");
@@ -141,7 +160,7 @@ public static class Host
 				shown.Add("[" + sprite.spriteName + "]" + Faded(sprite));
 			foreach (var mesh in go.GetComponents<TextMesh>())
 				shown.Add("\"" + mesh.text.Replace("\n", "\\n") + "\"");
-			if (shown.Count > 0 && Alpha(go) > 0.01f) text.Append(Path(go)).Append(' ').Append(string.Join(" ", shown)).Append('\n');
+			if (shown.Count > 0 && Alpha(go) > 0.01f) text.Append(Path(go)).Append(' ').Append(string.Join(" ", shown)).Append(Where(go)).Append('\n');
 		}
 		return text.ToString();
 	}

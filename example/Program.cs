@@ -22,7 +22,7 @@ public static class Program
 			string reply = Host.Command(line);
 			if (reply != null) Console.Write(reply);
 		}
-		Engine.Quit();
+		Host.Quit();
 		return 0;
 	}
 }

@@ -13,6 +13,7 @@ public class PlayTests : StageTest
 		Assert.Equal(4, Data.chancePoint);
 		Assert.True(Shows("StageName \"STAGE1\""));
 		Assert.False(Shows("Game/Ball"));
+		Assert.True(Shows("Game/Paddle [bar] @320,150"));
 
 		Launch(Screen.width / 2f + 10);
 		Assert.True(Shows("Game/Ball [ball_1]"));

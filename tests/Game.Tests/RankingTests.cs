@@ -1,15 +1,17 @@
 // The rankings and the records.
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Text.Json.Nodes;
 using Xunit;
 
 public class RankingTests : MiscTest
 {
-	/// The line shown under the first line that ends so (a trophy under its title, a name under its rank).
+	/// The line shown under the first line that ends so (a trophy under its title, a name under its rank); lines are
+	/// read without where they are.
 	static string LineAfter(string screen, string ending)
 	{
-		var lines = screen.Split('\n').ToList();
+		var lines = screen.Split('\n').Select(line => Regex.Replace(line, " @-?\\d+,-?\\d+$", "")).ToList();
 		return lines[lines.FindIndex(line => line.EndsWith(ending)) + 1];
 	}
 
@@ -79,7 +81,7 @@ public class RankingTests : MiscTest
 		Assert.Contains("Index(Clone)/Value \"1234\"", screen);
 
 		screen = Host.Command("tap TrophyTab");
-		Assert.Equal(45, screen.Split('\n').Count(line => line.EndsWith("/Trophy [trophy]") || line.EndsWith("/Trophy [trophy](alpha 0.3)")));
+		Assert.Equal(45, screen.Split('\n').Count(line => line.Contains("/Trophy [trophy]")));
 		Assert.EndsWith("[trophy]", LineAfter(screen, "\"3 hour play\""));
 		Assert.EndsWith("(alpha 0.3)", LineAfter(screen, "\"5 hour play\""));
 		Assert.EndsWith("[trophy]", LineAfter(screen, "\"10 logins\""));

@@ -42,6 +42,16 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void QuitLeavesAsTheDeviceDoesSoSpentHeartsStaySpent()
+	{
+		Start(DataDir);
+		Data.chancePoint = 4;
+		Host.Command("quit");
+		Start(DataDir);
+		Assert.Equal(4, Data.chancePoint);
+	}
+
+	[Fact]
 	public void ProgressSavedOnPauseComesBackOnAFirstStartOfTheSamePhone()
 	{
 		string server = Path.Combine(DataDir, "server"), reinstalled = Path.Combine(DataDir, "reinstalled");
