@@ -16,7 +16,7 @@ using ZDatabase;
 using ZDatabase.Datas;
 using ObveZa.MonoBehaviour.WWW.Json;
 
-public partial class SaveData : MonoBehaviour
+public class SaveData : MonoBehaviour
 {
 	//------------------------------------
 	//					Values
@@ -594,7 +594,17 @@ public partial class SaveData : MonoBehaviour
 	//------------------------------------
 	//				Master
 	//------------------------------------
-	// GetSkillDescription: SaveData.Language.cs.
+
+	/// <summary>
+	/// The skill text of a 0-based skill index in the player's language, or "".
+	/// </summary>
+	public string GetSkillDescription(int index)
+	{
+		if (index < 0 || index >= mst_skillList.Count) {
+			return string.Empty;
+		}
+		return MainManager.Japanese(false) ? mst_skillList[index].description : mst_skillList[index].description_en;
+	}
 
 	/// <summary>
 	/// One Mix for each pattern, pattern_id 1 first.

@@ -8,7 +8,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public static partial class StageData
+public static class StageData
 {
 	public enum DataOffset
 	{
@@ -40,19 +40,13 @@ public static partial class StageData
 
 	public static string Get(int stageIndex, DataOffset offset)
 	{
-		string[] stage = null;
-		GetPlayStage(ref stage);
-		if (stage != null) {
-			return stage[(int)offset];
+		if (NewStageModeManager.CreateFlag) {
+			return createStageData[(int)offset];
+		} else if (NewStageModeManager.TryFlag) {
+			return tryStageData[(int)offset];
 		}
 		return GetStageTable(WorldManager.worldMode)[stageIndex * (int)DataOffset.Total + (int)offset];
 	}
-
-	/// <summary>
-	/// The stage of a test play or of a user-made stage, when one is being played
-	/// (StageData.PlayStage.cs).
-	/// </summary>
-	static partial void GetPlayStage(ref string[] stage);
 
 	/// <summary>
 	/// The number of built-in stages of a mode.

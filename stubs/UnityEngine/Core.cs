@@ -116,7 +116,6 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
 
@@ -162,12 +161,11 @@ namespace UnityEngine
 			if (pendingPhase.HasValue)
 			{
 				TouchPhase phase = pendingPhase.Value;
-				Vector2 delta = phase == TouchPhase.Began ? Vector2.zero : pendingPosition - fingerPosition;
 				mouseDown = phase == TouchPhase.Began;
 				mouseUp = phase == TouchPhase.Ended || phase == TouchPhase.Canceled;
 				fingerDown = !mouseUp;
 				fingerPosition = pendingPosition;
-				touches = new[] { new Touch { position = pendingPosition, deltaPosition = delta, phase = phase } };
+				touches = new[] { new Touch { position = pendingPosition, phase = phase } };
 				pendingPhase = null;
 			}
 			else

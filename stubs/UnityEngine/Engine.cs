@@ -95,13 +95,12 @@ namespace UnityEngine
 			foreach (string message in new[] { "FixedUpdate", "Update" })
 				foreach (var b in Behaviours())
 					if (b.started && b.enabledRaised && !b.destroyed) CallMessage(b, message, null);
-			StepCoroutines(false);
+			StepCoroutines();
 			foreach (var call in invokes.ToArray())
 				if (Time.time >= call.due && invokes.Remove(call) && !call.owner.destroyed)
 					CallByName(call.owner, call.method, null, false);
 			foreach (var b in Behaviours())
 				if (b.started && b.enabledRaised && !b.destroyed) CallMessage(b, "LateUpdate", null);
-			StepCoroutines(true);
 			foreach (var obj in destroyQueue.ToArray()) DestroyNow(obj);
 			destroyQueue.Clear();
 			foreach (var load in loads.ToArray())
@@ -421,13 +420,13 @@ namespace UnityEngine
 			return c;
 		}
 
-		static void StepCoroutines(bool endOfFrame)
+		static void StepCoroutines()
 		{
 			foreach (var c in coroutines.ToArray())
 			{
 				if (c.done) continue;
 				if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.done = true; coroutines.Remove(c); continue; }
-				if (c.endOfFrame != endOfFrame || Time.frameCount < c.readyFrame || (c.wait != null && !c.wait())) continue;
+				if (Time.frameCount < c.readyFrame || (c.wait != null && !c.wait())) continue;
 				Advance(c);
 			}
 		}
@@ -435,7 +434,6 @@ namespace UnityEngine
 		static void Advance(Coroutine c)
 		{
 			c.wait = null;
-			c.endOfFrame = false;
 			c.readyFrame = Time.frameCount + 1;
 			while (c.stack.Count > 0)
 			{
@@ -449,7 +447,6 @@ namespace UnityEngine
 					case CustomYieldInstruction custom: c.wait = () => !custom.keepWaiting; return;
 					case IEnumerator nested: c.stack.Push(nested); continue;
 					case WaitForSeconds w: float until = Time.time + w.seconds; c.wait = () => Time.time >= until; return;
-					case WaitForEndOfFrame _: c.endOfFrame = true; c.readyFrame = Time.frameCount; return;
 					case Coroutine other: c.wait = () => other.done; return;
 					case AsyncOperation op: c.wait = () => op.isDone; return;
 					default: return;
@@ -467,7 +464,7 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal Func<bool> wait;
-		internal bool done, endOfFrame;
+		internal bool done;
 		internal int readyFrame;
 	}
 
@@ -476,8 +473,6 @@ namespace UnityEngine
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{

@@ -175,7 +175,6 @@ namespace UnityEngine
 
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Abs(int i) { return Math.Abs(i); }
-		public static float Atan(float f) { return (float)Math.Atan(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Clamp01(float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
 	}

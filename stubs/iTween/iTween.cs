@@ -96,7 +96,7 @@ public class iTween : MonoBehaviour
 		if (args["oncomplete"] is string method)
 		{
 			GameObject receiver = args["oncompletetarget"] as GameObject ?? gameObject;
-			if (receiver != null) receiver.SendMessage(method, args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
+			if (receiver != null) receiver.SendMessage(method, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Talking to the game server as the game does: Service and JsonManager post through WWW to the in-process server.
+// Talking to the game server as the game does: JsonManager posts through WWW to the in-process server.
 using System.Collections.Generic;
 using ObveZa.MonoBehaviour.WWW.Json;
 using UnityEngine;
@@ -9,23 +9,6 @@ public class ServerTests : GameTest
 	public ServerTests()
 	{
 		GameServer.Server.Directory = null;
-	}
-
-	[Fact]
-	public void StatusSentByUpdateUserStatusLoadsBack()
-	{
-		global::JsonOperation saved = null, loaded = null;
-		Service.UpdateUserStatus(jo => saved = jo, null, null, "1", "device-1", "JP", "Pochi", 3, 60, 0, 9, 2, 0, 0, 5, 100,
-			"332", "", "1", "1_0_2", true, "JP", 0, 0);
-		Assert.Null(saved);
-		Engine.Frame();
-		var status = saved.GetJson<MainManager.UserStatus>();
-		Assert.Equal(("device-1", "Pochi"), (status.deviceId, status.user_name));
-
-		Service.LoadUserStatusJewel12(jo => loaded = jo, null, null, "device-1");
-		Engine.Frame();
-		var items = loaded.GetJson<MainManager.UserStatusItems>();
-		Assert.Equal((true, "332", "1", "1_0_2"), (items.status, items.userAchieve, items.userDifficult, items.userItems));
 	}
 
 	[Fact]

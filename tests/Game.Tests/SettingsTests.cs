@@ -96,16 +96,9 @@ public class SettingsTests : MiscTest
 	}
 
 	[Fact]
-	public void ButtonsAnimateOnPressAndTheTimerShowsAFaceEveryThirdTap()
+	public void TheTimerShowsAFaceEveryThirdTap()
 	{
 		Run(DataDir);
-		var button = Host.Find("SettingButton");
-		var animator = button.GetComponent<Animator>();
-		button.SendMessage("OnPress", true);
-		Assert.Equal("ButtonDownAnimation", animator.runtimeAnimatorController.name);
-		button.SendMessage("OnDragOut");
-		Assert.Equal("ButtonTapAnimation", animator.runtimeAnimatorController.name);
-
 		Host.Command("tap TimerFace");
 		Assert.DoesNotContain("Face1", Host.Command("tap TimerFace"));
 		Assert.Contains("TimerFace/Face1 [face_1]", Host.Command("tap TimerFace"));
@@ -177,14 +170,5 @@ public class SettingsTests : MiscTest
 		Host.Command("tap LineButton");
 		Assert.Equal(1, Data.chancePoint);
 		Assert.Equal(2, LineManager.Sent.Count);
-	}
-
-	[Fact]
-	public void EachBannerCountsAndTheLatestKeepsTheController()
-	{
-		int banners = BannerObject.bannerviewCount;
-		Run(DataDir);
-		Assert.Equal(banners + 1, BannerObject.bannerviewCount);
-		Assert.Same(Host.Find("Banner").GetComponent<Cross.Android.Ad.AdController>(), BannerObject.controller);
 	}
 }

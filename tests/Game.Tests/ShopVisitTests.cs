@@ -54,7 +54,7 @@ public class ShopVisitTests : DogHouseTest
 		BuyDiamondWindow.GetItem(BuyDiamondWindow.Category.Bed, 1, 1, 0, false);
 		Host.Command("tap ShopWindow/Window/Close");
 		Host.Command("tap MenuButton");
-		screen = Host.Command("tap Bowl");
+		Host.Command("tap Bowl");
 		Host.Command("tap ShopWindow/Window/Close");
 		Host.Command("tap MenuButton");
 		screen = Host.Command("tap Bed");

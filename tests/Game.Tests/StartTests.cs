@@ -139,8 +139,8 @@ public class StartTests : GameTest
 	public void AfterAReferrersInstallEscapePlaysItsAdBeforeTheExitDialog()
 	{
 		File.WriteAllText(Path.Combine(DataDir, "server.json"), @"{""referrerTypeList"": [{""referrerType"": 2}]}");
-		Cross.Android.InstallReferrer.Receive(2);
-		Start(DataDir);
+		Environment.SetEnvironmentVariable("GAME_REFERRER", "2");
+		try { Start(DataDir); } finally { Environment.SetEnvironmentVariable("GAME_REFERRER", null); }
 		Assert.True(MainManager.instance.backbuttonAdFlag);
 		Assert.Null(Host.Find("AdExitDialog"));
 

@@ -87,14 +87,6 @@ public static class SocialButtons
 		return friend;
 	}
 
-	/// The invitation button: one invited friend gives a heart, three times a day.
-	public static GameObject BuildFacebookInviteButton(GameObject parent)
-	{
-		var button = Make.Button("FacebookInviteButton", parent, "bt_facebook_invite");
-		button.AddComponent<FacebookAppRequestButtonCustom>();
-		return button;
-	}
-
 	/// The LINE button (Japanese only): a message sent gives a heart, once a day.
 	public static LineSendMessageButtonCustom BuildLine(GameObject parent)
 	{

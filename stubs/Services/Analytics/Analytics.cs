@@ -14,12 +14,6 @@ namespace Cross.Android.Analytics
 			public readonly List<string> sent = new List<string>();
 		}
 
-		/// <summary>What was sent: "category/action/label" for an event, the page for a page view (host side).</summary>
-		public static IList<string> Sent
-		{
-			get { return Device.Get<State>().sent.AsReadOnly(); }
-		}
-
 		public static void SendEvent(string category, string action, string label)
 		{
 			Device.Get<State>().sent.Add(category + "/" + action + "/" + label);

@@ -1,7 +1,8 @@
 /*
  * Stands in for the Android install referrer (Cross.Android.InstallReferrer): the referrer type that
- * the install broadcast saves (-1 while none came). No store installs the app here, so none comes
- * unless the host hands one to Receive.
+ * the install broadcast saves (-1 while none came). No store installs the app here: the broadcast
+ * has come before start with the type that the environment setting GAME_REFERRER names, or not at
+ * all, and none comes later.
  */
 using System;
 
@@ -11,9 +12,8 @@ namespace Cross.Android
 	{
 		private class State
 		{
-			public int saved = -1;
+			public int saved = int.TryParse(Environment.GetEnvironmentVariable("GAME_REFERRER"), out int referrer) ? referrer : -1;
 			public int type = -1;
-			public Action<int> saveEvent;
 		}
 
 		private static State Current
@@ -21,13 +21,14 @@ namespace Cross.Android
 			get { return Device.Get<State>(); }
 		}
 
+		/// <summary>No broadcast comes after start.</summary>
 		public static event Action<int> SaveEvent
 		{
-			add { Current.saveEvent += value; }
-			remove { Current.saveEvent -= value; }
+			add { }
+			remove { }
 		}
 
-		/// <summary>The type last loaded or received; it stays after ResetType.</summary>
+		/// <summary>The type last loaded; it stays after ResetType.</summary>
 		public static int ReferrerType
 		{
 			get { return Current.type; }
@@ -44,15 +45,6 @@ namespace Cross.Android
 		public static void ResetType()
 		{
 			Current.saved = -1;
-		}
-
-		/// <summary>The install broadcast (host side): saves the type and tells the listeners.</summary>
-		public static void Receive(int type)
-		{
-			Current.saved = type;
-			Current.type = type;
-			if (Current.saveEvent != null)
-				Current.saveEvent(type);
 		}
 	}
 }

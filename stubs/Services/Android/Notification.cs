@@ -36,12 +36,6 @@ namespace Cross.Android
 			public readonly List<Parameter> scheduled = new List<Parameter>();
 		}
 
-		/// <summary>The notices scheduled and not cancelled (host side).</summary>
-		public static IList<Parameter> Scheduled
-		{
-			get { return Device.Get<State>().scheduled.AsReadOnly(); }
-		}
-
 		public static void SetNotificationSchedule(int id, string ticker, string title, string text, long when)
 		{
 			SetNotificationSchedule(id, ticker, title, text, when, 0);
