@@ -37,6 +37,7 @@ public class CouplingCheckWindow : MonoBehaviour
 
 	public void Open(int catNo1, int identityNo1, float scale1, int catNo2, int identityNo2, float scale2, bool checkFlag)
 	{
+		window.closeFinishMethodList.Clear();
 		this.checkFlag = checkFlag;
 		babyFlag = false;
 		babyScale.SetActive(false);

@@ -100,6 +100,7 @@ public class DogTests : DogHouseTest
 		Assert.Equal((int)ORMAccess.UseFlagType.CouplingInProgress, Row(1).use_flag);
 		Assert.Equal(12 * 60 * 60, Row(2).state05);
 		Assert.DoesNotContain("Room/Cat1", Host.Screen());
+		Assert.DoesNotContain("CouplingCheckWindow", Host.Command("tap CouplingCheckWindow/Window/Close"));
 
 		Engine.Seconds(2);
 		Host.Command("tap MenuButton");
@@ -110,7 +111,7 @@ public class DogTests : DogHouseTest
 		Assert.Equal(0, Data.diamondPoint);
 		Host.Command("tap FinishButton");
 		Engine.Seconds(1.5f);
-		Host.Command("type BabyNameWindow/Window/Input Koro");
+		Assert.DoesNotContain("BuyWindow", Host.Command("type BabyNameWindow/Window/Input Koro"));
 		string screen = Host.Command("tap BabyNameWindow/Window/OkButton");
 		Assert.Contains("UI/CatSelect/CatSelectWindow/Window/Title", screen);
 		var puppy = SaveData.instance.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Cat).Single(row => row.name == "Koro");
