@@ -1,6 +1,6 @@
 /*
- * The stage game's current place: the mode (world), the map page (world number) and the stage
- * picked, plus the stars of each mode. Normal stars live in SaveData.data.stageStars, Difficult
+ * The stage game's current place: the mode (world), each mode's map page (world number) and the
+ * stage picked, plus the stars of each mode. Normal stars live in SaveData.data.stageStars, Difficult
  * and Event1 stars in SaveData.stageStarsData; the other modes keep none.
  */
 using UnityEngine;
@@ -99,7 +99,7 @@ public static class WorldManager
 
 	private static Mode prevWorldMode = Mode.Normal;
 	private static int stageNumber = 1;
-	private static int worldNumber = -1;
+	private static int[] worldNumber = { -1, -1, -1, -1, -1, -1, -1, -1, -1 };
 
 	public static int GetStageNumber()
 	{
@@ -120,16 +120,16 @@ public static class WorldManager
 	}
 
 	/// <summary>
-	/// The map page; below 0 until one is chosen.
+	/// The current mode's map page; below 0 until one is chosen.
 	/// </summary>
 	public static int GetWorldNumber()
 	{
-		return worldNumber;
+		return worldNumber[(int)worldMode];
 	}
 
 	public static void SetWorldNumber(int number)
 	{
-		worldNumber = number;
+		worldNumber[(int)worldMode] = number;
 	}
 
 	public static void SetWorld(Mode mode)

@@ -14,8 +14,7 @@ public class StageSelectTests : GameTest
 	{
 		Global.deviceId = null;
 		Global.country = null;
-		WorldManager.worldMode = WorldManager.Mode.Normal;
-		WorldManager.SetWorldNumber(-1);
+		StageTest.NewWorlds();
 		StageSelectManager.firstFlag = StageSelectManager.difficultFirstFlag = StageSelectManager.eventFirstFlag = true;
 		StageMapManager.autoNextStageOpen = false;
 		Host.Start(DataDir);
@@ -65,6 +64,14 @@ public class StageSelectTests : GameTest
 		screen = Tap("Sunday");
 		Assert.Equal(WorldManager.Mode.Saturday_Sunday, WorldManager.worldMode);
 		Assert.DoesNotContain("StageMap", screen);
+	}
+
+	[Fact]
+	public void EachModeKeepsItsOwnWorldPage()
+	{
+		StageSelect(20);
+		Assert.Contains("StageMap/Icon1/Number \"1\"", Tap("Difficult"));
+		Assert.Contains("StageMap/Icon1/Number \"21\"", Tap("Difficult"));
 	}
 
 	[Fact]

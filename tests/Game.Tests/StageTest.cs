@@ -11,9 +11,8 @@ public abstract class StageTest : GameTest
 	protected StageTest()
 	{
 		Global.deviceId = null;
-		WorldManager.worldMode = WorldManager.Mode.Normal;
+		NewWorlds();
 		WorldManager.SetStageNumber(1);
-		WorldManager.SetWorldNumber(-1);
 		StageSelectManager.firstFlag = StageSelectManager.difficultFirstFlag = StageSelectManager.eventFirstFlag = true;
 		StageMapManager.autoNextStageOpen = false;
 		NewStageModeManager.TryFlag = false;
@@ -25,6 +24,16 @@ public abstract class StageTest : GameTest
 		DiamondShop.CreatesStageAddHaertNum = 0;
 		StageData.ClearTryStageData();
 		Host.Start(DataDir);
+	}
+
+	/// No mode's map page chosen yet (as in a new process), Normal the mode.
+	internal static void NewWorlds()
+	{
+		foreach (WorldManager.Mode mode in System.Enum.GetValues(typeof(WorldManager.Mode))) {
+			WorldManager.worldMode = mode;
+			WorldManager.SetWorldNumber(-1);
+		}
+		WorldManager.worldMode = WorldManager.Mode.Normal;
 	}
 
 	/// Plays a stage of the map as the player does: from the Title's Stage button (or the result's Back) to the stage
