@@ -535,7 +535,7 @@ public class NewStageModeManager : MonoBehaviour {
 
         if (stageNumber > stageStarsCount || starTotal >= WorldManager.GetStageStars()[stageNumber - 1]) {
           if ((stageNumber < WorldManager.GetStageTotal()) && (starTotal == 2) && ((stageNumber != WorldManager.GetStageTotal()))) {
-            if (UnityEngine.Random.Range(0, 100) > DiamondShop.StageStarsGiftPercent && !StarGiftOpenFlag) {
+            if (UnityEngine.Random.Range(0, 100) < DiamondShop.StageStarsGiftPercent && !StarGiftOpenFlag) {
               StarGiftOpenFlag = true;
               StarGiftStageNumber = stageNumber;
               starGiftMessageLabel.text = MainManager.Japanese(false) ? "ステージ" + ((stageNumber + 1)) + "をクリアできればこのステージに星を追加できます。\nチャレンジしますか？" : "You can add a star to this stage if you can clear the stage" + ((stageNumber + 1)) + "\nAre you sure you want to challenge ?";

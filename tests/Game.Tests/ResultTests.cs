@@ -113,6 +113,7 @@ public class ResultTests : StageTest
 	[Fact]
 	public void ClearingTheNextStageAfterTheStarGiftChallengeGivesThePreviousStageThreeStars()
 	{
+		DiamondShop.StageStarsGiftPercent = 100;
 		EnterStage(1);
 		BreakAll();
 		Assert.True(WaitFor("StarGiftWindow/Window/Message \"ステージ2をクリアできればこのステージに星を追加できます。\\nチャレンジしますか？\""));
