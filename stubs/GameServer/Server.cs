@@ -61,7 +61,7 @@ namespace GameServer
 				case "line/sendMessage": body = SendLineMessage(request); break;
 				case "user/insertPostingStage": body = InsertPostingStage(request); break;
 				case "user/losdPostingStageList": body = LoadPostingStageList(request); break;
-				case "user/existUserStatus": body = new JsonObject { ["existUser"] = false, ["eof"] = true }; break;
+				case "user/existUserStatus": body = new JsonObject { ["existUser"] = (bool?)request.User?["existUser"] ?? false, ["eof"] = true }; break;
 				case "user/loadAdStatus": body = Settings(state, "adList"); break;
 				case "user/loadIncentiveFlgResource": body = LoadIncentives(request); break;
 				case "referrer/loadAdReferrerType": body = Settings(state, "referrerTypeList"); break;
@@ -126,8 +126,9 @@ namespace GameServer
 			}
 
 			/// <summary>
-			/// The record of the posting device, made on first use with a user id and a 9-digit
-			/// invitation code; null when no device_id was posted.
+			/// The record of the posting device, given a user id and a 9-digit invitation code on
+			/// first use (the operator may have made it with settings only); null when no device_id
+			/// was posted.
 			/// </summary>
 			public JsonObject User
 			{
@@ -136,16 +137,18 @@ namespace GameServer
 					if (string.IsNullOrEmpty(deviceId)) {
 						return null;
 					}
-					if (Users[deviceId] == null) {
+					var user = Child(Users, deviceId);
+					if (user["user_id"] == null) {
 						int userId = (int?)state["nextUserId"] ?? 1;
 						state["nextUserId"] = userId + 1;
 						string code;
 						do {
 							code = random.Next(100000000, 1000000000).ToString();
 						} while (Users.Any(u => (string)u.Value["resistered_id"] == code));
-						Users[deviceId] = new JsonObject { ["user_id"] = userId, ["resistered_id"] = code };
+						user["user_id"] = userId;
+						user["resistered_id"] = code;
 					}
-					return Users[deviceId].AsObject();
+					return user;
 				}
 			}
 		}
@@ -199,11 +202,19 @@ namespace GameServer
 
 		// ---------- the user's status ----------
 
+		/// <summary>
+		/// Keeps the status posted; answers the user's delete_flg and isSpAd, settings that the
+		/// operator puts on the record (0 when absent). A posted delete_flg (the game's own, after it
+		/// reloaded its data) replaces the kept one.
+		/// </summary>
 		private static JsonObject UpdateUserStatus(Request request)
 		{
 			var user = request.User;
 			if (user == null) {
 				return null;
+			}
+			if (request["delete_flg"] != null) {
+				user["delete_flg"] = request.Int("delete_flg");
 			}
 			bool first = user["status"] == null;
 			var status = Child(user, "status");
@@ -220,9 +231,9 @@ namespace GameServer
 				["user_name"] = Text(status, "user_name") ?? string.Empty,
 				["user_state09"] = badges == null ? 0 : (int)badges["score"],
 				["resistered_id"] = (string)user["resistered_id"],
-				["delete_flg"] = 0,
+				["delete_flg"] = (int?)user["delete_flg"] ?? 0,
 				["isFirst"] = first ? 1 : 0,
-				["isSpAd"] = 0,
+				["isSpAd"] = (int?)user["isSpAd"] ?? 0,
 			};
 		}
 

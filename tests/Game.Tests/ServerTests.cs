@@ -40,4 +40,29 @@ public class ServerTests : GameTest
 		Assert.Equal(new[] { "failure", "finally" }, calls);
 		Assert.Null(operation.GetJson<MainManager.UserStatus>());
 	}
+
+	string Kept { get { return System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "server.json")); } }
+
+	/// The program started anew on the data folder, then these typed commands.
+	void Run(params string[] commands)
+	{
+		Global.deviceId = null;
+		Host.Start(DataDir);
+		foreach (var command in commands) {
+			Host.Command(command);
+		}
+	}
+
+	[Fact]
+	public void TheOperatorsDeleteFlagBringsThePausedGameBackToTitleWithItsDataReloaded()
+	{
+		Run("tap Stage");
+		SaveData.instance.data.stageStars.AddRange(new[] { 3, 2 });
+		System.IO.File.WriteAllText(System.IO.Path.Combine(DataDir, "server.json"), Kept.Replace("\"user_id\"", "\"delete_flg\":1,\"user_id\""));
+		Host.Command("pause");
+		Host.Command("resume");
+		Assert.Equal("Title", Application.loadedLevelName);
+		Assert.Equal(new[] { 3, 2 }, SaveData.instance.data.stageStars);
+		Assert.Contains("\"delete_flg\":0", Kept);
+	}
 }
