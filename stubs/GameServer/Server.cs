@@ -74,8 +74,8 @@ namespace GameServer
 				case "history/insertUserAction_2":
 				case "history/insertUserAction2_2":
 				case "history/insertUserItems":
-				case "user/updatePostingStage":
-					body = new JsonObject(); break;
+					body = Append(state, "logs", request, new JsonObject { ["path"] = path }); break;
+				case "user/updatePostingStage": body = RatePostingStage(request); break;
 				default:
 					error = "404 Not Found";
 					return string.Empty;
@@ -197,6 +197,22 @@ namespace GameServer
 				return null;
 			}
 			user[name] = request[name];
+			return new JsonObject();
+		}
+
+		/// <summary>
+		/// Adds the entry, with what the request posts, to the list of that name in parent (the log
+		/// requests keep theirs in the state's "logs").
+		/// </summary>
+		private static JsonObject Append(JsonObject parent, string name, Request request, JsonObject entry)
+		{
+			foreach (var field in request.form) {
+				entry[field.Key] = field.Value;
+			}
+			if (parent[name] == null) {
+				parent[name] = new JsonArray();
+			}
+			parent[name].AsArray().Add(entry);
 			return new JsonObject();
 		}
 
@@ -709,6 +725,15 @@ namespace GameServer
 				["stage_data"] = request["stage_data"],
 			});
 			return new JsonObject();
+		}
+
+		/// <summary>
+		/// Keeps a rating of a posted stage (what the player sends after playing it) in its "ratings".
+		/// </summary>
+		private static JsonObject RatePostingStage(Request request)
+		{
+			var stage = request.state["postingStages"]?.AsArray().FirstOrDefault(s => ((int)s["psId"]).ToString() == request["psId"]);
+			return stage == null ? null : Append(stage.AsObject(), "ratings", request, new JsonObject());
 		}
 
 		/// <summary>

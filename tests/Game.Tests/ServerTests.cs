@@ -65,4 +65,21 @@ public class ServerTests : GameTest
 		Assert.Equal(new[] { 3, 2 }, SaveData.instance.data.stageStars);
 		Assert.Contains("\"delete_flg\":0", Kept);
 	}
+
+	[Fact]
+	public void APokerGameIsLoggedWhenThePlayerLeavesTheTable()
+	{
+		Run("tap Stage", "tap Poker", "tap Poker1", "tap Bet", "tap Play", "wait 2", "tap Draw", "wait 2", "tap Title");
+		Assert.Contains("{\"path\":\"history/insertUserAction_2\",\"device_id\":\"" + Global.deviceId + "\",\"action_category\":\"1\",\"action_state01\":\"1\"", Kept);
+	}
+
+	[Fact]
+	public void ARatingOfAPlayedUserStageIsKeptOnThatStage()
+	{
+		string error;
+		GameServer.Server.Answer(URL.InsertPostingStage, new Dictionary<string, string> { ["device_id"] = "other", ["stage_data"] = "\"1\",\n\"1\",\n\"240\",\n\"300\",\n\"1\",\n" }, out error);
+		Run("tap Stage", "tap UserStages", "tap UserStage1/Open", "tap Play", "wait 15", "touch down 320 700", "touch up 320 700", "wait 20", "tap Yes");
+		Assert.Contains("\"ratings\":[{\"device_id\":\"" + Global.deviceId + "\",\"psId\":\"1\",\"star\":\"1\",", Kept);
+		Assert.Contains("\"good\":\"1\"}]", Kept);
+	}
 }
