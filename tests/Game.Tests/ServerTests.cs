@@ -1,10 +1,11 @@
 // Talking to the game server as the game does: JsonManager posts through WWW to the in-process server.
 using System.Collections.Generic;
+using System.IO;
 using ObveZa.MonoBehaviour.WWW.Json;
 using UnityEngine;
 using Xunit;
 
-public class ServerTests : GameTest
+public class ServerTests : MiscTest
 {
 	public ServerTests()
 	{
@@ -24,13 +25,12 @@ public class ServerTests : GameTest
 		Assert.Null(operation.GetJson<MainManager.UserStatus>());
 	}
 
-	string Kept { get { return System.IO.File.ReadAllText(System.IO.Path.Combine(DataDir, "server.json")); } }
+	string Kept { get { return File.ReadAllText(Path.Combine(DataDir, "server.json")); } }
 
 	/// The program started anew on the data folder, then these typed commands.
-	void Run(params string[] commands)
+	void Play(params string[] commands)
 	{
-		Global.deviceId = null;
-		Host.Start(DataDir);
+		Run(DataDir);
 		foreach (var command in commands) {
 			Host.Command(command);
 		}
@@ -39,20 +39,20 @@ public class ServerTests : GameTest
 	[Fact]
 	public void TheOperatorsDeleteFlagBringsThePausedGameBackToTitleWithItsDataReloaded()
 	{
-		Run("tap Stage");
-		SaveData.instance.data.stageStars.AddRange(new[] { 3, 2 });
-		System.IO.File.WriteAllText(System.IO.Path.Combine(DataDir, "server.json"), Kept.Replace("\"user_id\"", "\"delete_flg\":1,\"user_id\""));
+		Play("tap Stage");
+		Data.stageStars.AddRange(new[] { 3, 2 });
+		Server(state => state["users"][DeviceId]["delete_flg"] = 1);
 		Host.Command("pause");
 		Host.Command("resume");
 		Assert.Equal("Title", Application.loadedLevelName);
-		Assert.Equal(new[] { 3, 2 }, SaveData.instance.data.stageStars);
+		Assert.Equal(new[] { 3, 2 }, Data.stageStars);
 		Assert.Contains("\"delete_flg\":0", Kept);
 	}
 
 	[Fact]
 	public void APokerGameIsLoggedWhenThePlayerLeavesTheTable()
 	{
-		Run("tap Stage", "tap Poker", "tap Poker1", "tap Bet", "tap Play", "wait 2", "tap Draw", "wait 2", "tap Title");
+		Play("tap Stage", "tap Poker", "tap Poker1", "tap Bet", "tap Play", "wait 2", "tap Draw", "wait 2", "tap Title");
 		Assert.Contains("{\"path\":\"history/insertUserAction_2\",\"device_id\":\"" + Global.deviceId + "\",\"action_category\":\"1\",\"action_state01\":\"1\"", Kept);
 	}
 
@@ -61,7 +61,7 @@ public class ServerTests : GameTest
 	{
 		string error;
 		GameServer.Server.Answer(URL.InsertPostingStage, new Dictionary<string, string> { ["device_id"] = "other", ["stage_data"] = "\"1\",\n\"1\",\n\"240\",\n\"300\",\n\"1\",\n" }, out error);
-		Run("tap Stage", "tap UserStages", "tap UserStage1/Open", "tap Play", "wait 15", "touch down 320 700", "touch up 320 700", "wait 20", "tap Yes");
+		Play("tap Stage", "tap UserStages", "tap UserStage1/Open", "tap Play", "wait 15", "touch down 320 700", "touch up 320 700", "wait 20", "tap Yes");
 		Assert.Contains("\"ratings\":[{\"device_id\":\"" + Global.deviceId + "\",\"psId\":\"1\",\"star\":\"1\",", Kept);
 		Assert.Contains("\"good\":\"1\"}]", Kept);
 	}
