@@ -283,8 +283,30 @@ namespace GameServer
 				cats.Add(entry);
 			}
 			body["userCats"] = cats;
+			// The furniture set in the house, from the house last posted: per category an array of use
+			// flags plus one (-1 not owned, 1 the item in use) and, when it stands at a place, x, y and f 1.
+			var house = user["house"];
+			for (int i = 0; house != null && i < Furniture.GetLength(0); i++) {
+				var parts = (Text(house, Furniture[i, 1]) ?? string.Empty).Split('_');
+				int id = Number(parts[0]);
+				if (id <= 0) {
+					continue;
+				}
+				body[Furniture[i, 0] + "Array"] = new JsonArray(Enumerable.Range(1, id).Select(n => (JsonNode)(n == id ? 1 : -1)).ToArray());
+				if (parts.Length > 2 && parts[1] != "-9999") {
+					body[Furniture[i, 0] + "x"] = Number(parts[1]);
+					body[Furniture[i, 0] + "y"] = Number(parts[2]);
+					body[Furniture[i, 0] + "f"] = 1;
+				}
+			}
 			return body;
 		}
+
+		/// The fields of the status load for each category, and the name it is posted under in the house.
+		private static readonly string[,] Furniture = {
+			{ "h1", "house" }, { "b1", "bowl" }, { "t1", "trimmer" }, { "f1", "floor" }, { "fd1", "food" },
+			{ "w1", "wall" }, { "wd1", "window" }, { "m1", "mat" }, { "d1", "dangle" },
+		};
 
 		/// <summary>
 		/// The information dialogs that the operator sets in the state (incentive_list), those of the

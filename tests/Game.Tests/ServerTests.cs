@@ -50,6 +50,21 @@ public class ServerTests : MiscTest
 	}
 
 	[Fact]
+	public void TheDeleteFlagsReloadKeepsTheFurnitureSetInTheHouse()
+	{
+		Play("tap Stage");
+		Server(state => {
+			state["users"][DeviceId]["delete_flg"] = 1;
+			state["users"][DeviceId]["house"] = new System.Text.Json.Nodes.JsonObject { ["house"] = "2_-150_200" };
+		});
+		Host.Command("pause");
+		Host.Command("resume");
+		Assert.Null(SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Bed, 1, 0));
+		var bed = SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Bed, 2, 0);
+		Assert.Equal(new[] { (int)ORMAccess.UseFlagType.Cage1, -150, 200, 1 }, new[] { bed.use_flag, bed.state01, bed.state02, bed.state05 });
+	}
+
+	[Fact]
 	public void APokerGameIsLoggedWhenThePlayerLeavesTheTable()
 	{
 		Play("tap Stage", "tap Poker", "tap Poker1", "tap Bet", "tap Play", "wait 2", "tap Draw", "wait 2", "tap Title");
