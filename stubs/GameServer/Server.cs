@@ -302,7 +302,9 @@ namespace GameServer
 			return body;
 		}
 
-		/// The fields of the status load for each category, and the name it is posted under in the house.
+		/// <summary>
+		/// The fields of the status load for each furniture category, and the name it is posted under in the house.
+		/// </summary>
 		private static readonly string[,] Furniture = {
 			{ "h1", "house" }, { "b1", "bowl" }, { "t1", "trimmer" }, { "f1", "floor" }, { "fd1", "food" },
 			{ "w1", "wall" }, { "wd1", "window" }, { "m1", "mat" }, { "d1", "dangle" },

@@ -37,28 +37,19 @@ public class ServerTests : MiscTest
 	}
 
 	[Fact]
-	public void TheOperatorsDeleteFlagBringsThePausedGameBackToTitleWithItsDataReloaded()
+	public void TheOperatorsDeleteFlagBringsThePausedGameBackToTitleWithItsDataAndTheFurnitureSetInTheHouseReloaded()
 	{
 		Play("tap Stage");
 		Data.stageStars.AddRange(new[] { 3, 2 });
-		Server(state => state["users"][DeviceId]["delete_flg"] = 1);
-		Host.Command("pause");
-		Host.Command("resume");
-		Assert.Equal("Title", Application.loadedLevelName);
-		Assert.Equal(new[] { 3, 2 }, Data.stageStars);
-		Assert.Contains("\"delete_flg\":0", Kept);
-	}
-
-	[Fact]
-	public void TheDeleteFlagsReloadKeepsTheFurnitureSetInTheHouse()
-	{
-		Play("tap Stage");
 		Server(state => {
 			state["users"][DeviceId]["delete_flg"] = 1;
 			state["users"][DeviceId]["house"] = new System.Text.Json.Nodes.JsonObject { ["house"] = "2_-150_200" };
 		});
 		Host.Command("pause");
 		Host.Command("resume");
+		Assert.Equal("Title", Application.loadedLevelName);
+		Assert.Equal(new[] { 3, 2 }, Data.stageStars);
+		Assert.Contains("\"delete_flg\":0", Kept);
 		Assert.Null(SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Bed, 1, 0));
 		var bed = SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Bed, 2, 0);
 		Assert.Equal(new[] { (int)ORMAccess.UseFlagType.Cage1, -150, 200, 1 }, new[] { bed.use_flag, bed.state01, bed.state02, bed.state05 });
