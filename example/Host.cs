@@ -16,6 +16,7 @@ public static class Host
 	{
 		Engine.Reset(dataDir, seed);
 		GameServer.Server.Directory = serverDir;
+		GameServer.Server.Offline = false;
 		Scenes.Register();
 		Application.LoadLevel("Start");
 		Engine.Frame();

@@ -80,6 +80,7 @@ public class DeviceChangeCode : MonoBehaviour
         MainManager.instance.SaveUserStatusFailure(jo);
 
         Debug.Log("セーブ失敗");
+        load = false;
     }
 
     private void DeviceLoadChangeCodeSuccess(JsonOperation jo)
@@ -158,6 +159,8 @@ public class DeviceChangeCode : MonoBehaviour
     private void DeviceExecuteDeviceChangeFailure(JsonOperation jo)
     {
         Debug.Log("引き継ぎ失敗");
+        errorLabel.text = MainManager.instance.GetLanguageIsJapanese() ? "引き継ぎに失敗しました。" : "Device change failure.";
+        errorWindow.Open();
         execute = false;
     }
 }

@@ -18,6 +18,9 @@ namespace GameServer
 		/// </summary>
 		public static string Directory;
 
+		/// <summary>The phone has no network: every request fails, as with an address that isn't reached.</summary>
+		public static bool Offline;
+
 		private const string TimeFormat = "yyyy/MM/dd HH:mm:ss";
 		private const string DayFormat = "yyyy-MM-dd";
 		private const int ChangeCodeDays = 7;
@@ -30,7 +33,7 @@ namespace GameServer
 		public static string Answer(string url, IDictionary<string, string> form, out string error)
 		{
 			int at = url == null ? -1 : url.IndexOf("/rest/", StringComparison.Ordinal);
-			if (at < 0) {
+			if (at < 0 || Offline) {
 				error = "Could not resolve host: no network";
 				return string.Empty;
 			}

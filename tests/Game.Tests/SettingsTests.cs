@@ -59,6 +59,17 @@ public class SettingsTests : MiscTest
 	}
 
 	[Fact]
+	public void ACodeIsIssuedOnceTheNetworkIsBackAfterAFailedSave()
+	{
+		Run(DataDir);
+		Host.Command("tap SettingButton");
+		GameServer.Server.Offline = true;
+		Host.Command("tap IssueCodeButton");
+		GameServer.Server.Offline = false;
+		Assert.Contains("CodeWindow/Window/ChangeCode \"", Host.Command("tap IssueCodeButton"));
+	}
+
+	[Fact]
 	public void JewelsAreSoldInTheStoreAndCoinsForJewels()
 	{
 		Run(DataDir);
