@@ -25,7 +25,8 @@ public class Loading : Singleton<Loading >
 		if (Instance.root == null)
 			return;
 
-		if (!Instance.root.gameObject.activeSelf)
+		bool on = Instance.root.gameObject.activeSelf;
+		if (!on)
 		{
 			Instance.root.gameObject.SetActive(true);
 		}
@@ -37,7 +38,8 @@ public class Loading : Singleton<Loading >
 
 		if (Instance.loadingSprite != null)
 		{
-			Instance.loadingSpriteName = Instance.loadingSprite.spriteName;
+			if (!on)
+				Instance.loadingSpriteName = Instance.loadingSprite.spriteName;
 
 			if (!string.IsNullOrEmpty(spriteName))
 				Instance.loadingSprite.spriteName = spriteName;
@@ -45,7 +47,8 @@ public class Loading : Singleton<Loading >
 
 		if (Instance.panel != null)
 		{
-			Instance.depth = Instance.panel.depth;
+			if (!on)
+				Instance.depth = Instance.panel.depth;
 
 			if (force)
 				Instance.panel.depth = 99999;
