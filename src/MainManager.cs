@@ -175,7 +175,7 @@ public class MainManager : MonoBehaviour {
     {
         if (PlayerPrefs.GetInt("OldAppflag", 0) == 0)
         {
-            JsonOperation jsonObj = JsonManager.Create("http://app4.game-api.example:8080/b/rest/user/existUserStatus", ExistStatusFinish, ExistStatusFailure, null,
+            JsonOperation jsonObj = JsonManager.Create("https://app4.game-api.example:8080/b/rest/user/existUserStatus", ExistStatusFinish, ExistStatusFailure, null,
                 "device_id", Global.deviceId);
             jsonObj.Start();
         }
@@ -351,10 +351,7 @@ public class MainManager : MonoBehaviour {
 		if(!CheckSoundExist(index)) {
 			return;
 		}
-        if (!SaveData.instance.data.muteSEFlag)
-        {
-            instance.soundList[index].Stop();
-        }
+        instance.soundList[index].Stop();
 	}
 
 	public void StopSoundAll()
@@ -501,7 +498,7 @@ public class MainManager : MonoBehaviour {
     private void LoadUserStatusSuccess(JsonOperation jo)
     {
         UserStatusItems useritems = jo.GetJson<UserStatusItems>();
-        if (useritems.status)  {
+        if (useritems != null && useritems.status)  {
             //搬入終了チェック
             if (!useritems.eof) {
                 return;
@@ -1095,7 +1092,7 @@ public class MainManager : MonoBehaviour {
 	}
 
     public AdList.Ad GetAdFlag(int id){
-        if (adList != null)
+        if (adList != null && adList.adList != null)
         {
             for (int i = 0; i < adList.adList.Length; i++)
             {
@@ -1329,6 +1326,7 @@ public class MainManager : MonoBehaviour {
             temp.x = 0;
             informationDialogNegativeObject.transform.localPosition = temp;
         } else {
+            informationDialogPositiveObject.SetActive(true);
             informationDialogPositiveLabel.text = attribute.textOk;
         }
         if(string.IsNullOrEmpty(attribute.textNg) || attribute.textCode == (int)WorldManager.IncentiveCode.Positive) {
@@ -1337,6 +1335,7 @@ public class MainManager : MonoBehaviour {
             temp.x = 0;
             informationDialogPositiveObject.transform.localPosition = temp;
         } else {
+            informationDialogNegativeObject.SetActive(true);
             informationDialogNegativeLabel.text = attribute.textNg;
         }
         if((!string.IsNullOrEmpty(attribute.textOk) && attribute.textCode != (int)WorldManager.IncentiveCode.Negative)
