@@ -145,6 +145,7 @@ public class Ball : MonoBehaviour
 										float rate = speed/(Mathf.Abs(moveX)+Mathf.Abs(moveY));
 										moveX = -moveX*rate;
 										moveY = moveY*rate;
+										blockmanager.blocks[i,j].hitFrameConbo = true;
 									}
 								}
 								else if (!blockmanager.blocks[i,j].hitFrameConbo)
@@ -168,7 +169,7 @@ public class Ball : MonoBehaviour
 									}
 									else if (!strongFlag)
 									{
-										if (moveX < 0) { moveX = -moveX; }
+										if (moveX > 0) { moveX = -moveX; }
 
 										if ((transform.localPosition.y < blockmanager.blocks[i,j].transform.localPosition.y - blockmanager.blocks[i,j].sprite.height/2 + sprite.height/6 && moveY > 0) ||
 											(transform.localPosition.y > blockmanager.blocks[i,j].transform.localPosition.y + blockmanager.blocks[i,j].sprite.height/2 - sprite.height/6 && moveY < 0))
@@ -215,6 +216,7 @@ public class Ball : MonoBehaviour
 										float rate = speed/(Mathf.Abs(moveX)+Mathf.Abs(moveY));
 										moveX = -moveX*rate;
 										moveY = moveY*rate;
+										blockmanager.blocks[i,j].hitFrameConbo = true;
 									}
 								}
 								else if (!blockmanager.blocks[i,j].hitFrameConbo)
@@ -279,6 +281,7 @@ public class Ball : MonoBehaviour
 										float rate = speed/(Mathf.Abs(moveX)+Mathf.Abs(moveY));
 										moveX = moveX*rate;
 										moveY = -moveY*rate;
+										blockmanager.blocks[i,j].hitFrameConbo = true;
 									}
 								}
 								else if (!blockmanager.blocks[i,j].hitFrameConbo)
@@ -324,6 +327,7 @@ public class Ball : MonoBehaviour
 										float rate = speed/(Mathf.Abs(moveX)+Mathf.Abs(moveY));
 										moveX = moveX*rate;
 										moveY = -moveY*rate;
+										blockmanager.blocks[i,j].hitFrameConbo = true;
 									}
 								}
 								else if (!blockmanager.blocks[i,j].hitFrameConbo)

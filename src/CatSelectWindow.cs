@@ -584,7 +584,7 @@ public class CatSelectWindow : MonoBehaviour
                 {
                     for (int j = 0, jMax = SaveData.instance.tbl_user_catList.Count; j < jMax; j++)
                     {
-                        if (SaveData.instance.tbl_user_catList[j].item_id == (i + 1))
+                        if (SaveData.instance.tbl_user_catList[j].item_id == catNo)
                         {
                             catIconList[i].useFlag = (int)ORMAccess.UseFlagType.Get;
                             catIconList[i].iconSprite.color = Color.white;

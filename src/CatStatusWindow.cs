@@ -186,7 +186,7 @@ public class CatStatusWindow : MonoBehaviour
 			}
 			// A fill of 1 or more counts as full love; it shows the max label and can enable the
 			// mix button.
-			float num = CatManager.CheckLoveFillAmount(this.catData.state01, this.catData.state02, this.catData.item_id, this.catData.state03, this.catMst.need_stroke, this.catMst.need_eat);
+			float num = (this.catMst != null) ? CatManager.CheckLoveFillAmount(this.catData.state01, this.catData.state02, this.catData.item_id, this.catData.state03, this.catMst.need_stroke, this.catMst.need_eat) : 0f;
 			this.loveMaxLabel.gameObject.SetActive(num >= 1f);
 			this.loveBarSprite.fillAmount = num;
 			// The mix button is on only for a grown pet with full love.

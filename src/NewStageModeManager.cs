@@ -444,6 +444,7 @@ public class NewStageModeManager : MonoBehaviour {
 
       resultFlag = true;
       gameresult = true;
+      gameOver = true;
     }
   }
 

@@ -1139,9 +1139,11 @@ public class StageSelectManager : MonoBehaviour {
 			if (stageItem.lockSprite.gameObject.activeSelf) {
 				stageItem.lockSprite.gameObject.SetActive(false);
 			}
-			// An unlocked item with no stock loses a check mark left from an earlier opening.
+			// An unlocked item with no stock loses a check mark left from an earlier opening, and with
+			// it its selection and the gems reserved for it.
 			if (itemNum <= 0 && stageItem.checkSprite.gameObject.activeSelf) {
-				stageItem.checkSprite.gameObject.SetActive(false);
+				stageItem.checkSprite.gameObject.SetActive(PaddleManager.SetItem(itemNo));
+				header.diamondDummy -= BuyDiamondButton.GetPriceButton(stageItem.buyButton.itemType);
 			}
 		}else{
 			stageItem.numLabel.text = " ";

@@ -445,14 +445,22 @@ public class VideoPokerManager : MonoBehaviour {
         if (roleId <= ROLE_FOUROFAKIND) {
             kazaritop.SetActive(true);
             kazariunder.SetActive(true);
-            result.Play();
+            if (!SaveData.instance.data.muteFlag) {
+                result.Play();
+            }
         } else if (roleId <= ROLE_STRAIGHT) {
             kazaritop.SetActive(false);
-            result.Play();
+            if (!SaveData.instance.data.muteFlag) {
+                result.Play();
+            }
         } else if (roleId == ROLE_NOPAIR) {
-            gameOver.Play();
+            if (!SaveData.instance.data.muteFlag) {
+                gameOver.Play();
+            }
         } else {
-            result.Play();
+            if (!SaveData.instance.data.muteFlag) {
+                result.Play();
+            }
         }
 
 

@@ -54,6 +54,19 @@ public class DogTests : DogHouseTest
 	}
 
 	[Fact]
+	public void ADogGotAfterTwoOfAKindIsMarkedOwnedAndGoesIntoTheHouse()
+	{
+		Launch(DataDir);
+		Own(1, 1);
+		Own(4, 0, useFlag: ORMAccess.UseFlagType.Waiting);
+		FirstVisit();
+		Host.Command("tap SelectButton");
+		Assert.Contains("\"わんこゲットしたよ。\"", Host.Command("tap CatIcon4_0"));
+		Host.Command("tap CatOverWindow/Window/Close");
+		Assert.Contains("BuyWindow/Window/Window/Title \"わんこ枠\"", Host.Command("tap CatIcon4_0"));
+	}
+
+	[Fact]
 	public void TheRoomOnSaleFollowsTheRoomHeldUpToTwelveDogsAndThirtyPuppies()
 	{
 		Launch(DataDir);

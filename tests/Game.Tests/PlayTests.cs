@@ -146,6 +146,24 @@ public class PlayTests : StageTest
 	}
 
 	[Fact]
+	public void TheBallTurnsOnceAlongABumpersSideAndLeavesABottomHardBlocksLeftSideLeftward()
+	{
+		EnterTestStage("", "", "", "", "", "0000000000u", "", "", "0000000b");
+		int w = BlockAt(8, 7).sprite.width / 2, h = BlockAt(8, 7).sprite.height / 2;
+		Ball ball = Shoot(8, 7, 8);
+		ball.transform.localPosition = BlockAt(8, 7).transform.localPosition + new Vector3(-w - 5, -h - 28, 0);
+		ball.moveX = 1;
+		Engine.Frames(15);
+		Assert.Equal((-1.1f, 8.8f), ((float)System.Math.Round(ball.moveX, 3), (float)System.Math.Round(ball.moveY, 3)));
+
+		ball.transform.localPosition = BlockAt(5, 10).transform.localPosition + new Vector3(-w - 30, 0, 0);
+		ball.moveX = 8;
+		ball.moveY = 0;
+		Engine.Frames(15);
+		Assert.Equal(-8f, ball.moveX);
+	}
+
+	[Fact]
 	public void WarpMovesTheBallToTheOtherWarp()
 	{
 		EnterTestStage("", "", "", "", "", "", "", "", "00w0000000w");

@@ -89,6 +89,7 @@ public class ResultTests : StageTest
 	[Fact]
 	public void RetryingTheSameStageTakesAHeartOrOffersHearts()
 	{
+		DiamondShop.ResultSocialFlag = true;
 		Data.chancePoint = 2;
 		EnterStage(1);
 		BreakAll();
@@ -106,6 +107,9 @@ public class ResultTests : StageTest
 			TapScreen();
 			Launch(500);
 		}
+		Assert.True(WaitFor("ResultWindow/Window/Result \"GAMEOVER\""));
+		Engine.Seconds(5);
+		Assert.False(Shows("Social/Share"));
 		Host.Command("tap RetrySameStage");
 		Assert.True(Shows("BuyWindow/Window/Window/Title \"エナジー\""));
 	}

@@ -96,6 +96,21 @@ public class StageSelectTests : GameTest
 	}
 
 	[Fact]
+	public void ReopeningTheReadyWindowUnchecksAnItemOutOfStockAndFreesItsJewels()
+	{
+		StageSelect(2, 2);
+		Data.diamondPoint = 10;
+		Tap("Icon2");
+		Tap("Big");
+		Tap("ReadyWindow/Window/Close");
+		Assert.DoesNotContain("Big/Check", Tap("Icon2"));
+		Assert.Contains("Header/Jewel \"10\"", Host.Command("wait 1"));
+		Tap("Play");
+		Assert.Equal((10, 0), (Data.diamondPoint, Data.bigItem));
+		Assert.False(PaddleManager.itemBig);
+	}
+
+	[Fact]
 	public void WithoutHeartsPlayOpensTheHeartShopWhereJewelsBuyThem()
 	{
 		StageSelect(0);
