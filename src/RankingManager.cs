@@ -388,7 +388,7 @@ public class RankingManager : MonoBehaviour {
     void SetRankListNull()
     {
         RankingManager.badgeRankList	= null;
-		RankingManager.StrokeRankList	= null;
+		Array.Clear(RankingManager.strokeRankList, 0, RankingManager.strokeRankList.Length);
         RankingManager.normalRankList	= null;
         RankingManager.eventRankList		= null;
         RankingManager.difficultRankList	= null;
@@ -792,13 +792,16 @@ public class RankingManager : MonoBehaviour {
 
 				dailyButton.gameObject.SetActive(false);
 				overRallButton.gameObject.SetActive(false);
+			} else {
+				this.touchFlag = false;
 			}
         }
 	}
 
 	void LoadWebDataSuccess( JsonOperation jo )
 	{
-		if (WorldManager.worldMode == WorldManager.Mode.Event1) {
+		this.tempRankList = null;
+		if (!this.battleFlag && !this.strokeFlag && WorldManager.worldMode == WorldManager.Mode.Event1) {
 			this.SetRankListFromRankListEvent( jo.GetJson<RankingManager.RankListEvent>() );
 		} else {
 			this.SetRankList (jo.GetJson<RankingManager.RankList> ());

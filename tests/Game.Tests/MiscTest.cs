@@ -14,6 +14,7 @@ public abstract class MiscTest : GameTest
 		Global.deviceId = null;
 		Global.country = null;
 		LoginBonus.isBonus = false;
+		WorldManager.worldMode = WorldManager.Mode.Normal;
 		SetStatic(typeof(GooglePlayGamesLoginDialog), "init", true);
 		SetStatic(typeof(RankingManager), "NormalStarSave", false);
 		SetStatic(typeof(RankingManager), "DifficultStarSave", false);

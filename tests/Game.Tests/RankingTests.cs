@@ -66,6 +66,27 @@ public class RankingTests : MiscTest
 		Assert.Contains("Point \"250Coin\"", Host.Command("tap PrevButton"));
 	}
 
+	/// The event world has no star ranking of its own; the coin ranking still opens, and the world ranking, which
+	/// answers no event list, says so.
+	[Fact]
+	public void RankingsOpenAndLoadWhileTheEventWorldIsChosen()
+	{
+		OtherPlayers();
+		Run(DataDir);
+		foreach (string button in new[] { "Start", "Stage", "Event", "Back", "Start", "RankingButton" })
+			Host.Command("tap " + button);
+		Assert.Contains("Point \"2500Coin\"", Host.Command("tap CoinRankingButton"));
+		Host.Command("tap WorldTab");
+		Host.Command("tap RankingWindow/Window/Close");
+		Assert.Contains("MessageText \"Network error\"", Host.Command("tap RankingButton"));
+	}
+
+	/// How high on the screen the first line that ends so is shown.
+	static int Y(string screen, string ending)
+	{
+		return int.Parse(Regex.Match(screen, Regex.Escape(ending) + " @-?\\d+,(-?\\d+)").Groups[1].Value);
+	}
+
 	[Fact]
 	public void RecordsShowThePlayersFiguresAndMarkTheTrophiesReached()
 	{
