@@ -187,7 +187,7 @@ public class RecordManager : MonoBehaviour {
 			recordIndexList [i].transform.localPosition = tempVec;
 		}
 
-		UpdateCameraDragColliderHeight (recordIndexList.Count);
+		UpdateCameraDragColliderHeight (recordIndexList.Count, true);
 	}
 
 	/// <summary>
@@ -283,11 +283,11 @@ public class RecordManager : MonoBehaviour {
 
 		for (int i = 0; i < trophyIndexList.Count; i++) {
 			tempVec = trophyIndexList [i].transform.localPosition;
-			tempVec.y = trophyIndexOriginal.transform.localPosition.y - (i * recordIndexHeight);
+			tempVec.y = trophyIndexOriginal.transform.localPosition.y - (i * trophyIndexHeight);
 			trophyIndexList [i].transform.localPosition = tempVec;
 		}
 
-		UpdateCameraDragColliderHeight (trophyIndexList.Count);
+		UpdateCameraDragColliderHeight (trophyIndexList.Count, false);
 	}
 
 	/// <summary>
@@ -324,14 +324,14 @@ public class RecordManager : MonoBehaviour {
 	/// <summary>
 	/// カメラドラッグ用コライダー高さ変更
 	/// </summary>
-	private void UpdateCameraDragColliderHeight(int indexCount){
-		if (recordWindowFlag) {
+	private void UpdateCameraDragColliderHeight(int indexCount, bool recordFlag){
+		if (recordFlag) {
 			tempVec = cameraDragCollider_record.transform.localScale;
 			tempVec.y = cameraDragColliderDefHeight + indexCount * recordIndexOriginal.transform.localScale.y;
 			cameraDragCollider_record.transform.localScale = tempVec;
 		} else {
 			tempVec = cameraDragCollider_trophy.transform.localScale;
-			tempVec.y = cameraDragColliderDefHeight + indexCount * recordIndexOriginal.transform.localScale.y;
+			tempVec.y = cameraDragColliderDefHeight + indexCount * trophyIndexOriginal.transform.localScale.y;
 			cameraDragCollider_trophy.transform.localScale = tempVec;
 		}
 	}

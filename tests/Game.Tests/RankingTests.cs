@@ -101,7 +101,9 @@ public class RankingTests : MiscTest
 		Assert.EndsWith("Value \"10\"", LineAfter(screen, "\"Logins\""));
 		Assert.Contains("Index(Clone)/Value \"1234\"", screen);
 
+		int recordRow = Y(screen, "\"Play time\"") - Y(screen, "\"Logins\"");
 		screen = Host.Command("tap TrophyTab");
+		Assert.Equal(2 * recordRow, Y(screen, "\"1 hour play\"") - Y(screen, "\"3 hour play\""));
 		Assert.Equal(45, screen.Split('\n').Count(line => line.Contains("/Trophy [trophy]")));
 		Assert.EndsWith("[trophy]", LineAfter(screen, "\"3 hour play\""));
 		Assert.EndsWith("(alpha 0.3)", LineAfter(screen, "\"5 hour play\""));

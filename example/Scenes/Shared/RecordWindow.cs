@@ -27,7 +27,7 @@ public static class RecordWindow
 		records.trophyIndexOriginal = Make.Add<TrophyIndex>("Index", records.trophyWindow);
 		records.trophyIndexOriginal.titleText = Make.Label("Title", records.trophyIndexOriginal.gameObject);
 		records.trophyIndexOriginal.trophy = Make.Sprite("Trophy", records.trophyIndexOriginal.gameObject, "trophy");
-		records.trophyIndexHeight = 60;
+		records.trophyIndexHeight = 120;
 		return records;
 	}
 }
