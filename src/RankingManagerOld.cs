@@ -199,6 +199,7 @@ public class RankingManagerOld : MonoBehaviour {
                 rankList.rankList[j].countryCode = list[j].CountryCode;
                 rankList.rankList[j].insertTime = list[j].InsertTime;
                 rankList.rankList[j].point = list[j].Score;
+                rankList.rankList[j].point2 = list[j].Score.ToString();
                 rankList.rankList[j].userName = list[j].Name;
                 rankList.rankList[j].rankNo = j;
             }
@@ -216,17 +217,18 @@ public class RankingManagerOld : MonoBehaviour {
             indexClone.transform.localScale = indexOriginal.transform.localScale;
 
             indexList.Add(indexClone.GetComponent<RankingIndex>());
+            int row = indexList.Count - 1;
             if (rankList.rankList[i] != null) {
-                indexList[i].playerName.text = rankList.rankList[i].userName;
-                indexList[i].rank.text = (i + 1).ToString() + "th";
-                indexList[i].date.text = rankList.rankList[i].insertTime;
-                indexList[i].point.text = point0 + rankList.rankList[i].point2 + point1;
-                indexList[i].country.text = rankList.rankList[i].countryCode;
-                indexList[i].countrySprite.spriteName = rankList.rankList[i].countryCode.ToUpper();
+                indexList[row].playerName.text = rankList.rankList[i].userName;
+                indexList[row].rank.text = (row + 1).ToString() + "th";
+                indexList[row].date.text = rankList.rankList[i].insertTime;
+                indexList[row].point.text = point0 + rankList.rankList[i].point2 + point1;
+                indexList[row].country.text = rankList.rankList[i].countryCode;
+                indexList[row].countrySprite.spriteName = rankList.rankList[i].countryCode.ToUpper();
             }
-            vecTemp = indexList[i].transform.localPosition;
-            vecTemp.y = indexOriginal.transform.localPosition.y - (i * indexHeight);
-            indexList[i].transform.localPosition = vecTemp;
+            vecTemp = indexList[row].transform.localPosition;
+            vecTemp.y = indexOriginal.transform.localPosition.y - (row * indexHeight);
+            indexList[row].transform.localPosition = vecTemp;
         }
 
         indexOriginal.gameObject.SetActive(false);
@@ -254,16 +256,18 @@ public class RankingManagerOld : MonoBehaviour {
                 localFlag = true;
                 break;
             case "Star":
-                if (starRankingFlag) {
+                if (starRankingFlag && !localFlag) {
                     return;
                 }
                 starRankingFlag = true;
+                localFlag = false;
                 break;
             case "World":
-                if (!starRankingFlag) {
+                if (!starRankingFlag && !localFlag) {
                     return;
                 }
                 starRankingFlag = false;
+                localFlag = false;
                 break;
             case "Yesterday":
                 if (localFlag || period == Period.Yesterday) {
@@ -384,6 +388,7 @@ public class RankingManagerOld : MonoBehaviour {
     /// <param name="operation"></param>
     private void LoadWebDataSuccess(JsonOperation operation) {
         if (operation.GetJson<RankList>() == null) {
+            LoadWebDataFailure(operation);
             return;
         }
 
