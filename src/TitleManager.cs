@@ -27,12 +27,12 @@ public class TitleManager : MonoBehaviour {
 	private void Start () {
 		if (PlayerPrefs.GetInt (oldAppKey, 0) == 0) {
 			PlayerPrefs.SetInt(oldAppKey, 1);
-			int s = SaveData2.instance.oRMAccess.GetStage();
-			Debug.Log("aaaaaa:" + s);
+			int oldStage = SaveData2.instance.oRMAccess.GetStage();
+			Debug.Log("aaaaaa:" + oldStage);
 			List<int> list = new List<int>();
-			if (s > 0) {
+			if (oldStage > 0) {
 				PlayerPrefs.SetInt(oldAppKey, 2);
-				for (int i = 0; i < s - 1; i++) {
+				for (int i = 0; i < oldStage - 1; i++) {
 					list.Add(2);
 					SaveData.instance.StageSave(0, i, 2);
 				}
