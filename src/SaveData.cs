@@ -318,13 +318,13 @@ public class SaveData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The player level that the stars of all modes give. With flag the level is set even when it
+	/// The player level that the stars of all modes give. With force the level is set even when it
 	/// is lower than the current one (the progress was replaced); without it, it only rises.
 	/// </summary>
-	public void SetLevelFromStar(bool flag)
+	public void SetLevelFromStar(bool force)
 	{
 		int level = WorldManager.getStageStarsNumAll() / LevelStarNum + 1;
-		if (flag || level > data.level) {
+		if (force || level > data.level) {
 			data.level = level;
 		}
 	}
@@ -500,11 +500,11 @@ public class SaveData : MonoBehaviour
 		return dialogNoIdList.Contains(id);
 	}
 
-	public void SaveDialogOkIdList(int id, bool flag)
+	public void SaveDialogOkIdList(int id, bool add)
 	{
-		if (flag && !dialogOkIdList.Contains(id)) {
+		if (add && !dialogOkIdList.Contains(id)) {
 			dialogOkIdList.Add(id);
-		} else if (!flag) {
+		} else if (!add) {
 			dialogOkIdList.Remove(id);
 		}
 		Save();
@@ -646,12 +646,12 @@ public class SaveData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes time (seconds) off the pairings; with flag the rest times are saved at once.
+	/// Takes time (seconds) off the pairings; with save the rest times are saved at once.
 	/// </summary>
-	public void InitCouplingCat(float time, bool flag)
+	public void InitCouplingCat(float time, bool save)
 	{
 		CountDownCoupling(time);
-		if (flag) {
+		if (save) {
 			SaveCouplingCat();
 		}
 	}
@@ -714,12 +714,12 @@ public class SaveData : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes time (seconds) off the skill cool-downs; with flag they are saved at once.
+	/// Takes time (seconds) off the skill cool-downs; with save they are saved at once.
 	/// </summary>
-	public void InitSkillCoolTimeCat(float time, bool flag)
+	public void InitSkillCoolTimeCat(float time, bool save)
 	{
 		CountDownSkillCoolTime(time);
-		if (flag) {
+		if (save) {
 			SaveSkillCoolTimeCat();
 		}
 	}
