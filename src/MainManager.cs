@@ -716,7 +716,7 @@ public class MainManager : MonoBehaviour {
     {
         skillUnlock = skillUnlock > 0 ? 1 : 0;
 
-        if (catNo > 0 && catNo <= 18) {
+        if (catNo > 0 && catNo <= CatManager.CatMax) {
             Tbl_User_Item data = SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, catNo, identityNo);
             if (data == null) {
                 if (strokeNum >= 0) {
@@ -774,7 +774,7 @@ public class MainManager : MonoBehaviour {
 	public void GetCatGift(ORMAccess.CategoryType category, int itemNo, int scale) {
 		int itemNum = BuyDiamondWindow.GetItemNum(BuyDiamondWindow.Category.Bed + (int)category - 1);
 		if(category == ORMAccess.CategoryType.Cat) {
-			itemNum = 18;
+			itemNum = CatManager.CatMax;
 		}
 		if(itemNo > 0 && itemNo <= itemNum) {
 			List<Tbl_User_Item> list = SaveData.instance.oRMAccess.GetDataItemList(category, itemNo);
@@ -802,7 +802,7 @@ public class MainManager : MonoBehaviour {
 		
 		int itemNum = BuyDiamondWindow.GetItemNum(BuyDiamondWindow.Category.Bed + (int)category - 1);
 		if(category == ORMAccess.CategoryType.Cat) {
-			itemNum = 18;
+			itemNum = CatManager.CatMax;
 		}
 		if(itemNo > 0 && itemNo <= itemNum) {
 			List<Tbl_User_Item> list = SaveData.instance.oRMAccess.GetDataItemList(category, itemNo);
