@@ -30,7 +30,7 @@ public static class CageScene
 		BuildTutorial(cage, ui);
 		BuildShop(cage, ui, buy);
 		BuildVisit(cage, ui);
-		MiscWindows.ForCage(ui);
+		SharedWindows.ForCage(ui);
 		ui.transform.localPosition = new Vector3(0, 0, -5000);
 	}
 

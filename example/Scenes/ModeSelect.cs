@@ -13,7 +13,7 @@ public static class ModeSelect
 		manager.stageButton = Make.Touch(Make.Button("Stage", manager.defaultButtons, "bt_stage"), null, null, null, "StageSelect000");
 		Make.Touch(Make.Button("Cage", manager.defaultButtons, "bt_cage"), null, null, null, "Cage");
 		Make.Touch(Make.Button("Back", root, "bt_back"), null, null, null, "Title");
-		MiscWindows.ForModeSelect(root);
+		SharedWindows.ForModeSelect(root);
 		// The ranking's back button returns here.
 		Make.Touch(root.transform.Find("Ranking/RankingButton").gameObject, manager.gameObject, "SetRankingToTitle");
 	}

@@ -60,7 +60,7 @@ public static class StageSelect000
 		Make.Touch(Make.Button("Battle", manager.battleWindow.window, "bt_battle"), go, "SceneBattle");
 
 		manager.noLifeWindow = BuildNoLifeWindow(root, manager.lifePointBuyButton);
-		MiscWindows.ForStageSelect(manager.noLifeWindow);
+		SharedWindows.ForStageSelect(manager.noLifeWindow);
 		manager.unlockManager = BuildUnlockManager(root, create.gameObject);
 		BuildUserStages(manager, root);
 

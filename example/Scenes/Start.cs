@@ -17,7 +17,7 @@ public static class Start
 		Make.Sprite("Black", scenes.fadeSprite.gameObject, "black");
 
 		var main = BuildMainManager(root);
-		MiscWindows.ForStart(main);
+		SharedWindows.ForStart(main);
 		Make.Add<SaveData2>("SaveData2", root);
 		main.unityAdsManager = Make.Add<UnityAdsManager>("UnityAdsManager", root);
 		main.unityAdsManager.gameObject.SetActive(false);

@@ -31,7 +31,7 @@ public static class Title
 		title.exitDialog = exit.gameObject;
 		title.adExitDialog = ExitKey("AdExitDialog", root, exit.gameObject, false);
 		title.adExitDialogReferrer = ExitKey("AdExitDialogReferrer", root, exit.gameObject, true);
-		MiscWindows.ForTitle(root);
+		SharedWindows.ForTitle(root);
 	}
 
 	static GameObject ExitKey(string name, GameObject parent, GameObject dialog, bool openOnEnable)

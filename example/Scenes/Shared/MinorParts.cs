@@ -1,4 +1,4 @@
-// The small parts of the misc jobs: the loading spinner (Loading), the banner ad (BannerObject), the tap animation of a
+// Small parts of several scenes: the loading spinner (Loading), the banner ad (BannerObject), the tap animation of a
 // button (ButtonTapAnimation) and the face that every third tap shows (TimerFace).
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Pieces the shared windows of the misc jobs are made of.
+// Pieces the shared windows are made of.
 using UnityEngine;
 
 public static class Windows

@@ -1,7 +1,7 @@
-// The misc jobs' windows that each scene holds: one call in the scene's builder.
+// The shared windows that each scene holds: one call in the scene's builder.
 using UnityEngine;
 
-public static class MiscWindows
+public static class SharedWindows
 {
 	/// Start (MainManager's persistent root): the Facebook wrapper that MainManager initializes and the friend
 	/// invitation window it holds, and the loading spinner.
