@@ -8,20 +8,20 @@ public static class NameInputWindowBuilder
 	/// babyCatNameFlag: a newborn puppy's. Only OK leaves it.
 	public static NameInputWindow Build(string name, GameObject parent, bool catNameFlag, bool babyCatNameFlag)
 	{
-		var component = Make.Add<NameInputWindow>(name + "Input", parent);
-		component.catNameFlag = catNameFlag;
-		component.babyCatNameFlag = babyCatNameFlag;
-		component.window = Make.Window(name, parent);
-		var body = component.window.window;
+		var nameInput = Make.Add<NameInputWindow>(name + "Input", parent);
+		nameInput.catNameFlag = catNameFlag;
+		nameInput.babyCatNameFlag = babyCatNameFlag;
+		nameInput.window = Make.Window(name, parent);
+		var body = nameInput.window.window;
 		Object.Destroy(body.transform.Find("Close").gameObject);
-		component.titleText = Make.Label("Title", body);
+		nameInput.titleText = Make.Label("Title", body);
 		var input = Make.Add<UIInput>("Input", body);
 		input.label = Make.Label("Text", input.gameObject);
 		input.gameObject.AddComponent<BoxCollider>();
-		component.inputName = input;
+		nameInput.inputName = input;
 		var ok = Make.Button("OkButton", body, "bt_ok");
-		Make.Touch(ok, component.gameObject, "SaveUserName");
+		Make.Touch(ok, nameInput.gameObject, "SaveUserName");
 		Make.Label("Label", ok, "OK");
-		return component;
+		return nameInput;
 	}
 }
