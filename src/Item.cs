@@ -12,7 +12,7 @@ public class Item : MonoBehaviour {
 	public GetItemLabel itemGetLabel;	// 아이템
 	public GetItemLabel itemGetLabel2;
 
-	private int r ;
+	private int hitFlag ;
 	
 	// Use this for initialization
 	void Start () {
@@ -34,10 +34,10 @@ public class Item : MonoBehaviour {
 		}
 		
 
-		r= hitRectRect( this.transform.localPosition.x, this.transform.localPosition.y, sprite.width, sprite.height, paddle.transform.localPosition.x, paddle.transform.localPosition.y,paddle.width,paddle.height);
+		hitFlag= hitRectRect( this.transform.localPosition.x, this.transform.localPosition.y, sprite.width, sprite.height, paddle.transform.localPosition.x, paddle.transform.localPosition.y,paddle.width,paddle.height);
 		
-		if(r>0) {
-			r=0 ;
+		if(hitFlag>0) {
+			hitFlag=0 ;
 			GetItem();
 			MainManager.instance.PlaySound(MainManager.SoundType.PowerUp);
 		}
