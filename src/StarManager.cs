@@ -20,7 +20,7 @@ public class StarManager : MonoBehaviour {
 	public UISprite starFrameBase;
 
 	private List<StarBase> starList = new List<StarBase>();
-	private List<UISprite> starLFrameist = new List<UISprite>();
+	private List<UISprite> starFrameList = new List<UISprite>();
 	private List<StarBase> newStarList = new List<StarBase>();
 
 	private Vector3 pos;
@@ -95,12 +95,12 @@ public class StarManager : MonoBehaviour {
 			newStarList[i].transform.localPosition = pos;
 			newStarList[i].name = "NewStar_"+(i+1);
 			// 三つの星のわく
-			starLFrameist.Add(Instantiate(starFrameBase) as UISprite);
-			starLFrameist[i].transform.parent = starFrameBase.transform.parent;
-			starLFrameist[i].transform.localScale = starFrameBase.transform.localScale;
-			starLFrameist[i].transform.localEulerAngles = rot;
-			starLFrameist[i].transform.localPosition = pos;
-			starLFrameist[i].name = "StarFrame_"+(i+1);
+			starFrameList.Add(Instantiate(starFrameBase) as UISprite);
+			starFrameList[i].transform.parent = starFrameBase.transform.parent;
+			starFrameList[i].transform.localScale = starFrameBase.transform.localScale;
+			starFrameList[i].transform.localEulerAngles = rot;
+			starFrameList[i].transform.localPosition = pos;
+			starFrameList[i].name = "StarFrame_"+(i+1);
 		}
 		starFrameBase.gameObject.SetActive(false);
 
