@@ -77,11 +77,11 @@ public class BallManager : MonoBehaviour
 
 	public void AddBall()
 	{
-		int tmpnum = ballNum;
+		int ballsToAdd = ballNum;
 
 		for (int i = 0; i < ballList.Count; i++)
 		{
-			if (tmpnum > 0)
+			if (ballsToAdd > 0)
 			{
 				if (ballList[i].gameObject.activeSelf == true)
 				{
@@ -94,7 +94,7 @@ public class BallManager : MonoBehaviour
 							ballList[j].moveY = 5.0f;
 							ballList[j].gameObject.SetActive(true);
                             ballNum++;
-							tmpnum--;
+							ballsToAdd--;
 							break;
 						}
 					}
