@@ -38,17 +38,17 @@ public class BlockManager : MonoBehaviour
         {
             for (int j = 0; j < numX; j++)
             {
-                char tmpc = StageData.Get(WorldManager.GetStageNumber() - 1, StageData.DataOffset.Blocks)[i*numX+j];
+                char blockChar = StageData.Get(WorldManager.GetStageNumber() - 1, StageData.DataOffset.Blocks)[i*numX+j];
 
-                if (tmpc > '0' && tmpc <= '9')
+                if (blockChar > '0' && blockChar <= '9')
                 {
                     numBlock++;
                     BlocksInstantiate(i, j);
                     blocks[i, j].name = "Block" + i + "_" + j;
                     blocks[i, j].blockmode = Block.Mode.Normal;
-                    blocks[i, j].life = tmpc - '0';
+                    blocks[i, j].life = blockChar - '0';
                 }
-                else if (tmpc == 'u')
+                else if (blockChar == 'u')
                 {
                     numBlock++;
                     BlocksInstantiate(i, j);
@@ -56,13 +56,13 @@ public class BlockManager : MonoBehaviour
                     blocks[i, j].blockmode = Block.Mode.BottomHard;
                     blocks[i, j].life = 1;
                 }
-                else if (tmpc == 'h')
+                else if (blockChar == 'h')
                 {	
                     BlocksInstantiate(i, j);
                     blocks[i, j].name = "Hard_Block" + i + "_" + j;
                     blocks[i, j].blockmode = Block.Mode.Hard;
                 }
-                else if (tmpc == 'w')
+                else if (blockChar == 'w')
                 {
                     BlocksInstantiate(i, j);
                     blocks[i, j].name = "Warp" + i + "_" + j;
@@ -78,40 +78,40 @@ public class BlockManager : MonoBehaviour
                         WarpIndexY1 = i;
                     }
                 }
-                else if (tmpc == 'b')
+                else if (blockChar == 'b')
                 {
                     BlocksInstantiate(i, j);
 	
                     blocks[i, j].name = "Bumper" + i + "_" + j;
                     blocks[i, j].blockmode = Block.Mode.Bumper;
                 }
-                else if (tmpc == 'B')
+                else if (blockChar == 'B')
                 {
                     BlocksInstantiate(i, j);
 
                     blocks[i, j].name = "Bom" + i + "_" + j;
                     blocks[i, j].blockmode = Block.Mode.Bomb;
                 }
-                else if (tmpc == '→' || tmpc == '←' || tmpc == '↑' || tmpc == '↓')
+                else if (blockChar == '→' || blockChar == '←' || blockChar == '↑' || blockChar == '↓')
                 {
                     BlocksInstantiate(i, j);
 
                     blocks[i, j].name = "Direction" + i + "_" + j;
                     blocks[i, j].blockmode = Block.Mode.Direction;
 
-                    if (tmpc == '↑')
+                    if (blockChar == '↑')
                     {
                         blocks[i, j].directionNum = 1;
                     }
-                    else if (tmpc == '↓')
+                    else if (blockChar == '↓')
                     {
                         blocks[i, j].directionNum = 2;
                     }
-                    else if (tmpc == '←')
+                    else if (blockChar == '←')
                     {
                         blocks[i, j].directionNum = 3;
                     }
-                    else if (tmpc == '→')
+                    else if (blockChar == '→')
                     {
                         blocks[i, j].directionNum = 4;
                     }
