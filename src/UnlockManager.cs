@@ -62,57 +62,57 @@ public class UnlockManager : MonoBehaviour {
 		// ステージNo
 		int stageNumber = WorldManager.GetStageNumber();
 
-		string unlockItem = string.Empty;
-		string itemItemName = string.Empty;
+		string powerText = string.Empty;
+		string itemName = string.Empty;
 		switch(stageNumber){
 		case 2:
 			if(MainManager.instance.GetLanguageIsJapanese()){
-				itemItemName = "ステージ作成とユーザーステージの\nプレイが開放されました！";
-				unlockItem = "作成したステージが良い評価を\nもらえるとご褒美がもらえるかも";
+				itemName = "ステージ作成とユーザーステージの\nプレイが開放されました！";
+				powerText = "作成したステージが良い評価を\nもらえるとご褒美がもらえるかも";
 			}else{
-				itemItemName = "Create stage and Play User stage mode are unlocked.";
-				unlockItem = "If you got good evalustion from created stage, could get reward perhaps.";
+				itemName = "Create stage and Play User stage mode are unlocked.";
+				powerText = "If you got good evalustion from created stage, could get reward perhaps.";
 			}
-			OpenUnlockWindow("bt_create", itemItemName, unlockItem, 0);
+			OpenUnlockWindow("bt_create", itemName, powerText, 0);
 			createArrow.SetActive(true);
 			break;
 		case 3:
 			if(MainManager.instance.GetLanguageIsJapanese()){
-				itemItemName = "バドル巨大化";
-				unlockItem = "始めからパドルが大きい状態で始まります";
+				itemName = "バドル巨大化";
+				powerText = "始めからパドルが大きい状態で始まります";
 			}else{
-				itemItemName = "BigPaddle";
-				unlockItem = "Firstly,it will start with big paddle.";
+				itemName = "BigPaddle";
+				powerText = "Firstly,it will start with big paddle.";
 			}
 			SaveData.instance.data.bigItem++;
 			StageSelectManager.ItemDefaultUseNo = PaddleManager.Type.Big;
-			OpenUnlockWindow("skill_2", itemItemName, unlockItem, 0);
+			OpenUnlockWindow("skill_2", itemName, powerText, 0);
 			SaveData.instance.Save();
 			break;
 		case 6:
 			if(MainManager.instance.GetLanguageIsJapanese()){
-				itemItemName = "バリア";
-				unlockItem = "一回限りミスをしても残機が減りません";
+				itemName = "バリア";
+				powerText = "一回限りミスをしても残機が減りません";
 			}else{
-				itemItemName = "Barrier";
-				unlockItem = "Do not worry about miss target , you have one chance to make mistake. ";
+				itemName = "Barrier";
+				powerText = "Do not worry about miss target , you have one chance to make mistake. ";
 			}
 			SaveData.instance.data.barrierItem++;
 			StageSelectManager.ItemDefaultUseNo = PaddleManager.Type.Barrier;
-			OpenUnlockWindow("skill_1", itemItemName, unlockItem, 0);
+			OpenUnlockWindow("skill_1", itemName, powerText, 0);
 			SaveData.instance.Save();
 			break;
 		case 9:
 			if(MainManager.instance.GetLanguageIsJapanese()){
-				itemItemName = "レーザー";
-				unlockItem = "ブロックを壊す弾を発射します";
+				itemName = "レーザー";
+				powerText = "ブロックを壊す弾を発射します";
 			}else{
-				itemItemName = "Lazer";
-				unlockItem = "Will shoot the block broken bullet.  ";
+				itemName = "Lazer";
+				powerText = "Will shoot the block broken bullet.  ";
 			}
 			SaveData.instance.data.lazerItem++;
 			StageSelectManager.ItemDefaultUseNo = PaddleManager.Type.Lazer;
-			OpenUnlockWindow("skill_3", itemItemName, unlockItem, 1);
+			OpenUnlockWindow("skill_3", itemName, powerText, 1);
 			SaveData.instance.Save();
 			break;
 		}
@@ -150,18 +150,18 @@ public class UnlockManager : MonoBehaviour {
 		// 戻るボタンがあるためOkボタンを左に移動
 		okButton.transform.localPosition += Vector3.left*100;
 		
-		string unlockItem_1 = string.Empty;
-		string unlockItem_2 = string.Empty;
+		string powerText = string.Empty;
+		string itemName = string.Empty;
 		if(MainManager.instance.GetLanguageIsJapanese()){
-			unlockItem_2 = "新種類解放！";
-			unlockItem_1 = "新しいわんこを\nなでなでしよう！";
+			itemName = "新種類解放！";
+			powerText = "新しいわんこを\nなでなでしよう！";
 		}else{
-			unlockItem_2 = "Get new Dog!";
-			unlockItem_1 = "Let's pat a new dog!";
+			itemName = "Get new Dog!";
+			powerText = "Let's pat a new dog!";
 		}
 		// マスターの正確なパラメータを使用したかったが処理分岐があり、外からでは分岐できないのでスプライトだけで判定する。
 		ChangeUnlockItemSpriteAtlas(catNo);
-		OpenUnlockWindow(string.Empty, unlockItem_2, unlockItem_1, 2);
+		OpenUnlockWindow(string.Empty, itemName, powerText, 2);
 	}
 
 	/// <summary>
@@ -177,20 +177,20 @@ public class UnlockManager : MonoBehaviour {
 	/// Item number.
 	/// </param>
 	public void UnlockAchieve(BuyDiamondWindow.Category category ,int itemId, int itemNum){
-		string unlockItem_1 = string.Empty;
-		string unlockItem_2 = string.Empty;
+		string powerText = string.Empty;
+		string itemName = string.Empty;
 		string spriteName = BuyDiamondWindow.SetSpriteName(unlockItemSprite, category, itemId);
 		if(unlockTitleSprite != null){
 			unlockTitleSprite.spriteName = MainManager.instance.GetLanguageIsJapanese() ? "tx_achieve_jp" : "tx_achieve";
 		}
 		if(MainManager.instance.GetLanguageIsJapanese()){
-			unlockItem_2 = "達成！";
-			unlockItem_1 = "報酬を受け取ろう！";
+			itemName = "達成！";
+			powerText = "報酬を受け取ろう！";
 		}else{
-			unlockItem_2 = "Clear!";
-			unlockItem_1 = "Get the item!";
+			itemName = "Clear!";
+			powerText = "Get the item!";
 		}
-		OpenUnlockWindow(spriteName, unlockItem_2, unlockItem_1, 1);
+		OpenUnlockWindow(spriteName, itemName, powerText, 1);
 	}
 	
 	/// <summary>
