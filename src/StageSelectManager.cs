@@ -211,7 +211,7 @@ public class StageSelectManager : MonoBehaviour {
 
 		// A window counts if any non-null entry in readyWindowList is active; null entries are
 		// skipped, so removed objects do not break the scan.
-		bool flag = false;
+		bool anyWindowActive = false;
 
 		for (int i = 0, max = readyWindowList.Count; i < max; i++) {
 			if (readyWindowList [i] == null) {
@@ -219,10 +219,10 @@ public class StageSelectManager : MonoBehaviour {
 			}
 
 			if (readyWindowList [i].activeSelf) {
-				flag = true;
+				anyWindowActive = true;
 			}
 		}
-		ReadyActive = flag;
+		ReadyActive = anyWindowActive;
 	}
 
 	/// <summary>
@@ -1068,9 +1068,9 @@ public class StageSelectManager : MonoBehaviour {
 	/// value, and text that is not a number throws before the scene load.
 	/// </summary>
 	public void PlayBattle (string no) {
-		int i = int.Parse (no);
+		int choice = int.Parse (no);
 
-		switch (i) {
+		switch (choice) {
 		case 1:
 			VideoPokerManager.lowestprice = 1;
 			break;
