@@ -438,8 +438,8 @@ public class CreateStageModeManager : MonoBehaviour {
 		list.Add ("1");
 		
 		if(!BlockManager.testFlag){
-			JsonOperation cs=JsonManager.Create ("https://lb2.stages.example/HittingBall_2Web/rest/history/insertUserAction_2",list.ToArray());
-			cs.Start();
+			JsonOperation jsonInsertUserAction=JsonManager.Create ("https://lb2.stages.example/HittingBall_2Web/rest/history/insertUserAction_2",list.ToArray());
+			jsonInsertUserAction.Start();
 		}
 	}
 	public static string createStageData;
