@@ -137,10 +137,10 @@ public class PaddleManager : MonoBehaviour
 				// タッチ位置にあるワールド座標を取得
 				touchWorld = camera.ScreenToWorldPoint (touchPos);
 				// ワールド座標をローカル座標に変換
-				Vector3 p2 = transform.parent.InverseTransformPoint (touchWorld);
+				Vector3 touchLocal = transform.parent.InverseTransformPoint (touchWorld);
 
 				//マウスクリック、アイム
-				direction = new Vector2 (p2.x - ball.transform.localPosition.x, p2.y-ball.transform.localPosition.y).normalized;
+				direction = new Vector2 (touchLocal.x - ball.transform.localPosition.x, touchLocal.y-ball.transform.localPosition.y).normalized;
 				angle = Mathf.Atan2 (direction.y, direction.x);
 				if ((angle <= Mathf.PI * unforgiveAngle) || (angle >= Mathf.PI * (1f - unforgiveAngle)) )
 				{
@@ -168,10 +168,10 @@ public class PaddleManager : MonoBehaviour
 				// タッチ位置にあるワールド座標を取得
 				touchWorld = camera.ScreenToWorldPoint (touchPos);
 				// ワールド座標をローカル座標に変換
-				Vector3 p2 = transform.parent.InverseTransformPoint (touchWorld);
+				Vector3 touchLocal = transform.parent.InverseTransformPoint (touchWorld);
 
 				// タッチ座標格納
-				p.x = p2.x;
+				p.x = touchLocal.x;
 
 				// パドルの可動範囲によってクランプしとくか。
 				if (p.x > 215f) {
