@@ -31,7 +31,7 @@ public class CreateBlockManager : MonoBehaviour {
 					CreateBlock.blockNum++;
 					BlocksInstantiate(i,j);
 					blocks[i, j].blockmode = CreateBlock.Mode.Normal;
-					blocks[i, j].life = (int)(StageData.Get(WorldManager.GetStageNumber()-1,StageData.DataOffset.Blocks)[i*numX+j]-'0');
+					blocks[i, j].life = StageData.Get(WorldManager.GetStageNumber()-1,StageData.DataOffset.Blocks)[i*numX+j]-'0';
 				}else if (StageData.Get (WorldManager.GetStageNumber () - 1, StageData.DataOffset.Blocks) [i*numX+j]=='u'
 				          ){
 					CreateBlock.blockNum++;

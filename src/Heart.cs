@@ -302,7 +302,7 @@ public class Heart : MonoBehaviour
 				"y"			, 0f,
 				"islocal"	, true,
 				"time"		, 0.5f,
-				"delay"		, (float)(i * 0.2f),
+				"delay"		, i * 0.2f,
 				"easetype"	, iTween.EaseType.easeInCirc,
 				"oncomplete", "PlaySound",
 				"oncompletetarget", gameObject

@@ -38,7 +38,7 @@ public class UserStage : MonoBehaviour {
 				if (Get (UserStage.DataOffset.Blocks) [i*numX+j] > '0' &&
 				    Get (UserStage.DataOffset.Blocks) [i*numX+j] <= '9'){
 					UISprite sprite=BlocksInstantiate(i,j);
-					sprite.spriteName="block_"+(int)(Get(UserStage.DataOffset.Blocks)[i*numX+j]-'0');
+					sprite.spriteName="block_"+(Get(UserStage.DataOffset.Blocks)[i*numX+j]-'0');
 				}else if (Get (UserStage.DataOffset.Blocks) [i*numX+j]=='u'
 
 				          ){
