@@ -306,8 +306,7 @@ public class VideoPokerManager : MonoBehaviour {
 
 
             for (int i = 0; i < clearCallMethodList.Count; i++) {
-                var call = clearCallMethodList[i];
-                call.Send();
+                clearCallMethodList[i].Send();
             }
 
             if (!resultWindow.gameObject.activeSelf) {
