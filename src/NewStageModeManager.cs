@@ -875,7 +875,7 @@ public class NewStageModeManager : MonoBehaviour {
     // ステージ管理データを消しておく
     StageData.ClearTryStageData();
 
-    PlayerPrefs.SetString("read_create_stage_key", string.Empty);
+    PlayerPrefs.SetString(CreateStageModeManager.ReadCreateStageKey, string.Empty);
   }
 
   public void SendActionTestFeiled()
@@ -1050,9 +1050,9 @@ public class NewStageModeManager : MonoBehaviour {
   public void InitItem()
   {
     // アイテム
-    checkItemLock(lazerItem, 9, SaveData.instance.data.lazerItem, PaddleManager.Type.Lazer);
-    checkItemLock(barrierItem, 6, SaveData.instance.data.barrierItem, PaddleManager.Type.Barrier);
-    checkItemLock(bigItem, 3, SaveData.instance.data.bigItem, PaddleManager.Type.Big);
+    checkItemLock(lazerItem, StageSelectManager.UNLOCK_LAZER, SaveData.instance.data.lazerItem, PaddleManager.Type.Lazer);
+    checkItemLock(barrierItem, StageSelectManager.UNLOCK_BARRIER, SaveData.instance.data.barrierItem, PaddleManager.Type.Barrier);
+    checkItemLock(bigItem, StageSelectManager.UNLOCK_BIGITEM, SaveData.instance.data.bigItem, PaddleManager.Type.Big);
   }
 
   void checkItemLock(StageItem stageItem, int unlockStageNum, int itemNum, PaddleManager.Type itemNo)
@@ -1101,19 +1101,19 @@ public class NewStageModeManager : MonoBehaviour {
     switch ((PaddleManager.Type)itemNo)
     {
     case PaddleManager.Type.Barrier:
-      if (SaveData.instance.data.stageStars.Count + 1 < 6 && WorldManager.worldMode == WorldManager.Mode.Normal)
+      if (SaveData.instance.data.stageStars.Count + 1 < StageSelectManager.UNLOCK_BARRIER && WorldManager.worldMode == WorldManager.Mode.Normal)
         return;
       hasItemNum = SaveData.instance.data.barrierItem;
       stageItem = barrierItem;
       break;
     case PaddleManager.Type.Lazer:
-      if (SaveData.instance.data.stageStars.Count + 1 < 9 && WorldManager.worldMode == WorldManager.Mode.Normal)
+      if (SaveData.instance.data.stageStars.Count + 1 < StageSelectManager.UNLOCK_LAZER && WorldManager.worldMode == WorldManager.Mode.Normal)
         return;
       hasItemNum = SaveData.instance.data.lazerItem;
       stageItem = lazerItem;
       break;
     case PaddleManager.Type.Big:
-      if (SaveData.instance.data.stageStars.Count + 1 < 3 && WorldManager.worldMode == WorldManager.Mode.Normal)
+      if (SaveData.instance.data.stageStars.Count + 1 < StageSelectManager.UNLOCK_BIGITEM && WorldManager.worldMode == WorldManager.Mode.Normal)
         return;
       hasItemNum = SaveData.instance.data.bigItem;
       stageItem = bigItem;
