@@ -830,9 +830,9 @@ public class NewStageModeManager : MonoBehaviour {
     return WorldManager.GetStageStars()[stageNumber - 1];
   }
 
-  void LikePosting(string str)
+  void LikePosting(string answer)
   {
-    int goodFlag = str == "Yes" ? 1 : 0;
+    int goodFlag = answer == "Yes" ? 1 : 0;
 
     List<string> makeJson = new List<string>();
     makeJson.Add("device_id");
