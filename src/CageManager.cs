@@ -190,7 +190,7 @@ public class CageManager : MonoBehaviour
 					VisitManager.userOuchiInfo.cats != null &&
 					useCatIndex < VisitManager.userOuchiInfo.cats.Length &&
 					VisitManager.userOuchiInfo.cats [useCatIndex].id > 0 &&
-					VisitManager.userOuchiInfo.cats [useCatIndex].id <= 18) {
+					VisitManager.userOuchiInfo.cats [useCatIndex].id <= CatManager.CatMax) {
 					tmp.catNo = VisitManager.userOuchiInfo.cats [useCatIndex].id;
 					tmp.identityNo = -1;
 					tmp.ChangeInfo (-1, -1, 0, 0);
@@ -211,7 +211,7 @@ public class CageManager : MonoBehaviour
 			{
 				if(useCatIndex < useCatList.Count &&
 					useCatList[useCatIndex].item_id > 0 &&
-					useCatList [useCatIndex].item_id <= 18)
+					useCatList [useCatIndex].item_id <= CatManager.CatMax)
 				{
 					tmp.catNo = useCatList [useCatIndex].item_id;
 					tmp.identityNo = useCatList [useCatIndex].state03;
@@ -261,7 +261,7 @@ public class CageManager : MonoBehaviour
 			if(SaveData.instance.tbl_user_catList[i].use_flag == cageNo)
 			{
 				ret.Add(SaveData.instance.tbl_user_catList[i]);
-				if(ret.Count >= 12)
+				if(ret.Count >= CreateCatMax)
 				{
 					break;
 				}

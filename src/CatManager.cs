@@ -981,7 +981,7 @@ public class CatManager : MonoBehaviour
     public bool CheckCatchAll()
     {
         if(cageManager == null)     { return false; }
-        for(int i = 0; i < 12; i++)
+        for(int i = 0; i < CageManager.CreateCatMax; i++)
         {
             if(cageManager.catList[i].gameObject.activeSelf == true &&
                 cageManager.catList[i].catchFlag == true)
@@ -1204,7 +1204,7 @@ public class CatManager : MonoBehaviour
     private bool CheckBedSleepCat()
     {
         if(cageManager == null)     { return false; }
-        for(int i = 0; i < 12; i++)
+        for(int i = 0; i < CageManager.CreateCatMax; i++)
         {
             if(cageManager.catList[i].gameObject.activeSelf == true &&
                 cageManager.catList[i].bedSleepFlag == true)
@@ -1276,7 +1276,7 @@ public class CatManager : MonoBehaviour
     private bool CheckToyCat()
     {
         if(cageManager == null)     { return false; }
-        for(int i = 0; i < 12; i++)
+        for(int i = 0; i < CageManager.CreateCatMax; i++)
         {
             if(cageManager.catList[i].gameObject.activeSelf == true &&
                 cageManager.catList[i].toyFlag == true)
@@ -1304,7 +1304,7 @@ public class CatManager : MonoBehaviour
     public CatManager CheckSeeToyCat()
     {
         if(cageManager == null)     { return null; }
-        for(int i = 0; i < 12; i++)
+        for(int i = 0; i < CageManager.CreateCatMax; i++)
         {
             if(cageManager.catList[i].gameObject.activeSelf == true &&
                 cageManager.catList[i].toySeeFlag == true)
@@ -1355,7 +1355,7 @@ public class CatManager : MonoBehaviour
         if(cageManager == null)     { return 0; }
         
         int drinkWaterCatNum = 0;
-        for(int i = 0; i < 12; i++)
+        for(int i = 0; i < CageManager.CreateCatMax; i++)
         {
             if(cageManager.catList[i].gameObject.activeSelf == true &&
                 cageManager.catList[i].drinkWaterFlag == true)
@@ -1404,7 +1404,7 @@ public class CatManager : MonoBehaviour
     private bool CheckHurdleCat()
     {
         if(cageManager == null)     { return false; }
-        for(int i = 0; i < 12; i++)
+        for(int i = 0; i < CageManager.CreateCatMax; i++)
         {
             if(cageManager.catList[i].gameObject.activeSelf == true &&
                cageManager.catList[i].hurdleFlag == true)

@@ -333,7 +333,7 @@ public class CatSelectWindow : MonoBehaviour
         bool catFound = false;
 
         // Walks dog ids 1 through 18 in order, so the grid order follows id order.
-        for (int i = 0, max = 18; i < max; i++)
+        for (int i = 0, max = CatManager.CatMax; i < max; i++)
         {
             catFound = false;
             tbl_cat = null;
@@ -528,7 +528,7 @@ public class CatSelectWindow : MonoBehaviour
 
         // Only the first 12 cage slots are looked at, so cageManager.catList must hold at least
         // that many.
-        for (int i = 0; i < 12; i++)
+        for (int i = 0; i < CageManager.CreateCatMax; i++)
         {
             if (cageManager.catList[i].gameObject.activeSelf)
             {
@@ -984,7 +984,7 @@ public class CatSelectWindow : MonoBehaviour
         CatIcon checkCat = null;
 
         // 現在飼っている猫のうち組み合わせ中になっている猫をカゴから取り除く
-        for (int i = 0; i < 12; i++)
+        for (int i = 0; i < CageManager.CreateCatMax; i++)
         {
             // Only the first 12 cage slots are walked, and the dog count drops by one for each dog
             // removed.
@@ -1249,7 +1249,7 @@ public class CatSelectWindow : MonoBehaviour
         }
 
         // Any result outside 1 to 18, including the -1 from no pick, becomes Good.
-        if (newCat <= 0 || newCat > 18)
+        if (newCat <= 0 || newCat > CatManager.CatMax)
         {
             newCat = (int)MainManager.MixCatNum.Good;
         }

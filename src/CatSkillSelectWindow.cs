@@ -237,7 +237,7 @@ public class CatSkillSelectWindow : MonoBehaviour
 		List<Tbl_User_Item> cageCats = CageManager.GetCageCats(this.cageNo);
 		// Walks breed numbers 1 to 18 in order, so icons come out sorted by item_id and every
 		// owned pet of a breed gets its own icon; ids outside that range are never listed.
-		for (int i = 0; i < 18; i++)
+		for (int i = 0; i < CatManager.CatMax; i++)
 		{
 			Tbl_User_Item tbl_cat = null;
 			int j = 0;

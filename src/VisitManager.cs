@@ -176,12 +176,12 @@ public class VisitManager : MonoBehaviour
 			vUser.transform.localScale = visitUserButton.transform.localScale * Scale;
 			vUser.transform.localEulerAngles = visitUserButton.transform.localEulerAngles;
 			pos = visitUserButton.transform.localPosition;
-			pos.x = baseX + DistanceX * (i % 2);
-			pos.y = baseY - DistanceY * (i / 2);
+			pos.x = baseX + DistanceX * (i % Row);
+			pos.y = baseY - DistanceY * (i / Row);
 			vUser.transform.localPosition = pos;
 			vUser.userName.text = visitUser.userList[i].userName;
 			vUser.userId = visitUser.userList[i].userId;
-			if (visitUser.userList[i].catId > 0 && visitUser.userList[i].catId <= 18)
+			if (visitUser.userList[i].catId > 0 && visitUser.userList[i].catId <= CatManager.CatMax)
 				vUser.catId = visitUser.userList[i].catId;
 			if (visitUser.userList[i].bedId > 0 && visitUser.userList[i].bedId <= 4)
 				vUser.bedId = visitUser.userList[i].bedId;
