@@ -22,10 +22,6 @@ public class CatSkillSelectWindow : MonoBehaviour
 	public GameObject catSkillObject;
 	private bool create;
 	public CatManager catSkillButton;
-	/// <summary>
-	/// The properties below repeat this literal instead of using the constant, so a change here
-	/// must be made in both places.
-	/// </summary>
 	private const string SaveSkillCatNoKey = "SaveSkillCatNoKey";
 	
 	private const string SaveSkillCatIdentityKey = "SaveSkillCatIdentityKey";
@@ -58,11 +54,11 @@ public class CatSkillSelectWindow : MonoBehaviour
 	{
 		get
 		{
-			return PlayerPrefs.GetInt("SaveSkillCatNoKey", -1);
+			return PlayerPrefs.GetInt(SaveSkillCatNoKey, -1);
 		}
 		set
 		{
-			PlayerPrefs.SetInt("SaveSkillCatNoKey", value);
+			PlayerPrefs.SetInt(SaveSkillCatNoKey, value);
 		}
 	}
 	
@@ -70,11 +66,11 @@ public class CatSkillSelectWindow : MonoBehaviour
 	{
 		get
 		{
-			return PlayerPrefs.GetInt("SaveSkillCatIdentityKey", -1);
+			return PlayerPrefs.GetInt(SaveSkillCatIdentityKey, -1);
 		}
 		set
 		{
-			PlayerPrefs.SetInt("SaveSkillCatIdentityKey", value);
+			PlayerPrefs.SetInt(SaveSkillCatIdentityKey, value);
 		}
 	}
 	
@@ -83,20 +79,20 @@ public class CatSkillSelectWindow : MonoBehaviour
 		// Cleared first so a pet chosen in an earlier scene doesn't survive when none qualifies
 		// now.
 		CatSkillSelectWindow.UseCat = null;
-		Tbl_User_Item tbl_User_Item = null;
+		Tbl_User_Item skillCat = null;
 		if (SaveData.instance.data.stageStars.Count >= 10)
 		{
-			tbl_User_Item = this.CheckLoveMax();
+			skillCat = this.CheckLoveMax();
 		}
-		if (tbl_User_Item == null)
+		if (skillCat == null)
 		{
 			this.catSkillButton.gameObject.SetActive(false);
 			this.catSkillObject.gameObject.SetActive(false);
 		}
 		else
 		{
-			CatSkillSelectWindow.UseCat = tbl_User_Item;
-			this.catSkillButton.SetCat(tbl_User_Item, true);
+			CatSkillSelectWindow.UseCat = skillCat;
+			this.catSkillButton.SetCat(skillCat, true);
 		}
 	}
 	
@@ -113,13 +109,13 @@ public class CatSkillSelectWindow : MonoBehaviour
 			return;
 		}
 		this.catSelectWindow.text = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? ("Can be used when the pet is in the house.") : ("お部屋にいると使えるよ"));
-		float num = 0f;
+		float restTime = 0f;
 		if (CatSkillSelectWindow.UseCat != null)
 		{
 			// Cooldown is looked up by breed (item_id) and individual (state03), because one breed
 			// can appear more than once.
-			num = SaveData.instance.GetSkillCoolTime(CatSkillSelectWindow.UseCat.item_id, CatSkillSelectWindow.UseCat.state03);
-			this.coolTime = (num > 0f);
+			restTime = SaveData.instance.GetSkillCoolTime(CatSkillSelectWindow.UseCat.item_id, CatSkillSelectWindow.UseCat.state03);
+			this.coolTime = (restTime > 0f);
 		}
 		else
 		{
@@ -130,8 +126,8 @@ public class CatSkillSelectWindow : MonoBehaviour
 		this.catSkillButton.catSprite.alpha = ((this.coolTime || CatSkillSelectWindow.UseCat.state07 <= 0) ? 0.5f : 1f);
 		// Formats the seconds as HH:MM:SS, e.g. 3725 s gives 3725/3600 = 1 → "01", 3725/60 = 62 %
 		// 60 = 2 → "02", 3725 % 60 = 5 → "05".
-		string text = ((int)(num / 60f / 60f) % 60).ToString("00") + ":" + ((int)(num / 60f) % 60).ToString("00") + ":" + ((int)num % 60).ToString("00");
-		this.restTimeLabel.text = ((!this.coolTime) ? string.Empty : text);
+		string restTimeText = ((int)(restTime / 60f / 60f) % 60).ToString("00") + ":" + ((int)(restTime / 60f) % 60).ToString("00") + ":" + ((int)restTime % 60).ToString("00");
+		this.restTimeLabel.text = ((!this.coolTime) ? string.Empty : restTimeText);
 	}
 	
 	/// <summary>
@@ -152,9 +148,9 @@ public class CatSkillSelectWindow : MonoBehaviour
 			{
 				if (cageCats[i] != null)
 				{
-					// Entries with use_flag -5 are skipped; CheckAddCatIconList applies the same
+					// Entries with use_flag Delete are skipped; CheckAddCatIconList applies the same
 					// filter.
-					if (cageCats[i] == null || cageCats[i].use_flag != -5)
+					if (cageCats[i] == null || cageCats[i].use_flag != (int)ORMAccess.UseFlagType.Delete)
 					{
 						cat = SaveData.instance.SearchCat(cageCats[i].item_id);
 						if (CatManager.CheckLoveMax(cageCats[i].state01, cageCats[i].state02, cageCats[i].item_id, cageCats[i].state03, cat.need_stroke, cat.need_eat))
@@ -232,7 +228,7 @@ public class CatSkillSelectWindow : MonoBehaviour
 		this.catIconList.Clear();
 		CatIcon catIcon = null;
 		float iconStartX = 0f;
-		float y = this.catIconBase.transform.localPosition.y;
+		float iconStartY = this.catIconBase.transform.localPosition.y;
 		this.catIconBase.gameObject.SetActive(true);
 		List<Tbl_User_Item> cageCats = CageManager.GetCageCats(this.cageNo);
 		// Walks breed numbers 1 to 18 in order, so icons come out sorted by item_id and every
@@ -249,7 +245,7 @@ public class CatSkillSelectWindow : MonoBehaviour
 					if (cageCats[j].item_id == i + 1)
 					{
 						tbl_cat = cageCats[j];
-						this.CheckAddCatIconList(catIcon, tbl_cat, i + 1, true, iconStartX, y);
+						this.CheckAddCatIconList(catIcon, tbl_cat, i + 1, true, iconStartX, iconStartY);
 					}
 				}
 				j++;
@@ -259,14 +255,14 @@ public class CatSkillSelectWindow : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Adds no icon when use_flag is -5, when stage_no is -1 with openFlag false, or when love
-	/// isn't full.
+	/// Adds no icon when use_flag is Delete, when stage_no is ObtainMagupu with openFlag false, or
+	/// when love isn't full.
 	/// </summary>
 	private void CheckAddCatIconList(CatIcon copy, Tbl_User_Item tbl_cat, int catNo, bool openFlag, float iconStartX, float iconStartY)
 	{
-		bool flag = true;
-		Mst_Cat mst_Cat = null;
-		if (tbl_cat != null && tbl_cat.use_flag == -5)
+		bool isCatAdd = true;
+		Mst_Cat mstCat = null;
+		if (tbl_cat != null && tbl_cat.use_flag == (int)ORMAccess.UseFlagType.Delete)
 		{
 			return;
 		}
@@ -276,26 +272,26 @@ public class CatSkillSelectWindow : MonoBehaviour
 		{
 			if (SaveData.instance.mst_catList[i].id == catNo)
 			{
-				// stage_no -1 hides a breed only when openFlag is false, and CreateCatIcon always
-				// passes true.
-				if (SaveData.instance.mst_catList[i].stage_no == -1 && !openFlag)
+				// stage_no ObtainMagupu hides a breed only when openFlag is false, and CreateCatIcon
+				// always passes true.
+				if (SaveData.instance.mst_catList[i].stage_no == (int)ORMAccess.UseFlagType.ObtainMagupu && !openFlag)
 				{
-					flag = false;
+					isCatAdd = false;
 				}
 				else
 				{
-					flag = true;
+					isCatAdd = true;
 				}
-				mst_Cat = SaveData.instance.mst_catList[i];
+				mstCat = SaveData.instance.mst_catList[i];
 				break;
 			}
 			i++;
 		}
-		if (!flag)
+		if (!isCatAdd)
 		{
 			return;
 		}
-		if (this.loveMaxOnly && !CatManager.CheckLoveMax(tbl_cat.state01, tbl_cat.state02, tbl_cat.item_id, tbl_cat.state03, mst_Cat.need_stroke, mst_Cat.need_eat))
+		if (this.loveMaxOnly && !CatManager.CheckLoveMax(tbl_cat.state01, tbl_cat.state02, tbl_cat.item_id, tbl_cat.state03, mstCat.need_stroke, mstCat.need_eat))
 		{
 			return;
 		}
@@ -308,7 +304,7 @@ public class CatSkillSelectWindow : MonoBehaviour
 		copy.transform.localEulerAngles = this.catIconBase.transform.localEulerAngles;
 		this.pos = this.catIconBase.transform.localPosition;
 		// One column, 140 units per row: the third icon (Count 2) sits at iconStartY - 280.
-		this.pos.y = iconStartY - 140f * (float)(this.catIconList.Count / 1);
+		this.pos.y = iconStartY - DistanceY * (float)(this.catIconList.Count / Row);
 		copy.transform.localPosition = this.pos;
 		copy.catManager.catNo = catNo;
 		copy.catManager.iconFlag = true;
@@ -316,8 +312,7 @@ public class CatSkillSelectWindow : MonoBehaviour
 		if (openFlag)
 		{
 			copy.catManager.identityNo = tbl_cat.state03;
-			Transform transform = copy.transform;
-			transform.name = transform.name + "_" + copy.catManager.identityNo;
+			copy.transform.name += "_" + copy.catManager.identityNo;
 			if (tbl_cat.state04 > 0)
 			{
 				// state04 is a percentage scale, e.g. 50 gives 0.5; 0 leaves the icon's default
@@ -325,10 +320,10 @@ public class CatSkillSelectWindow : MonoBehaviour
 				copy.catManager.scale = (float)tbl_cat.state04 / 100f;
 			}
 			copy.useFlag = tbl_cat.use_flag;
-			// A use_flag of -2 is shown on the icon as -1.
-			if (copy.useFlag == -2)
+			// A use_flag of Coupling is shown on the icon as Get.
+			if (copy.useFlag == (int)ORMAccess.UseFlagType.Coupling)
 			{
-				copy.useFlag = -1;
+				copy.useFlag = (int)ORMAccess.UseFlagType.Get;
 			}
 			copy.nameLabel.text = tbl_cat.name;
 			// The baby badge shows for state04 from 1 to 99.
@@ -336,7 +331,7 @@ public class CatSkillSelectWindow : MonoBehaviour
 			{
 				copy.babySprite.gameObject.SetActive(true);
 			}
-			if (CatManager.CheckLoveMax(tbl_cat.state01, tbl_cat.state02, tbl_cat.item_id, tbl_cat.state03, mst_Cat.need_stroke, mst_Cat.need_eat))
+			if (CatManager.CheckLoveMax(tbl_cat.state01, tbl_cat.state02, tbl_cat.item_id, tbl_cat.state03, mstCat.need_stroke, mstCat.need_eat))
 			{
 				copy.loveSprite.gameObject.SetActive(true);
 				copy.loveMaxLabel.gameObject.SetActive(true);
@@ -345,9 +340,9 @@ public class CatSkillSelectWindow : MonoBehaviour
 			{
 				copy.loveMaxLabel.gameObject.SetActive(false);
 			}
-			copy.loveMeterSprite.fillAmount = CatManager.CheckLoveFillAmount(tbl_cat.state01, tbl_cat.state02, tbl_cat.item_id, tbl_cat.state03, mst_Cat.need_stroke, mst_Cat.need_eat);
+			copy.loveMeterSprite.fillAmount = CatManager.CheckLoveFillAmount(tbl_cat.state01, tbl_cat.state02, tbl_cat.item_id, tbl_cat.state03, mstCat.need_stroke, mstCat.need_eat);
 			copy.item = tbl_cat;
-			copy.mstCat = mst_Cat;
+			copy.mstCat = mstCat;
 		}
 		copy.gameObject.SetActive(true);
 		this.catIconList.Add(copy);

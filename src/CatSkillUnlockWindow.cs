@@ -30,13 +30,13 @@ public class CatSkillUnlockWindow : MonoBehaviour
 	{
 		get
 		{
-			return PlayerPrefs.GetInt("SaveSkillCatTapKey", 0) == 1;
+			return PlayerPrefs.GetInt(SaveSkillCatTapKey, 0) == 1;
 		}
 		set
 		{
 			if (value)
 			{
-				PlayerPrefs.SetInt("SaveSkillCatTapKey", 1);
+				PlayerPrefs.SetInt(SaveSkillCatTapKey, 1);
 			}
 		}
 	}
@@ -102,7 +102,7 @@ public class CatSkillUnlockWindow : MonoBehaviour
 		}
 		// The last two arguments are the balance before and after, with "before" rebuilt by adding
 		// the price back: 500 coins and a price of 200 send 500 and 300.
-		BuyDiamondWindow.SendUserItemsData(0x26, 0, 0, this.selectCatIcon.item.item_id, quest_id, quest_score_id, this.unlockValue, SaveData.instance.data.coinNum + this.unlockValue, SaveData.instance.data.coinNum);
+		BuyDiamondWindow.SendUserItemsData(38, 0, 0, this.selectCatIcon.item.item_id, quest_id, quest_score_id, this.unlockValue, SaveData.instance.data.coinNum + this.unlockValue, SaveData.instance.data.coinNum);
 		this.unlockWindow.openFlag = false;
 	}
 }
