@@ -76,12 +76,9 @@ public class CatStatusWindow : MonoBehaviour
 	
 	public Mst_Skill skillMst;
 	
-	/// <summary>
-	/// The literal 1 in InitText and BabySell matches this value.
-	/// </summary>
 	private const int SellDiamond = 1;
 	
-	public float updateTimer = 1f;
+	public float updateTimer = UpdateTime;
 	
 	private const float UpdateTime = 1f;
 	
@@ -129,7 +126,7 @@ public class CatStatusWindow : MonoBehaviour
 	
 	private void UpdateStatus()
 	{
-		this.updateTimer = 1f;
+		this.updateTimer = UpdateTime;
 		// Re-read from storage by catNo and identityNo, so changes written while the window is
 		// open appear within a second.
 		this.catData = SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, this.iconSprite.catNo, this.iconSprite.identityNo);
@@ -144,11 +141,9 @@ public class CatStatusWindow : MonoBehaviour
 				this.skillLabel.text = SaveData.instance.GetSkillDescription(this.catMst.skill_id - 1);
 				if (!string.IsNullOrEmpty(this.skillLabel.text))
 				{
-					UILabel uILabel = this.skillLabel;
-					uILabel.text += "\n\n";
+					this.skillLabel.text += "\n\n";
 				}
-				UILabel uILabel2 = this.skillLabel;
-				uILabel2.text += SaveData.instance.GetSkillDescription(this.catMst.skill_score_id - 1);
+				this.skillLabel.text += SaveData.instance.GetSkillDescription(this.catMst.skill_score_id - 1);
 			}
 			else
 			{
@@ -186,9 +181,9 @@ public class CatStatusWindow : MonoBehaviour
 			}
 			// A fill of 1 or more counts as full love; it shows the max label and can enable the
 			// mix button.
-			float num = (this.catMst != null) ? CatManager.CheckLoveFillAmount(this.catData.state01, this.catData.state02, this.catData.item_id, this.catData.state03, this.catMst.need_stroke, this.catMst.need_eat) : 0f;
-			this.loveMaxLabel.gameObject.SetActive(num >= 1f);
-			this.loveBarSprite.fillAmount = num;
+			float loveFill = (this.catMst != null) ? CatManager.CheckLoveFillAmount(this.catData.state01, this.catData.state02, this.catData.item_id, this.catData.state03, this.catMst.need_stroke, this.catMst.need_eat) : 0f;
+			this.loveMaxLabel.gameObject.SetActive(loveFill >= 1f);
+			this.loveBarSprite.fillAmount = loveFill;
 			// The mix button is on only for a grown pet with full love.
 			if (this.babyFlag || this.loveBarSprite.fillAmount < 1f)
 			{
@@ -213,14 +208,14 @@ public class CatStatusWindow : MonoBehaviour
 		{
 			// The baby layout is 612 high instead of 574, leaving room for the goodbye button with
 			// its "+1" reward.
-			this.background.SetDimensions(0x1E0, 0x264);
+			this.background.SetDimensions(480, 612);
 			this.sellButton.SetActive(true);
 			this.desLabel.text = ((!MainManager.instance.GetLanguageIsJapanese(true)) ? ("Good bye") : ("お別れする"));
-			this.numLabel.text = "+" + 1;
+			this.numLabel.text = "+" + SellDiamond;
 		}
 		else
 		{
-			this.background.SetDimensions(0x1E0, 574);
+			this.background.SetDimensions(480, 574);
 			this.sellButton.SetActive(false);
 		}
 		this.babyIconSprite.gameObject.SetActive(this.babyFlag);
@@ -263,12 +258,12 @@ public class CatStatusWindow : MonoBehaviour
 	
 	private void StartGoodByeAnimation()
 	{
-		// Motion slots 15 and 13 get a 999-second looping time, so they keep playing through the
+		// The Walk and None motions get a 999-second looping time, so they keep playing through the
 		// whole sequence.
-		this.babySprite.CatMotion[15].motionTime = 999f;
-		this.babySprite.CatMotion[15].loop = true;
-		this.babySprite.CatMotion[13].motionTime = 999f;
-		this.babySprite.CatMotion[13].loop = true;
+		this.babySprite.CatMotion[(int)CatManager.MotionType.Walk].motionTime = 999f;
+		this.babySprite.CatMotion[(int)CatManager.MotionType.Walk].loop = true;
+		this.babySprite.CatMotion[(int)CatManager.MotionType.None].motionTime = 999f;
+		this.babySprite.CatMotion[(int)CatManager.MotionType.None].loop = true;
 		this.babySprite.ChangeMotion(CatManager.MotionType.None);
 		this.babySprite.SetDirection(1f);
 		// Zeroed before the offset is added, so repeated runs don't push the sprite further down
@@ -292,7 +287,7 @@ public class CatStatusWindow : MonoBehaviour
 			"islocal",
 			true,
 			"time",
-			0.5f,
+			scaleTime,
 			"easetype",
 			iTween.EaseType.easeOutBack,
 			"oncompletetarget",
@@ -326,7 +321,7 @@ public class CatStatusWindow : MonoBehaviour
 			"islocal",
 			true,
 			"time",
-			0.35f,
+			houseScaleTime,
 			"easetype",
 			iTween.EaseType.easeOutQuart,
 			"oncompletetarget",
@@ -348,7 +343,7 @@ public class CatStatusWindow : MonoBehaviour
 			"islocal",
 			true,
 			"time",
-			2f,
+			moveTime,
 			"easetype",
 			iTween.EaseType.linear,
 			"oncompletetarget",
@@ -364,8 +359,8 @@ public class CatStatusWindow : MonoBehaviour
 		this.babySprite.iconFlag = false;
 		this.babySprite.ChangeMotion(CatManager.MotionType.Look);
 		this.babySprite.SetDirection(1f);
-		this.babySprite.CatMotion[14].motionTime = 1.5f;
-		this.babySprite.CatMotion[14].loop = true;
+		this.babySprite.CatMotion[(int)CatManager.MotionType.Look].motionTime = lookTime;
+		this.babySprite.CatMotion[(int)CatManager.MotionType.Look].loop = true;
 		// Tweens babyMove's x scale to 1 over 1.5 s, the same length as the looping look motion,
 		// then calls MoveOtherHouseAnimation; if the scale is already 1 this only delays.
 		iTween.ScaleTo(this.babyMove, iTween.Hash(new object[]
@@ -375,7 +370,7 @@ public class CatStatusWindow : MonoBehaviour
 			"islocal",
 			true,
 			"time",
-			1.5f,
+			lookTime,
 			"easetype",
 			iTween.EaseType.linear,
 			"oncompletetarget",
@@ -399,7 +394,7 @@ public class CatStatusWindow : MonoBehaviour
 			"islocal",
 			true,
 			"time",
-			2f,
+			moveTime,
 			"easetype",
 			iTween.EaseType.linear,
 			"oncompletetarget",
@@ -425,7 +420,7 @@ public class CatStatusWindow : MonoBehaviour
 			"islocal",
 			true,
 			"time",
-			0.5f,
+			scaleTime,
 			"easetype",
 			iTween.EaseType.easeInBack,
 			"oncompletetarget",
@@ -501,7 +496,7 @@ public class CatStatusWindow : MonoBehaviour
 			"islocal",
 			true,
 			"time",
-			0.35f,
+			houseScaleTime,
 			"easetype",
 			iTween.EaseType.easeOutQuart,
 			"oncompletetarget",
@@ -524,7 +519,7 @@ public class CatStatusWindow : MonoBehaviour
 			"islocal",
 			true,
 			"time",
-			0.35f,
+			houseScaleTime,
 			"easetype",
 			iTween.EaseType.easeInQuart
 		}));
@@ -543,7 +538,7 @@ public class CatStatusWindow : MonoBehaviour
 			"islocal",
 			true,
 			"time",
-			0.35f,
+			houseScaleTime,
 			"easetype",
 			iTween.EaseType.easeInQuart
 		}));
@@ -574,12 +569,12 @@ public class CatStatusWindow : MonoBehaviour
 		SaveData.instance.Save();
 		// Reports the goodbye to the web service with the device id, action_state01 1, the pet's
 		// item_id and state03, and category 102.
-		JsonOperation at = JsonManager.Create("https://lb2.example/HittingBall_2Web/rest/history/insertUserAction", new string[]
+		JsonOperation jsonOperation = JsonManager.Create("https://lb2.example/HittingBall_2Web/rest/history/insertUserAction", new string[]
 		{
 			"device_id",
 			Global.deviceId,
 			"action_state01",
-			1.ToString(),
+			SellDiamond.ToString(),
 			"action_state02",
 			this.catData.item_id.ToString(),
 			"action_state03",
@@ -589,7 +584,7 @@ public class CatStatusWindow : MonoBehaviour
 			"app_ver",
 			"1"
 		});
-		at.Start();
+		jsonOperation.Start();
 		// Reloads the current scene so every window is rebuilt from the updated save.
 		SceneManager2.instance.Load(Application.loadedLevelName);
 	}
