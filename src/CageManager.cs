@@ -143,18 +143,18 @@ public class CageManager : MonoBehaviour
 	/// <param name="touchPos">Touch position.</param>
 	public void DoubleTouch(Vector3 touchPos)
 	{
-		List<CatManager> catManager = new List<CatManager> ();
+		List<CatManager> comeCats = new List<CatManager> ();
 		for(int i=0;i<CreateCatMax;i++)
 		{
 			if(catList[i].gameObject.activeSelf && catList[i].CheckDoubleTouchCome())
 			{
-				catManager.Add(catList[i]);
+				comeCats.Add(catList[i]);
 			}
 		}
 
-		if(catManager.Count > 0)
+		if(comeCats.Count > 0)
 		{
-			catManager [Random.Range (0, catManager.Count)].SetTouchVelocity (touchPos, true);
+			comeCats [Random.Range (0, comeCats.Count)].SetTouchVelocity (touchPos, true);
 		}
 	}
 	#endregion
@@ -173,7 +173,7 @@ public class CageManager : MonoBehaviour
 	public void CreateCat()
 	{
 		catNum = 0;
-		CatManager tmp = null;
+		CatManager catCopy = null;
 		catList.Clear ();
 		catBase.gameObject.SetActive (true);
 		catScaleHalf = (catBase.catSprite.width / 2f);
@@ -183,7 +183,7 @@ public class CageManager : MonoBehaviour
 		bool usedCatFlag = false;
 		for(int i=0;i<CreateCatMax;i++)
 		{
-			tmp = (CatManager)Instantiate(catBase);
+			catCopy = (CatManager)Instantiate(catBase);
 			if (VisitManager.VisitMode) {
 				//犬
 				if (VisitManager.userOuchiInfo != null &&
@@ -191,19 +191,19 @@ public class CageManager : MonoBehaviour
 					useCatIndex < VisitManager.userOuchiInfo.cats.Length &&
 					VisitManager.userOuchiInfo.cats [useCatIndex].id > 0 &&
 					VisitManager.userOuchiInfo.cats [useCatIndex].id <= CatManager.CatMax) {
-					tmp.catNo = VisitManager.userOuchiInfo.cats [useCatIndex].id;
-					tmp.identityNo = -1;
-					tmp.ChangeInfo (-1, -1, 0, 0);
+					catCopy.catNo = VisitManager.userOuchiInfo.cats [useCatIndex].id;
+					catCopy.identityNo = -1;
+					catCopy.ChangeInfo (-1, -1, 0, 0);
 					if (VisitManager.userOuchiInfo.cats [useCatIndex].s > 0) {
-						tmp.scale = VisitManager.userOuchiInfo.cats [useCatIndex].s / 100f;
+						catCopy.scale = VisitManager.userOuchiInfo.cats [useCatIndex].s / 100f;
 					}
 					usedCatFlag = true;
 					useCatIndex++;
 				}
 				else {
-					tmp.catNo = 1;
-					tmp.identityNo = 0;
-					tmp.scale = 1f;
+					catCopy.catNo = 1;
+					catCopy.identityNo = 0;
+					catCopy.scale = 1f;
 					usedCatFlag = false;
 				}
 			}
@@ -213,38 +213,38 @@ public class CageManager : MonoBehaviour
 					useCatList[useCatIndex].item_id > 0 &&
 					useCatList [useCatIndex].item_id <= CatManager.CatMax)
 				{
-					tmp.catNo = useCatList [useCatIndex].item_id;
-					tmp.identityNo = useCatList [useCatIndex].state03;
+					catCopy.catNo = useCatList [useCatIndex].item_id;
+					catCopy.identityNo = useCatList [useCatIndex].state03;
 					Mst_Cat cat = SaveData.instance.SearchCat (useCatList [useCatIndex].item_id);
-					tmp.ChangeInfo (useCatList [useCatIndex].state01, useCatList [useCatIndex].state02, cat.need_stroke, cat.need_eat);
+					catCopy.ChangeInfo (useCatList [useCatIndex].state01, useCatList [useCatIndex].state02, cat.need_stroke, cat.need_eat);
 					if(useCatList [useCatIndex].state04 > 0)
 					{
-						tmp.scale = (useCatList [useCatIndex].state04/100f);
+						catCopy.scale = (useCatList [useCatIndex].state04/100f);
 					}
 					usedCatFlag = true;
 					useCatIndex++;
 				}
 				else
 				{
-					tmp.catNo = 1;
-					tmp.identityNo = 0;
-					tmp.scale = 1f;
+					catCopy.catNo = 1;
+					catCopy.identityNo = 0;
+					catCopy.scale = 1f;
 					usedCatFlag = false;
 				}
 			}
-			tmp.name = "Cat"+tmp.catNo;
-			tmp.transform.parent = catBase.transform.parent;
-			tmp.transform.localScale = catBase.transform.localScale;
-			tmp.transform.localEulerAngles = catBase.transform.localEulerAngles;
-			tmp.transform.localPosition = GetRandomPosition();
+			catCopy.name = "Cat"+catCopy.catNo;
+			catCopy.transform.parent = catBase.transform.parent;
+			catCopy.transform.localScale = catBase.transform.localScale;
+			catCopy.transform.localEulerAngles = catBase.transform.localEulerAngles;
+			catCopy.transform.localPosition = GetRandomPosition();
 			if(usedCatFlag && SaveData.instance.data.catCapacityCurrent > i)
 			{
 				catNum += 1;
-				tmp.gameObject.SetActive(true);
+				catCopy.gameObject.SetActive(true);
 			}else{
-				tmp.gameObject.SetActive (false);
+				catCopy.gameObject.SetActive (false);
 			}
-			catList.Add (tmp);
+			catList.Add (catCopy);
 		}
 		catBase.gameObject.SetActive (false);
 	}
@@ -398,8 +398,8 @@ public class CageManager : MonoBehaviour
 	/// <returns><c>true</c>, if cat atlas was ed, <c>false</c> otherwise.</returns>
 	public bool ChangeCatAtlas(int catNo, int identityNo, float scale)
 	{
-		CatIcon sp = catSelectWindow.GetCatIcon (catNo, identityNo);
-		if(sp == null)
+		CatIcon catIcon = catSelectWindow.GetCatIcon (catNo, identityNo);
+		if(catIcon == null)
 		{
 			return false;
 		}
@@ -409,7 +409,7 @@ public class CageManager : MonoBehaviour
 			if(catList[i].gameObject.activeSelf && catList[i].catNo == catNo && catList[i].identityNo == identityNo)
 			{
 				catList[i].gameObject.SetActive(false);
-				sp.checkSprite.gameObject.SetActive (false);
+				catIcon.checkSprite.gameObject.SetActive (false);
 				catNum -= 1;
 				SaveData.instance.UpdateItemUseFlag(ORMAccess.CategoryType.Cat, catNo, identityNo, ORMAccess.UseFlagType.Get);
 				return true;
@@ -435,7 +435,7 @@ public class CageManager : MonoBehaviour
 					Tbl_User_Item tbl = SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, catNo, identityNo);
 					Mst_Cat cat = SaveData.instance.SearchCat(tbl.item_id);
 					catList[i].ChangeInfo(tbl.state01, tbl.state02, cat.need_stroke, cat.need_eat);
-					sp.checkSprite.gameObject.SetActive (true);
+					catIcon.checkSprite.gameObject.SetActive (true);
 					catNum += 1;
 					SaveData.instance.UpdateItemUseFlag(ORMAccess.CategoryType.Cat, catNo, identityNo, (ORMAccess.UseFlagType)cageNo);
 					SetFinger(2);
@@ -724,16 +724,16 @@ public class CageManager : MonoBehaviour
 	public CatStatusWindow catStatusWindow;
 	public void OpenCatStatusWindow(int catNo, int identityNo, float scale)
 	{
-		CatIcon sp = catSelectWindow.GetCatIcon (catNo, identityNo);
-		if(sp == null)
+		CatIcon catIcon = catSelectWindow.GetCatIcon (catNo, identityNo);
+		if(catIcon == null)
 		{
 			return;
 		}
 
-		if (!sp.lockSprite.gameObject.activeSelf)
+		if (!catIcon.lockSprite.gameObject.activeSelf)
 		{
 			catSelectWindow.SetDesLabel();
-			catStatusWindow.Open(catNo, identityNo, scale, sp);
+			catStatusWindow.Open(catNo, identityNo, scale, catIcon);
 		}
 	}
 	#endregion
@@ -782,16 +782,16 @@ public class CageManager : MonoBehaviour
 		CatManager seeCat = catBase.CheckSeeToyCat ();//!< 他ですでに追っかけられてるかどうかのチェック
 		if(seeCat == null)
 		{
-			float plusRange = 99999f;
+			float nearestRange = 99999f;
 			float range = 99999f;
 			for(int i=0;i<CreateCatMax;i++)
 			{
 				if(catList[i].gameObject.activeSelf && catList[i].CheckDoubleTouchCome())
 				{
 					range = Vector2.Distance (catList [i].gameObject.transform.localPosition, toyPos);
-					if(plusRange > range)
+					if(nearestRange > range)
 					{
-						plusRange = range;
+						nearestRange = range;
 						seeCat = catList[i];
 					}
 				}
@@ -875,14 +875,14 @@ public class CageManager : MonoBehaviour
 	/// </summary>
 	private void UpdateCatDepth()
 	{
-		List<CatManager> catFlag = new List<CatManager>();
+		List<CatManager> activeCats = new List<CatManager>();
 		List<CatObject> catObjectList = new List<CatObject>();
 		for (int i = 0, j = catList.Count; i < j; i++) {
 			if(catList[i] == null || !catList[i].gameObject.activeSelf)
 			{
 				continue;
 			}
-			catFlag.Add(catList[i]);
+			activeCats.Add(catList[i]);
 			catObjectList.Add(new CatObject(catList[i].transform.localPosition, catList[i].catSprite));
 		}
 		catObjectList.Add (new CatObject (toy.transform.localPosition, toy.itemSprite));
@@ -900,20 +900,20 @@ public class CageManager : MonoBehaviour
 		catObjectList.Clear ();
 		catObjectList = null;
 		//捕まれている猫とハート・びっくりマークを一番手前にする
-		for (int i = 0, j = catFlag.Count; i < j; i++) {
-			if(catFlag[i] == null)
+		for (int i = 0, j = activeCats.Count; i < j; i++) {
+			if(activeCats[i] == null)
 			{
 				continue;
 			}
-			if(catFlag[i].catchFlag)
+			if(activeCats[i].catchFlag)
 			{
-				catFlag[i].catSprite.depth = catDepth+1;
+				activeCats[i].catSprite.depth = catDepth+1;
 			}
-			catFlag[i].heartSprite.depth = catDepth;
-			catFlag[i].exclamationSprite.depth = catDepth;
+			activeCats[i].heartSprite.depth = catDepth;
+			activeCats[i].exclamationSprite.depth = catDepth;
 		}
-		catFlag.Clear ();
-		catFlag = null;
+		activeCats.Clear ();
+		activeCats = null;
 		//toyのzをyに合わせて設定
 		pos = toy.gameObject.transform.localPosition;
 		pos.z = catBase.catPosZ;

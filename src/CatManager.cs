@@ -655,8 +655,8 @@ public class CatManager : MonoBehaviour
         touchPos.z = gameObject.transform.localPosition.z;
         
         MotionType motionType;
-        float data = (touchPos.x - transform.localPosition.x > 0) ? 1.0f : -1.0f;
-        touchPos.x -= ToyDisplacePosX * GetGap(CatScale.transform.localScale.x, 0.5f) * data;
+        float direction = (touchPos.x - transform.localPosition.x > 0) ? 1.0f : -1.0f;
+        touchPos.x -= ToyDisplacePosX * GetGap(CatScale.transform.localScale.x, 0.5f) * direction;
         touchPos.y += ToyDisplacePosY * GetGap(CatScale.transform.localScale.y, 0.5f);
         
         float distance = Vector3.Distance(touchPos, gameObject.transform.localPosition);
@@ -669,7 +669,7 @@ public class CatManager : MonoBehaviour
         
         velocity = pos / catMotion[(int)motionType].motionTime;
         
-        SetDirection(data);
+        SetDirection(direction);
         ChangeMotion(motionType);
         
         SetExclamationLabel(false);
@@ -1243,14 +1243,14 @@ public class CatManager : MonoBehaviour
             UnityEngine.Random.Range(0, HurdlePercentage) < ToyPercentage)
         {
             pos = gameObject.transform.localPosition;
-            float data = (cageManager.toy.transform.localPosition.x - transform.localPosition.x > 0) ? 1.0f : -1.0f;
-            float displaceX = ToyDisplacePosX * GetGap(CatScale.transform.localScale.x, 0.5f) * data;
+            float direction = (cageManager.toy.transform.localPosition.x - transform.localPosition.x > 0) ? 1.0f : -1.0f;
+            float displaceX = ToyDisplacePosX * GetGap(CatScale.transform.localScale.x, 0.5f) * direction;
             float displaceY = ToyDisplacePosY * GetGap(CatScale.transform.localScale.y, 0.5f);
             pos.x = cageManager.toy.gameObject.transform.localPosition.x - displaceX;
             pos.y = cageManager.toy.gameObject.transform.localPosition.y + displaceY;
             gameObject.transform.localPosition = pos;
             ChangeMotion(MotionType.Stroll);
-            SetDirection(data);
+            SetDirection(direction);
             return true;
         }
         return false;
@@ -1335,12 +1335,12 @@ public class CatManager : MonoBehaviour
             CheckCollisionRect(gameObject.transform.localPosition, (Vector2)boxCollider.size, cageManager.pool.gameObject.transform.localPosition, (Vector2)cageManager.pool.boxCollider.size) &&
             UnityEngine.Random.Range(0, HurdlePercentage) < DrinkWaterPercentage)
         {
-            float data = (drinkWaterCatNum == 0) ? 1.0f : -1.0f;
+            float direction = (drinkWaterCatNum == 0) ? 1.0f : -1.0f;
             pos = gameObject.transform.localPosition;
-            pos.x = cageManager.pool.gameObject.transform.localPosition.x + DrinkWaterDisplacePosX * data;
+            pos.x = cageManager.pool.gameObject.transform.localPosition.x + DrinkWaterDisplacePosX * direction;
             pos.y = cageManager.pool.gameObject.transform.localPosition.y + DrinkWaterDisplacePosY;
             gameObject.transform.localPosition = pos;
-            SetDirection(data);
+            SetDirection(direction);
             ChangeMotion(MotionType.DrinkWater);
             return true;
         }

@@ -248,7 +248,7 @@ public class CatSelectWindow : MonoBehaviour
         couplingButton.SetActive((couplingCatList[0] != null) && (couplingCatList[1] != null) && couplingFlag);
         couplingLabel.text = (MainManager.instance.GetLanguageIsJapanese(true)) ? "ミックス" : "OK";
 
-        bool flag = false;
+        bool newFilterBuffActive = false;
 
         // The countdown is set to 2 by a close callback, so the target mode opens on the second
         // frame after the close finishes: 2→1, then 1→0 calls OpenCoupling.
@@ -263,7 +263,7 @@ public class CatSelectWindow : MonoBehaviour
 
             if (catSelectWindow.fillter != null)
             {
-                flag = !catSelectWindow.fillter.activeSelf;
+                newFilterBuffActive = !catSelectWindow.fillter.activeSelf;
             }
         }
 
@@ -279,7 +279,7 @@ public class CatSelectWindow : MonoBehaviour
 
             if (catSelectWindow.fillter != null)
             {
-                flag = !catSelectWindow.fillter.activeSelf;
+                newFilterBuffActive = !catSelectWindow.fillter.activeSelf;
             }
         }
 
@@ -287,7 +287,7 @@ public class CatSelectWindow : MonoBehaviour
         // visibility; otherwise it is hidden.
         if (newFilterBuff != null)
         {
-            newFilterBuff.gameObject.SetActive(flag);
+            newFilterBuff.gameObject.SetActive(newFilterBuffActive);
         }
 
         // Keeps the menu's pairing text and the used/capacity count current while the menu is
@@ -415,7 +415,7 @@ public class CatSelectWindow : MonoBehaviour
         }
 
         // The copy parameter is overwritten, so the value passed in is ignored.
-        copy = (CatIcon)Instantiate(catIconBase) as CatIcon;
+        copy = (CatIcon)Instantiate(catIconBase);
 
         copy.transform.name = "CatIcon" + catNo;
         copy.transform.parent = catIconBase.transform.parent;
@@ -524,7 +524,7 @@ public class CatSelectWindow : MonoBehaviour
     /// </summary>
     public void SetCheckMark()
     {
-        CatIcon tmpCat = null;
+        CatIcon catIcon = null;
 
         // Only the first 12 cage slots are looked at, so cageManager.catList must hold at least
         // that many.
@@ -532,10 +532,10 @@ public class CatSelectWindow : MonoBehaviour
         {
             if (cageManager.catList[i].gameObject.activeSelf)
             {
-                tmpCat = GetCatIcon(cageManager.catList[i].catNo, cageManager.catList[i].identityNo);
-                if (tmpCat != null)
+                catIcon = GetCatIcon(cageManager.catList[i].catNo, cageManager.catList[i].identityNo);
+                if (catIcon != null)
                 {
-                    tmpCat.checkSprite.gameObject.SetActive(true);
+                    catIcon.checkSprite.gameObject.SetActive(true);
                 }
             }
         }
@@ -554,11 +554,11 @@ public class CatSelectWindow : MonoBehaviour
         }
 
 
-        bool flag = Setting.SettingNameDispFlag;
+        bool nameDisp = Setting.SettingNameDispFlag;
 
         for (int i = 0, max = catIconList.Count; i < max; i++)
         {
-            catIconList[i].nameLabel.gameObject.SetActive(flag);
+            catIconList[i].nameLabel.gameObject.SetActive(nameDisp);
         }
     }
 
