@@ -155,7 +155,7 @@ public class ShopItem : MonoBehaviour {
 		if(haveFlag && category == BuyDiamondWindow.Category.Cat){
 			return;
 		}
-		ORMAccess.CategoryType itemType = (ORMAccess.CategoryType)((int)category - 41 + 1);
+		ORMAccess.CategoryType categoryType = (ORMAccess.CategoryType)((int)category - 41 + 1);
 		int itemNum = BuyDiamondButton.itemList [(int)this.itemType].addNum;
 
 		if(useFlag){
@@ -166,14 +166,14 @@ public class ShopItem : MonoBehaviour {
 				,ORMAccess.UseFlagType.Get);
 		}else{
 			//もともと使っていたアイテムを使用中をはずす
-			var defaultItem = SaveData.instance.oRMAccess.GetDataItemList(itemType);
+			var defaultItem = SaveData.instance.oRMAccess.GetDataItemList(categoryType);
 			for(int i = 0, max = defaultItem.Count; i < max; ++i){
 				if(defaultItem[i] == null) {
 					continue;
 				}
 				if(defaultItem[i].use_flag == 0){
 					SaveData.instance.UpdateItemUseFlag (
-						itemType
+						categoryType
 						,defaultItem[i].item_id
 						,0
 						,ORMAccess.UseFlagType.Get);
@@ -181,7 +181,7 @@ public class ShopItem : MonoBehaviour {
 			}
 			//アイテムの使用フラグ付与
 			SaveData.instance.UpdateItemUseFlag(
-				itemType
+				categoryType
 				,itemNum
 				,0
 				,ORMAccess.UseFlagType.Cage1);

@@ -115,7 +115,7 @@ public class TouchMove : MonoBehaviour {
 		touchPos = Vector3.zero;
 		// マルチタップが検知されているのかのフラグ
 		bool multiTapFlag = false;
-		float val = 0;
+		float pinchDelta = 0;
 		// ズーム率
 		if(Input.touchCount > 0){
 			// タッチ情報取得（１本目の指）
@@ -158,9 +158,9 @@ public class TouchMove : MonoBehaviour {
 				
 				// ズームフラグチェック
 				if(!pinchFlag){
-					val = 0;
+					pinchDelta = 0;
 				}else{
-					val = distance - touchDistance;
+					pinchDelta = distance - touchDistance;
 				}
 				
 				distance = touchDistance;
@@ -177,9 +177,9 @@ public class TouchMove : MonoBehaviour {
 		if(multiTapFlag){
 			if(pinchFlag){
 				// ズーム
-				if(val != 0){
+				if(pinchDelta != 0){
 					// ズーム率値補正
-					camera.orthographicSize += val*0.0075f;
+					camera.orthographicSize += pinchDelta*0.0075f;
 					if(camera.orthographicSize > MaxSize){
 						camera.orthographicSize = MaxSize;
 					}else if(camera.orthographicSize < MinSize+MinSizeMinus){
@@ -203,10 +203,10 @@ public class TouchMove : MonoBehaviour {
 	private void CheckDisplay(){
 		// ジワジワ戻す処理
 		if(!pinchFlag && MinSize > camera.orthographicSize){
-			float num = (MinSize - camera.orthographicSize) * Ineritia;
-			camera.orthographicSize += num;
+			float returnStep = (MinSize - camera.orthographicSize) * Ineritia;
+			camera.orthographicSize += returnStep;
 			// 0.00001で誤差
-			if(0.00001f > num){
+			if(0.00001f > returnStep){
 				camera.orthographicSize = MinSize;
 			}
 		}
