@@ -655,8 +655,8 @@ public class CatManager : MonoBehaviour
         touchPos.z = gameObject.transform.localPosition.z;
         
         MotionType motionType;
-        float data = (touchPos.x - transform.localPosition.x > 0) ? 1.0f : -1.0f;
-        touchPos.x -= ToyDisplacePosX * GetGap(CatScale.transform.localScale.x, 0.5f) * data;
+        float direction = (touchPos.x - transform.localPosition.x > 0) ? 1.0f : -1.0f;
+        touchPos.x -= ToyDisplacePosX * GetGap(CatScale.transform.localScale.x, 0.5f) * direction;
         touchPos.y += ToyDisplacePosY * GetGap(CatScale.transform.localScale.y, 0.5f);
         
         float distance = Vector3.Distance(touchPos, gameObject.transform.localPosition);
@@ -669,7 +669,7 @@ public class CatManager : MonoBehaviour
         
         velocity = pos / catMotion[(int)motionType].motionTime;
         
-        SetDirection(data);
+        SetDirection(direction);
         ChangeMotion(motionType);
         
         SetExclamationLabel(false);
@@ -981,7 +981,7 @@ public class CatManager : MonoBehaviour
     public bool CheckCatchAll()
     {
         if(cageManager == null)     { return false; }
-        for(int i = 0; i < 12; i++)
+        for(int i = 0; i < CageManager.CreateCatMax; i++)
         {
             if(cageManager.catList[i].gameObject.activeSelf == true &&
                 cageManager.catList[i].catchFlag == true)
@@ -1204,7 +1204,7 @@ public class CatManager : MonoBehaviour
     private bool CheckBedSleepCat()
     {
         if(cageManager == null)     { return false; }
-        for(int i = 0; i < 12; i++)
+        for(int i = 0; i < CageManager.CreateCatMax; i++)
         {
             if(cageManager.catList[i].gameObject.activeSelf == true &&
                 cageManager.catList[i].bedSleepFlag == true)
@@ -1243,14 +1243,14 @@ public class CatManager : MonoBehaviour
             UnityEngine.Random.Range(0, HurdlePercentage) < ToyPercentage)
         {
             pos = gameObject.transform.localPosition;
-            float data = (cageManager.toy.transform.localPosition.x - transform.localPosition.x > 0) ? 1.0f : -1.0f;
-            float displaceX = ToyDisplacePosX * GetGap(CatScale.transform.localScale.x, 0.5f) * data;
+            float direction = (cageManager.toy.transform.localPosition.x - transform.localPosition.x > 0) ? 1.0f : -1.0f;
+            float displaceX = ToyDisplacePosX * GetGap(CatScale.transform.localScale.x, 0.5f) * direction;
             float displaceY = ToyDisplacePosY * GetGap(CatScale.transform.localScale.y, 0.5f);
             pos.x = cageManager.toy.gameObject.transform.localPosition.x - displaceX;
             pos.y = cageManager.toy.gameObject.transform.localPosition.y + displaceY;
             gameObject.transform.localPosition = pos;
             ChangeMotion(MotionType.Stroll);
-            SetDirection(data);
+            SetDirection(direction);
             return true;
         }
         return false;
@@ -1276,7 +1276,7 @@ public class CatManager : MonoBehaviour
     private bool CheckToyCat()
     {
         if(cageManager == null)     { return false; }
-        for(int i = 0; i < 12; i++)
+        for(int i = 0; i < CageManager.CreateCatMax; i++)
         {
             if(cageManager.catList[i].gameObject.activeSelf == true &&
                 cageManager.catList[i].toyFlag == true)
@@ -1304,7 +1304,7 @@ public class CatManager : MonoBehaviour
     public CatManager CheckSeeToyCat()
     {
         if(cageManager == null)     { return null; }
-        for(int i = 0; i < 12; i++)
+        for(int i = 0; i < CageManager.CreateCatMax; i++)
         {
             if(cageManager.catList[i].gameObject.activeSelf == true &&
                 cageManager.catList[i].toySeeFlag == true)
@@ -1335,12 +1335,12 @@ public class CatManager : MonoBehaviour
             CheckCollisionRect(gameObject.transform.localPosition, (Vector2)boxCollider.size, cageManager.pool.gameObject.transform.localPosition, (Vector2)cageManager.pool.boxCollider.size) &&
             UnityEngine.Random.Range(0, HurdlePercentage) < DrinkWaterPercentage)
         {
-            float data = (drinkWaterCatNum == 0) ? 1.0f : -1.0f;
+            float direction = (drinkWaterCatNum == 0) ? 1.0f : -1.0f;
             pos = gameObject.transform.localPosition;
-            pos.x = cageManager.pool.gameObject.transform.localPosition.x + DrinkWaterDisplacePosX * data;
+            pos.x = cageManager.pool.gameObject.transform.localPosition.x + DrinkWaterDisplacePosX * direction;
             pos.y = cageManager.pool.gameObject.transform.localPosition.y + DrinkWaterDisplacePosY;
             gameObject.transform.localPosition = pos;
-            SetDirection(data);
+            SetDirection(direction);
             ChangeMotion(MotionType.DrinkWater);
             return true;
         }
@@ -1355,7 +1355,7 @@ public class CatManager : MonoBehaviour
         if(cageManager == null)     { return 0; }
         
         int drinkWaterCatNum = 0;
-        for(int i = 0; i < 12; i++)
+        for(int i = 0; i < CageManager.CreateCatMax; i++)
         {
             if(cageManager.catList[i].gameObject.activeSelf == true &&
                 cageManager.catList[i].drinkWaterFlag == true)
@@ -1404,7 +1404,7 @@ public class CatManager : MonoBehaviour
     private bool CheckHurdleCat()
     {
         if(cageManager == null)     { return false; }
-        for(int i = 0; i < 12; i++)
+        for(int i = 0; i < CageManager.CreateCatMax; i++)
         {
             if(cageManager.catList[i].gameObject.activeSelf == true &&
                cageManager.catList[i].hurdleFlag == true)
