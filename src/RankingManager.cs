@@ -353,7 +353,7 @@ public class RankingManager : MonoBehaviour {
         RankingManager.RankList rankingManagerRankList = new RankingManager.RankList();
         rankingManagerRankList.rankList = new RankingManager.RankList.Rank[rankListEvent.EventUserRankDtoList.Length];
 
-        for (int i = 0, array = rankListEvent.EventUserRankDtoList.Length; i < array; i++)
+        for (int i = 0, count = rankListEvent.EventUserRankDtoList.Length; i < count; i++)
         {
             if (rankListEvent.EventUserRankDtoList[i] == null)
             {
@@ -481,7 +481,7 @@ public class RankingManager : MonoBehaviour {
         }
 
         RankingIndex[] indexListCopy = new RankingIndex[this.indexList.Count];
-        for (int j = 0, array = this.indexList.Count; j < array; j++)
+        for (int j = 0, count = this.indexList.Count; j < count; j++)
         {
             if (this.indexList[j] == null)
             {
@@ -496,12 +496,12 @@ public class RankingManager : MonoBehaviour {
             indexListCopy[j] = this.indexList[j];
         }
 
-        for (int k = 0, array = this.indexList.Count; k < array; k++)
+        for (int k = 0, indexCount = this.indexList.Count; k < indexCount; k++)
         {
             GameObject maxObject = null;
             GameObject minObject = null;
 
-            for (int j = 0, array2 = this.indexList.Count; j < array2; j++)
+            for (int j = 0, count = this.indexList.Count; j < count; j++)
             {
                 if (this.indexList[j] == null)
                 {
@@ -525,7 +525,7 @@ public class RankingManager : MonoBehaviour {
             }
 
             //上
-            if (this.tempRankList.rankList.Length > this.topIndex + array &&
+            if (this.tempRankList.rankList.Length > this.topIndex + indexCount &&
                 difference.y > 0)
             {
                 if (maxObject.transform.position.y > this.limitTop.transform.position.y)
@@ -546,9 +546,9 @@ public class RankingManager : MonoBehaviour {
 
         if (indexListCopy != null || indexListCopy.Length > 0)
         {
-            for (int j = 0, array2 = this.indexList.Count; j < array2; j++)
+            for (int j = 0, count = this.indexList.Count; j < count; j++)
             {
-                for (int k = 0, array3 = array2 - 1; k < array3; k++)
+                for (int k = 0, last = count - 1; k < last; k++)
                 {
                     if (indexListCopy[k] == null || indexListCopy[k + 1] == null ||
                         indexListCopy[k].transform.localPosition.y > indexListCopy[k + 1].transform.localPosition.y)
@@ -564,7 +564,7 @@ public class RankingManager : MonoBehaviour {
 
             int topIndexCopy = this.topIndex;
             int max = this.tempRankList.rankList.Length;
-            for (int j = 0, array = indexListCopy.Length; j < array; j++)
+            for (int j = 0, count = indexListCopy.Length; j < count; j++)
             {
                 if (max <= topIndexCopy)
                 {
@@ -1055,8 +1055,8 @@ public class RankingManager : MonoBehaviour {
 			return string.Empty;
 		}
 		
-		bool isJapNanese			= MainManager.Japanese(true);
-		string[] strokeTextMax		= isJapNanese	?	strokeTextJp	:	strokeTextEn;
+		bool isJapanese				= MainManager.Japanese(true);
+		string[] strokeTextMax		= isJapanese	?	strokeTextJp	:	strokeTextEn;
 		int index					= ((int)strokeType + (offset ? 1 : 0)) % (int)StrokeType.Max;
 		return strokeTextMax[index];
 	}
