@@ -204,8 +204,8 @@ public class RankingManagerOld : MonoBehaviour {
                 rankList.rankList[j].rankNo = j;
             }
         }
-        string point0 = starRankingFlag ? "★" : string.Empty;
-        string point1 = starRankingFlag ? string.Empty : "pt";
+        string pointName1 = starRankingFlag ? "★" : string.Empty;
+        string pointName2 = starRankingFlag ? string.Empty : "pt";
         for (int i = 0; i < rankList.rankList.Length; i++) {
             if (rankList.rankList[i].point == 0) {
                 continue;
@@ -222,7 +222,7 @@ public class RankingManagerOld : MonoBehaviour {
                 indexList[row].playerName.text = rankList.rankList[i].userName;
                 indexList[row].rank.text = (row + 1).ToString() + "th";
                 indexList[row].date.text = rankList.rankList[i].insertTime;
-                indexList[row].point.text = point0 + rankList.rankList[i].point2 + point1;
+                indexList[row].point.text = pointName1 + rankList.rankList[i].point2 + pointName2;
                 indexList[row].country.text = rankList.rankList[i].countryCode;
                 indexList[row].countrySprite.spriteName = rankList.rankList[i].countryCode.ToUpper();
             }
