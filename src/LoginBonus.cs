@@ -209,7 +209,7 @@ public class LoginBonus : MonoBehaviour {
 	
 	public void InitLoginBonus()
 	{
-		int bonusTotal = 0;
+		int bonusIndex = 0;
 		int bonusTotalX = (int) items.Count / bonusTotalY;
 		particleFlag = false;
 		
@@ -263,7 +263,7 @@ public class LoginBonus : MonoBehaviour {
 				bonusList.Add(Instantiate(bonusBase) as LoginBonusBase);
 				
 				// アイテムNoを設定
-				bonusTotal = x + y * bonusTotalX;
+				bonusIndex = x + y * bonusTotalX;
 
 				// ポジション設定
 				pos = Vector3.zero;
@@ -272,69 +272,69 @@ public class LoginBonus : MonoBehaviour {
 				pos.z = offsetPos.z;
 
 				// 親
-				bonusList[bonusTotal].transform.parent = bonusBase.transform.parent;
+				bonusList[bonusIndex].transform.parent = bonusBase.transform.parent;
 				// スケール
-				bonusList[bonusTotal].transform.localScale = bonusBase.transform.localScale;
+				bonusList[bonusIndex].transform.localScale = bonusBase.transform.localScale;
 				// 角度
-				bonusList[bonusTotal].transform.localRotation = bonusBase.transform.localRotation;
+				bonusList[bonusIndex].transform.localRotation = bonusBase.transform.localRotation;
 				// 位置
-				bonusList[bonusTotal].transform.localPosition = pos;
+				bonusList[bonusIndex].transform.localPosition = pos;
 				
 				// 名前
-				bonusList[bonusTotal].name = "bonus_" + x + "_" + y;
+				bonusList[bonusIndex].name = "bonus_" + x + "_" + y;
 				
-				if (bonusTotal > (continueDay - 1) % items.Count)
+				if (bonusIndex > (continueDay - 1) % items.Count)
 				{
-					bonusList[bonusTotal].filter.gameObject.SetActive(false);
-					bonusList[bonusTotal].check.gameObject.SetActive(false);
-                    Destroy(bonusList[bonusTotal].icon.gameObject.GetComponent<BreathMove>());
+					bonusList[bonusIndex].filter.gameObject.SetActive(false);
+					bonusList[bonusIndex].check.gameObject.SetActive(false);
+                    Destroy(bonusList[bonusIndex].icon.gameObject.GetComponent<BreathMove>());
 				}
-				else if (bonusTotal == (continueDay - 1) % items.Count)
+				else if (bonusIndex == (continueDay - 1) % items.Count)
 				{
-					bonusList[bonusTotal].filter.gameObject.SetActive(false);
-					bonusList[bonusTotal].check.gameObject.SetActive(true);
-					pos = bonusList[bonusTotal].transform.localPosition;
+					bonusList[bonusIndex].filter.gameObject.SetActive(false);
+					bonusList[bonusIndex].check.gameObject.SetActive(true);
+					pos = bonusList[bonusIndex].transform.localPosition;
 					pos.z = -100;
 					bonusParticle.transform.localPosition = pos;
-					presentBonus (items[bonusTotal]);//ボーナスを付与
+					presentBonus (items[bonusIndex]);//ボーナスを付与
 
-					if (items[bonusTotal] != Items.None)
+					if (items[bonusIndex] != Items.None)
 					{
 						particleFlag = true;
 					}
 				}
 				else
 				{
-					bonusList[bonusTotal].check.gameObject.SetActive(false);
-                    Destroy(bonusList[bonusTotal].icon.gameObject.GetComponent<BreathMove>());
+					bonusList[bonusIndex].check.gameObject.SetActive(false);
+                    Destroy(bonusList[bonusIndex].icon.gameObject.GetComponent<BreathMove>());
 				}
 				
-				if (bonusTotal < items.Count)
+				if (bonusIndex < items.Count)
 				{
-					if (items[bonusTotal] == Items.None)
+					if (items[bonusIndex] == Items.None)
 					{
-						bonusList[bonusTotal].icon.gameObject.SetActive(false);
+						bonusList[bonusIndex].icon.gameObject.SetActive(false);
 					}
 					else
 					{
-						bonusList[bonusTotal].icon.gameObject.SetActive(true);
-						bonusList[bonusTotal].icon.spriteName = spriteItemNames[(int) items[bonusTotal]];
-						bonusList[bonusTotal].icon.SetDimensions((int)spriteScls[(int)items[bonusTotal]].x, (int)spriteScls[(int)items[bonusTotal]].y);
-						if (bonusList[bonusTotal].desLabel != null)
+						bonusList[bonusIndex].icon.gameObject.SetActive(true);
+						bonusList[bonusIndex].icon.spriteName = spriteItemNames[(int) items[bonusIndex]];
+						bonusList[bonusIndex].icon.SetDimensions((int)spriteScls[(int)items[bonusIndex]].x, (int)spriteScls[(int)items[bonusIndex]].y);
+						if (bonusList[bonusIndex].desLabel != null)
 						{
-							bonusList[bonusTotal].desLabel.text = string.Empty;
+							bonusList[bonusIndex].desLabel.text = string.Empty;
 							if (MainManager.instance.GetLanguageIsJapanese())
 							{
-								if (desList.Count > bonusTotal)
+								if (desList.Count > bonusIndex)
 								{
-									bonusList[bonusTotal].desLabel.text = desList[bonusTotal];
+									bonusList[bonusIndex].desLabel.text = desList[bonusIndex];
 								}
 							}
 							else
 							{
-								if (desEnList.Count > bonusTotal)
+								if (desEnList.Count > bonusIndex)
 								{
-									bonusList[bonusTotal].desLabel.text = desEnList[bonusTotal];
+									bonusList[bonusIndex].desLabel.text = desEnList[bonusIndex];
 								}
 							}
 						}
