@@ -210,7 +210,7 @@ public class LoginBonus : MonoBehaviour {
 	public void InitLoginBonus()
 	{
 		int bonusIndex = 0;
-		int bonusTotalX = (int) items.Count / bonusTotalY;
+		int bonusTotalX = items.Count / bonusTotalY;
 		particleFlag = false;
 		
 		if (catBonusFlag)
