@@ -51,16 +51,16 @@ public class ScratchObject : MonoBehaviour {
   
   void OnClick()
   {
-    if (SaveData.instance.data.coinNum >= 300)
+    if (SaveData.instance.data.coinNum >= CollectionManager.ScratchPrice)
     {
-      SaveData.instance.data.coinNum -= 300;
+      SaveData.instance.data.coinNum -= CollectionManager.ScratchPrice;
       animation = true;
       JsonOperation operation = JsonManager.Create( "https://server.example/HittingBall_2Web/rest/history/insertUserAction_2" ,
                                                    "device_id" , Global.deviceId ,
                                                    "action_category" , "1",
-                                                   "action_state01" , (SaveData.instance.data.coinNum + 300).ToString() ,
+                                                   "action_state01" , (SaveData.instance.data.coinNum + CollectionManager.ScratchPrice).ToString() ,
                                                    "action_state02" , SaveData.instance.data.coinNum.ToString() ,
-                                                   "action_state03" , (300).ToString() ,
+                                                   "action_state03" , CollectionManager.ScratchPrice.ToString() ,
                                                    "app_ver" , "1" );
       operation.Start();
     }
