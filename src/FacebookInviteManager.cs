@@ -172,9 +172,9 @@ public class FacebookInviteManager : MonoBehaviour
 
 	private void LoadFacebookInviteListSuccess(JsonOperation json)
 	{
-		FacebookRecceiver.FacebookInviteList tmp = json.GetJson<FacebookRecceiver.FacebookInviteList>();
+		FacebookRecceiver.FacebookInviteList inviteList = json.GetJson<FacebookRecceiver.FacebookInviteList>();
 
-		if (this.fr == null || tmp == null)
+		if (this.fr == null || inviteList == null)
 		{
 			this.LoadFacebookInviteListFailure(null);
 			return;
@@ -182,29 +182,29 @@ public class FacebookInviteManager : MonoBehaviour
 
 		if (this.fr.friends == null ||
 			this.fr.friends.data.Length <= 0 ||
-			tmp.list == null ||
-			tmp.list.Count <= 0)
+			inviteList.list == null ||
+			inviteList.list.Count <= 0)
 		{
 			this.LoadFacebookInviteListFailureNoFriends();
 			return;
 		}
 
-		bool b = false;
+		bool canInvite = false;
 		for (int i = this.fr.friends.data.Length - 1; i >= 0; i--)
 		{
 			if (this.fr.friends.data[i] == null)
 				continue;
 
-			b = false;
-			for (int j = 0, n2 = tmp.list.Count; j < n2; j++)
+			canInvite = false;
+			for (int j = 0, n2 = inviteList.list.Count; j < n2; j++)
 			{
-				if (tmp.list[j] == null)
+				if (inviteList.list[j] == null)
 					continue;
 
-				if (this.fr.friends.data[i].id == tmp.list[j].facebookId)
-					b = true;
+				if (this.fr.friends.data[i].id == inviteList.list[j].facebookId)
+					canInvite = true;
 			}
-			if (!b)
+			if (!canInvite)
 			{
 				this.fr.friends.data[i] = null;
 			}
@@ -497,7 +497,7 @@ public class FacebookInviteManager : MonoBehaviour
 			this.facebookInviteButtonDecisionList[index].friendIcon.gameObject.SetActive(true);
 			this.facebookInviteButtonDecisionList[index].dummySprite.gameObject.SetActive(false);
 
-			bool b = true;
+			bool allDecided = true;
 			for (int i = 0, n = facebookInviteButtonDecisionList.Count; i < n; i++)
 			{
 				if (this.facebookInviteButtonDecisionList[i] == null)
@@ -505,10 +505,10 @@ public class FacebookInviteManager : MonoBehaviour
 
 				if (string.IsNullOrEmpty(this.facebookInviteButtonDecisionList[i].userId))
 				{
-					b = false;
+					allDecided = false;
 				}
 			}
-			this.okButton.SetActive(b);
+			this.okButton.SetActive(allDecided);
 		}
 
 		return true;
