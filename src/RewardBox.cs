@@ -32,7 +32,7 @@ public class RewardBox : MonoBehaviour {
 	public int push_type;
 	public int app_id;
 
-	private const string GetRewordListURL = "http://203.0.113.10:8080/Reward/rest/user/submit_reward";
+	private const string SubmitRewardURL = "http://203.0.113.10:8080/Reward/rest/user/submit_reward";
 
 	public TouchMessage touchMessage;
 	public const string PostPackageName = "package_name";
@@ -61,7 +61,7 @@ public class RewardBox : MonoBehaviour {
 		string deviceID = Cross.Android.UserData.DeviceId;
 
 		this.operation = JsonManager.Create(
-			GetRewordListURL,
+			SubmitRewardURL,
 			this.RewordSuccess,
 			this.RewordFailed,
 			null,
