@@ -87,7 +87,7 @@ public class DiamondShop : MonoBehaviour
 	public static int BingoSecondMAX = 300;
 
 	public static bool RouletteTwitterFlag = false;//ルーレットロゴがあるか
-#region ReslultSNS\n
+#region ReslultSNS
 	public static bool ResultSocialFlag = false;
     public static bool ResultSocialLineFlag = false;
 	private static bool ResultSocialRandomFlag = false;
@@ -141,7 +141,7 @@ public class DiamondShop : MonoBehaviour
 			ResultSocialLineFlag = (i==0);
 		}
 	}
-#endregion\n
+#endregion
 	public static bool SaleFlag = false;
 	public static bool CoinSaleFlag = false;
 	
