@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-public class BonusTests : MiscTest
+public class BonusTests : ProgramTest
 {
 	/// The server remembers the device's last login on a day this many days ago.
 	void LastLoginDaysAgo(int days)

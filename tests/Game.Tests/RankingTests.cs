@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using System.Text.Json.Nodes;
 using Xunit;
 
-public class RankingTests : MiscTest
+public class RankingTests : ProgramTest
 {
 	/// The line shown under the first line that ends so (a trophy under its title, a name under its rank); lines are
 	/// read without where they are.

@@ -5,7 +5,7 @@ using ObveZa.MonoBehaviour.WWW.Json;
 using UnityEngine;
 using Xunit;
 
-public class ServerTests : MiscTest
+public class ServerTests : ProgramTest
 {
 	public ServerTests()
 	{

@@ -5,7 +5,7 @@ using Cross.Android;
 using UnityEngine;
 using Xunit;
 
-public class SettingsTests : MiscTest
+public class SettingsTests : ProgramTest
 {
 	static string Text(string path)
 	{

@@ -1,4 +1,4 @@
-// The jobs of the mode select and the stage select map, run from the Title screen as the player runs them, and the
+// The mode select and the stage select map, run from the Title screen as the player runs them, and the
 // rules they rest on: which items a stage offers, and how a locked stage opens.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The jobs of the start: the game started as the player starts it (Start scene, then Title), on a fresh data folder.
+// The start: the game started as the player starts it (Start scene, then Title), on a fresh data folder.
 using System;
 using System.IO;
 using Microsoft.Data.Sqlite;

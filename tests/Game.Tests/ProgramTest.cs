@@ -1,10 +1,10 @@
-// What the tests of the misc jobs share: the program started as the player starts it, and the server's memory.
+// What the tests that restart the program share: the program started as the player starts it, and the server's memory.
 using System;
 using System.IO;
 using System.Text.Json.Nodes;
 using UnityEngine;
 
-public abstract class MiscTest : GameTest
+public abstract class ProgramTest : GameTest
 {
 	protected static SaveData.Data Data { get { return SaveData.instance.data; } }
 
